@@ -1,0 +1,7 @@
+namespace TeldeNix.Utilities
+{
+    public interface INameProvider
+    {
+        string CreateName(string prefix, string fullpath);
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using TeldeNix.VoyageDistance.Configure.Systems;
+
+namespace TeldeNix.VoyageDistance.Email
+{
+    public partial class MailSettingForm : Form
+    {
+        #region field
+
+        private EMail email;
+
+
+        #endregion
+
+        #region ctor
+
+        public MailSettingForm(EMail email)
+        {
+            InitializeComponent();
+            // A null email leaves the fields blank.
+            if (email != null)
+            {
+                this.textBox_smtp.Text = email.server;
+                this.textBox_port.Text = email.port.ToString();
+                this.checkBox_ssl.Checked = email.ssl;
+            }
+            this.email = email;
+        }
+        #endregion
+
+        #region method
+
+        /// <summary>
+        /// OK按钮,保持设置,保持配置文件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void buttonOK_Click(object sender, EventArgs e)
+        {
+            // An empty host or port closes the form without saving anything.
+            if (!string.IsNullOrEmpty(this.textBox_smtp.Text) && !string.IsNullOrEmpty(this.textBox_port.Text))
+            {
+                // On a bad port an error is shown and the form stays open.
+                if (!Int32.TryParse(this.textBox_port.Text, out email.port))
+                {
+                    MessageBox.Show("Port format error!");
+                    return;
+                }
+                email.server = this.textBox_smtp.Text;
+                email.port = Convert.ToInt32(this.textBox_port.Text);
+                email.ssl = this.checkBox_ssl.Checked;
+                // SSL is written to the file as "1" or "0".
+                string sslstring = "0";
+                if (email.ssl)
+                    sslstring = "1";
+                this.SetServer(this.email.account, this.email.server, textBox_port.Text, sslstring);
+            }
+            this.Close();
+        }
+
+        private void SetServer(string account, string smtp, string port, string ssl)
+        {
+            string mailaddress = account.Substring(account.IndexOf("@") + 1);
+            if (string.IsNullOrEmpty(mailaddress))
+                return;
+
+            string path = Path.Combine(SystemConfigure.Instance().SystemPath, "conf\\SERVER.INI");
+
+            if (File.Exists(path))
+            {
+                StreamReader sr1 = new StreamReader(path);
+                string content = sr1.ReadToEnd();
+                sr1.Close();
+                // If the domain appears anywhere in the file, nothing is written, so existing
+                // entries are never updated.
+                if (content.Contains(mailaddress))
+                    return;
+            }
+            // Example line: "example.com<p>smtp.example.com<s><pt>465<ssl>1".
+            string serverinfo = mailaddress + "<p>" + smtp + "<s><pt>" + port + "<ssl>" + ssl;
+            // Opened for append; the file is created if it is missing.
+            StreamWriter sw2 = new StreamWriter(path, true);
+            sw2.WriteLine(serverinfo);  
+            sw2.Close();
+        }
+
+        #endregion
+    }
+}
