@@ -46,11 +46,11 @@ namespace TeldeNix.VoyageDistance.Utils
         /// 
         public static string PRODUCT_ID = "10";
         public static string EDITION_ID = "1";
-        public static string VD_KEY = "YOUR_VD_KEY";
+        public static string VD_KEY = "Td8vNx2q";
         public static string VD_RES = "TeldeNix.VoyageDistance.main";
 
-        public static string TIP_KEY = "YOUR_TIP_KEY";
-        public static string TIP_VEC = "YOUR_TIP_VECTOR";
+        public static string TIP_KEY = "quvTLgezYZU4gDUJ88mo02yuc7CVbdnq";
+        public static string TIP_VEC = "WvkuqQ8/nh8=";
 
         /// <summary>
         /// Kilometres per nautical mile, so one knot is 1.852 km/h. For example, 12 knots is 22.224
