@@ -53,7 +53,7 @@ namespace TeldeNix.Update
 
             logger.LInfo("Over");
 
-            string filePath = string.Format(Application.StartupPath + "\\" + p + ".exe");
+            string filePath = Path.Combine(Application.StartupPath, p + ".exe");
             if (File.Exists(filePath))
             {
                 Process process = new Process();

@@ -49,7 +49,7 @@ namespace TeldeNix.Update
                 logger.LInfo("update.xml Not Found");
                 return;
             }
-            string bakpath = downloadPath + "\\bakup";
+            string bakpath = Path.Combine(downloadPath, "bakup");
             ProductInfo releaseInfo = new ProductInfo();
             if (!releaseInfo.Load(updatePath))
             {
@@ -81,7 +81,7 @@ namespace TeldeNix.Update
                         string file = released.FileName;
                         if (File.Exists(file) && !("update.exe".Equals(file.ToLower())))//备份存在部分
                         {
-                            buildPath(downloadPath + "\\bakup\\" + file);
+                            buildPath(Path.Combine(bakpath, file));
                             File.Copy(file, Path.Combine(bakpath, file), true);
                         }
                     }

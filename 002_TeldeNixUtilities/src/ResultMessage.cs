@@ -20,7 +20,9 @@ namespace TeldeNix.Utilities
         {
             ERROR   = 0,
             WARNING = 1,
-            INFO    = 2
+            INFO    = 2,
+            ASK     = 3,
+            TIP     = 4
         }
 
         #endregion

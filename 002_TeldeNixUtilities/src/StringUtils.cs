@@ -24,5 +24,11 @@ namespace TeldeNix.Utilities
         {
             return string.Format(sf, p);
         }
+
+        public static bool IsNumber(string s)
+        {
+            decimal d;
+            return decimal.TryParse(s, out d);
+        }
     }
 }

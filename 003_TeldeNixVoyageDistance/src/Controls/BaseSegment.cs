@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using TeldeNix.Utilities;
 using System.Drawing;
-using RichUI.Controls.Controllers;
 using SharpMap.Geometries;
-using TeldeNix.VoyageDistance.Propery;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Configure.Port;
 using TeldeNix.VoyageDistance.Utils;
-using TeldeNix.VoyageDistance.Locale;
 using TeldeNix.VoyageDistance.Controls;
 
 namespace TeldeNix.VoyageDistance.Controls

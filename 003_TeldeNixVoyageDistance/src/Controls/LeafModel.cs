@@ -296,7 +296,7 @@ namespace TeldeNix.VoyageDistance.Controls
 			set
 			{
                 // Only non-negative numbers are accepted, plus the exact text "-0.1".
-                if (((StringUtil.IsNumber(value) == true)
+                if (((StringUtils.IsNumber(value) == true)
                     && (decimal.Parse(value) >= 0)) || value == "-0.1")
                 {
 				    // Input is in the user's time unit and is stored in the base unit
@@ -333,7 +333,7 @@ namespace TeldeNix.VoyageDistance.Controls
 			}
 			set
 			{
-                if (((StringUtil.IsNumber(value) == true) 
+                if (((StringUtils.IsNumber(value) == true) 
                     && (decimal.Parse(value) >= 0)) 
                     || value == "-0.1")
                 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using TeldeNix.VoyageDistance.Message;
 using TeldeNix.Utilities;
 using TeldeNix.VoyageDistance.Configure.Systems;
-using TeldeNix.VoyageDistance.Message.MessageManager;
+using static TeldeNix.VoyageDistance.Message.MessageManager;
 
 namespace TeldeNix.VoyageDistance.Controls
 {
@@ -71,10 +71,10 @@ namespace TeldeNix.VoyageDistance.Controls
             nextButton.Enabled = _currIndex < MsgList.Count - 1;
 
             // 询问
-            ignoreButton.Visible = msg.CodeType == ResultMessage.SystemCodeType.Ask;
+            ignoreButton.Visible = msg.CodeType == ResultMessage.SystemCodeType.ASK;
 
             // 提示
-            sendMail.Visible = msg.CodeType != ResultMessage.SystemCodeType.Tip;
+            sendMail.Visible = msg.CodeType != ResultMessage.SystemCodeType.TIP;
 
             msgTip.FuncName = msg.Name;
             msgTip.FuncDes = msg.Description;
@@ -285,7 +285,7 @@ namespace TeldeNix.VoyageDistance.Controls
             ResultMessage msg = MsgList[CurrIndex];
             // An Error message is fatal: dismissing it in any way ends the application instead of
             // returning to it.
-            if (msg.CodeType == ResultMessage.SystemCodeType.Error)
+            if (msg.CodeType == ResultMessage.SystemCodeType.ERROR)
             {
                 System.Windows.Forms.Application.Exit();
                 return;

@@ -404,11 +404,11 @@ namespace TeldeNix.VoyageDistance.Controls
 
 			Port[] ports = PortConfigure.Instance().GetPortsByNameStartWith(e.Text);
 			// PLANVOYAGE_SHOWPORTCOUNT caps how many matches are examined, not how many are added.
-			// Ports skipped in Auto mode as manual-only still use up slots, so fewer items may be
+			// Ports skipped in NORMAL mode as manual-only still use up slots, so fewer items may be
 			// shown.
 			for (int i = 0; i < ports.Length && i < Constants.PLANVOYAGE_SHOWPORTCOUNT; i++)
 			{
-				if ((SystemConfigure.Instance().PlanVoyageMode == PlanVoyageMode.Auto) && ports[i].OnlyForManual)
+				if ((SystemConfigure.Instance().PlanVoyageMode == PLANVOYAGEMODE.NORMAL) && ports[i].OnlyForManual)
 					continue;
 				port.BindingSource.Add(ports[i]);
 

@@ -24,7 +24,7 @@ namespace TeldeNix.VoyageDistance.Controls
     {
         private SystemConfigure _sysConf = SystemConfigure.Instance();
         private String _voyageName = "";
-        private UnitUtil.UNIT_SPEED _unitComSpeed = UnitUtil.UNIT_SPEED.KNOT24;
+        private UnitUtil.UNIT_SPEED _unitComSpeed = UnitUtil.UNIT_SPEED.KNOT;
         private decimal _comSpeed = 15.00m;
         
         private decimal _comWeather = 0.0m;

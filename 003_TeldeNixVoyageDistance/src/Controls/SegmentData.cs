@@ -3,7 +3,6 @@ using TeldeNix.VoyageDistance.Configure.Port;
 using TeldeNix.Utilities;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Utils;
-using TeldeNix.VoyageDistance.Propery;
 
 namespace TeldeNix.VoyageDistance.Controls
 {

@@ -11,8 +11,6 @@ using TeldeNix.VoyageDistance;
 using TeldeNix.VoyageDistance.Utils;
 using System.Drawing;
 using System.Data;
-using TeldeNix.VoyageDistance.CustControls;
-using TeldeNix.VoyageDistance.Forms;
 using TeldeNix.VoyageDistance.Message;
 using TeldeNix.Utilities;
 

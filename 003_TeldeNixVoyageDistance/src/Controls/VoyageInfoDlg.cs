@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 namespace TeldeNix.VoyageDistance.Controls
 {
-    using Voyage;
     using Configure.Systems;
     using Utilities;
     public partial class VoyageInfoDlg : Form

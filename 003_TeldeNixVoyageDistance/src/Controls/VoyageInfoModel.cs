@@ -545,8 +545,8 @@ namespace TeldeNix.VoyageDistance.Controls
             }
             // Totals are converted from sea miles into the configured length unit. DistanceLeft is
             // the total minus the covered distance.
-            _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.SEA_MILE, total_distance, SystemConfigure.Instance().UnitLong);
-            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.SEA_MILE, reserve_distance, SystemConfigure.Instance().UnitLong);
+            _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, total_distance, SystemConfigure.Instance().UnitLong);
+            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, reserve_distance, SystemConfigure.Instance().UnitLong);
             // This is the fraction of distance covered, e.g. 30 of 120 nm gives 0.25. It replaces
             // the 0 or 1 set earlier.
             this.Progress = (double)(reserve_distance / total_distance);

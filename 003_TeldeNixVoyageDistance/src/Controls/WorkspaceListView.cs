@@ -23,12 +23,9 @@ using Aga.Controls.Tree.NodeControls;
 
 using TeldeNix.VoyageDistance.WorkSpace;
 using TeldeNix.VoyageDistance.Message;
-using TeldeNix.VoyageDistance.Comm;
 using TeldeNix.VoyageDistance.Configure.Workspace;
 using TeldeNix.Utilities;
 using TeldeNix.VoyageDistance.Utils;
-using TeldeNix.VoyageDistance.MathUtil;
-using TeldeNix.VoyageDistance.Export;
 using TeldeNix.VoyageDistance.Controls;
 
 #endregion[Project Namespaces]
@@ -378,7 +375,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 // string comparison.
                 if (Path.GetDirectoryName(filePath) != this.CurrWorkSpacePath)
                 {
-                    filePath = FileUtil.CopyFile(filePath, Path.Combine(this.CurrWorkSpacePath, voyName), FileUtil.OPERTYPE.OVERWRITE);
+                    filePath = FileUtil.CopyFile(filePath, Path.Combine(this.CurrWorkSpacePath, voyName), FileUtil.OPERTYPE.DELETE);
                 }
 
                 model.ImportVoyage(filePath, category);

@@ -276,7 +276,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 }
                 else
                 {
-                    FileUtil.CreateFile(path, FileUtil.OPERTYPE.IMPORT);
+                    FileUtil.CreateFile(path, FileUtil.OPERTYPE.NONE);
                 }
             }
 

@@ -613,7 +613,7 @@ namespace TeldeNix.VoyageDistance.Controls
             Id = voyageNode.Id == "-1" ? "-1" : "";
             //复制文件
             string newPath = Path.Combine(Parent.FilePath, newName);
-            FileUtil.CopyFile(oldPath, newPath, FileUtil.OPERTYPE.RESERVE_DIR );
+            FileUtil.CopyFile(oldPath, newPath, FileUtil.OPERTYPE.NONE);
         }
 
         public override void DeleteRela()

@@ -17,7 +17,6 @@ using TeldeNix.VoyageDistance.Configure.Port;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Controls;
 using TeldeNix.VoyageDistance.Utils;
-using TeldeNix.VoyageDistance.CenterService;
 using TeldeNix.VoyageDistance.Controls.Map;
 
 using Point = SharpMap.Geometries.Point;
@@ -931,8 +930,8 @@ namespace TeldeNix.VoyageDistance.Gis
             PortConfigure portConf = PortConfigure.Instance();
             SystemConfigure sysConf = SystemConfigure.Instance();
             CustPoint[] ports = null;
-            // In TIME mode an extra filter argument is passed to GetPort.
-            if (sysConf.PlanVoyageMode == PlanVoyageMode.TIME)
+            // In NORMAL mode an extra filter argument leaves out the ports only for manual use.
+            if (sysConf.PlanVoyageMode == PLANVOYAGEMODE.NORMAL)
             {
                 ports = portConf.GetPort(Port.PORTTYPE.PORT, "1", "0");
             }

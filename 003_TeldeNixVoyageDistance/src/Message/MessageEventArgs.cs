@@ -3,6 +3,8 @@ using TeldeNix.Utilities;
 
 namespace TeldeNix.VoyageDistance.Message
 {
+    public delegate void MessageChangedEventHandler(MessageEventArgs e);
+
     /// <summary>
     /// 消息事件参数
     /// </summary>

@@ -1,3 +1,4 @@
+using System;
 using TeldeNix.Utilities;
 using TeldeNix.VoyageDistance.Utils;
 using System.Collections.Generic;
@@ -151,7 +152,7 @@ namespace TeldeNix.VoyageDistance.Message
         /// </summary>
         public ResultMessage.SystemCodeType SysStatus
         {
-            get { return ResultMessage.SystemCodeType.Success; }           
+            get { return ResultMessage.SystemCodeType.INFO; }           
         }
 
         /// <summary>
@@ -207,14 +208,14 @@ namespace TeldeNix.VoyageDistance.Message
             set
             {
                 // Null or Success messages are also remembered as the last info message.
-                if (value == null || value.CodeType == ResultMessage.SystemCodeType.Success)
+                if (value == null || value.CodeType == ResultMessage.SystemCodeType.INFO)
                     LastInfoMessage = value;
                 // The shown message is replaced only by one that compares >= it; lower-ranked
                 // messages are neither shown nor stacked.
                 if(_lastMessage==null||value>=_lastMessage)
                 {
                     // Only warnings enter the history.
-                    if (value.CodeType == ResultMessage.SystemCodeType.Warning)
+                    if (value.CodeType == ResultMessage.SystemCodeType.WARNING)
                         this._warnMsgStack.Add(value);
                     _lastMessage = value;
                     this.OnMessageChanged(value);

@@ -108,6 +108,10 @@ namespace TeldeNix.VoyageDistance.Utils
         //name format.
         public static string DF_DISTANCE = "N0";
         public static string DF_WEATHER = "{N1}";
+        public static string DF_DECIMAL = "N2";
+        public static string DF_INT_PERCENT = "{0:N0}%";
+        public static string DF_DECIMAL_PERCENT = "{0:N1}%";
+        public static char CH_PERCENT = '%';
 
         //when save the voyage, use this format for showing the voyage name.
         public static string VF_VOYAGENAME = "[{0}]";

@@ -10,6 +10,15 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
     using System.Windows.Forms;
 
     /// <summary>
+    /// NORMAL routes through the voyage service; MANUAL is the design mode, where a route is drawn.
+    /// </summary>
+    public enum PLANVOYAGEMODE
+    {
+        NORMAL,
+        MANUAL
+    }
+
+    /// <summary>
     /// Holds the user's settings read from and written to system.xml under SystemPath. One instance
     /// is shared through Instance().
     /// </summary>
@@ -51,7 +60,7 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
 
         // configuration for unit
         private UnitUtil.UNIT_TIME _unitTime;
-        private UnitUtil.UNIT_SPEED _unitSpeed = UnitUtil.UNIT_SPEED.KT;
+        private UnitUtil.UNIT_SPEED _unitSpeed = UnitUtil.UNIT_SPEED.KNOT;
         private UnitUtil.UNIT_LONG _unitLong = UnitUtil.UNIT_LONG.NM;
 
         // configuration for proxy
@@ -172,7 +181,7 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
             { 
                 return (int)UnitLong; 
             }
-            // Values 0 to 2 map to NM, KM and ML. Any other value is ignored and the current unit
+            // Values 0 to 2 map to NM, KM and M. Any other value is ignored and the current unit
             // stays unchanged.
             set
             {
@@ -185,7 +194,7 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
                         this.UnitLong = UnitUtil.UNIT_LONG.KM;
                         break;
                     case 2:
-                        this.UnitLong = UnitUtil.UNIT_LONG.ML;
+                        this.UnitLong = UnitUtil.UNIT_LONG.M;
                         break;
                     default:
                         break;
@@ -199,24 +208,23 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
             { 
                 return (int)UnitTime; 
             }
-            // Values 0 to 3 map to Local, UTC, LocalForESP and UTCForESP. Other values leave the
-            // unit unchanged. The getter returns the raw enum value, so reading gives back the
-            // index only if the enum values match these cases.
+            // Values 0 to 3 map to HOUR, DAY, MINUTE and SECEND. Other values leave the unit
+            // unchanged. The getter returns the raw enum value, which matches these cases.
             set
             {
                 switch (value)
                 {
                     case 1:
-                        this.UnitTime = UnitUtil.UNIT_TIME.UTC;
+                        this.UnitTime = UnitUtil.UNIT_TIME.DAY;
                         break;
                     case 0:
-                        this.UnitTime = UnitUtil.UNIT_TIME.Local;
+                        this.UnitTime = UnitUtil.UNIT_TIME.HOUR;
                         break;
                     case 2:
-                        this.UnitTime = UnitUtil.UNIT_TIME.LocalForESP;
+                        this.UnitTime = UnitUtil.UNIT_TIME.MINUTE;
                         break;
                     case 3:
-                        this.UnitTime = UnitUtil.UNIT_TIME.UTCForESP;
+                        this.UnitTime = UnitUtil.UNIT_TIME.SECEND;
                         break;
 
                     default:

@@ -2,6 +2,12 @@ namespace TeldeNix.VoyageDistance.Configure.Systems
 {
     using System;
 
+    public enum USERTYPE
+    {
+        CUSTOMER,
+        PROBATION
+    }
+
     /// <summary>
     /// Login and licence state for the current user. One instance is shared through Instance(), and
     /// SystemConfigure forwards its user properties here.

@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Linq;
+using TeldeNix.Utilities;
+using TeldeNix.Utilities.Encrypt;
+using Xunit;
+
+namespace TeldeNix.Tests
+{
+    public class UtilitiesTests : IDisposable
+    {
+        // the program's keys (003 Utils/Constants.cs: VD_KEY, TIP_KEY, TIP_VEC)
+        private const string VdKey = "Td8vNx2q";
+        private const string TipKey = "quvTLgezYZU4gDUJ88mo02yuc7CVbdnq";
+        private const string TipVec = "WvkuqQ8/nh8=";
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "tn-util-" + Guid.NewGuid().ToString("N"));
+
+        public UtilitiesTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void UnitConversions_UseOneNauticalMileAs1852Metres()
+        {
+            Assert.Equal(18.52m, UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, 10m, UnitUtil.UNIT_LONG.KM));
+            Assert.Equal(10m, UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, 18.52m, UnitUtil.UNIT_LONG.NM));
+            Assert.Equal(22.224m, UnitUtil.Convert(UnitUtil.UNIT_SPEED.KNOT, 12m, UnitUtil.UNIT_SPEED.KMH));
+            Assert.Equal(12m, UnitUtil.Convert(UnitUtil.UNIT_SPEED.KMH, 22.224m, UnitUtil.UNIT_SPEED.KNOT));
+            Assert.Equal(1.5m, UnitUtil.Convert(UnitUtil.UNIT_TIME.HOUR, 36m, UnitUtil.UNIT_TIME.DAY));
+            Assert.Equal(36m, UnitUtil.Convert(UnitUtil.UNIT_TIME.DAY, 1.5m, UnitUtil.UNIT_TIME.HOUR));
+            Assert.Equal(7m, UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, 7m, UnitUtil.UNIT_LONG.NM));
+        }
+
+        [Theory]
+        [InlineData("31\u274B14'0\"N,121\u274B29'0\"E", 121 + 29 / 60d, 31 + 14 / 60d)] // the ports file's form
+        [InlineData("151\u274B12'0\"W,33\u274B52'30\"S", -151.2, -33.875)]             // longitude first; W and S negative
+        [InlineData("5dS,10\u274B30'E", 10.5, -5)]                                      // degrees only, no seconds
+        public void ParseDMS_GivesLongitudeThenLatitude(string dms, double lon, double lat)
+        {
+            BaseCoordinate[] c = Coordinate.ParseDMS(dms, ',');
+            Assert.Equal(lon, c[0].Decimal, 9);
+            Assert.Equal(lat, c[1].Decimal, 9);
+        }
+
+        [Theory]
+        [InlineData("121.5,-33.875", "33\u274B52'30\"S 121\u274B30'0\"E")]
+        [InlineData("-0.5,95", "90\u274B0'0\"N 0\u274B30'0\"W")] // latitude held to 90
+        [InlineData("121.5", "")]
+        public void ParseDecimalPos_WritesLatitudeThenLongitude(string pos, string expected)
+        {
+            Assert.Equal(expected, Coordinate.ParseDecimalPos(pos));
+        }
+
+        [Fact]
+        public void ParseDMS_WithoutTheSeparator_GivesNull()
+        {
+            Assert.Null(Coordinate.ParseDMS("31\u274B14'0\"N", ','));
+        }
+
+        [Fact]
+        public void XmlUtil_LoadsBackWhatItSaved()
+        {
+            string path = Path.Combine(_dir, "ws", "voyage.xml");
+            XmlUtil.WriteXmlOnlyRoot("voyage", path);
+            XmlUtil xml = new XmlUtil(path);
+            xml.AddParentNode("legs");
+            xml.AddChildNode("/voyage/legs", "leg");
+            xml.AddAttribute("/voyage/legs/leg[last()]", "id", "1");
+            xml.AddChildNode("/voyage/legs", "leg");
+            xml.AddAttribute("/voyage/legs/leg[last()]", "id", "2");
+            xml.SetXmlNodeValue("/voyage/legs/leg[@id='2']", "Shanghai");
+            xml.SaveXmlDocument();
+            XmlUtil.WriteXmlOnlyRoot("voyage", path); // leaves an existing file alone
+
+            XmlUtil loaded = new XmlUtil();
+            Assert.True(loaded.LoadFile(path));
+            Assert.Equal(new[] { "1", "2" }, loaded.GetXmlNodesValue("/voyage/legs/leg", "id"));
+            Assert.Equal("Shanghai", loaded.GetXmlNodeValue("/voyage/legs/leg[@id='2']"));
+            Assert.Equal("", loaded.GetXmlNodeValue("/voyage/legs/leg[@id='3']", "id"));
+            Assert.Equal(2, loaded.GetChildCount("/voyage/legs"));
+        }
+
+        [Fact]
+        public void XmlUtil_LoadFileWithKey_ReadsTheEncryptedConf()
+        {
+            string path = Path.Combine(_dir, "ports");
+            File.WriteAllText(path, DES.EncryptString(TipKey, TipVec, "<ports><port id=\"7\" name=\"上海\"/></ports>"));
+            XmlUtil xml = new XmlUtil();
+            xml.LoadFile(path, TipKey, TipVec);
+            Assert.Equal("上海", xml.GetXmlNodeValue("/ports/port[@id='7']", "name"));
+        }
+
+        [Fact]
+        public void DES_RoundTripsWithTheProgramsKeys()
+        {
+            string single = DES.EncryptString("张三 user", VdKey);
+            Assert.Matches("^[0-9A-F]{2}(-[0-9A-F]{2})*$", single);
+            Assert.Equal("张三 user", DES.DecryptString(single, VdKey));
+            Assert.Equal("张三 user", DES.DecryptString(TipKey, TipVec, DES.EncryptString(TipKey, TipVec, "张三 user")));
+            Assert.Throws<Exception>(() => DES.DecryptString(TipKey, TipVec, "<ports/>"));
+        }
+
+        [Theory]
+        [InlineData(true, "900150983cd24fb0d6963f7d28e17f72")]
+        [InlineData(false, "900150983CD24FB0D6963F7D28E17F72")]
+        public void MD5_SimpleEncode_GivesTheHexDigest(bool lower, string expected)
+        {
+            Assert.Equal(expected, MD5.SimpleEncode("abc", lower));
+        }
+
+        [Fact]
+        public void GenNewName_TakesTheFirstNumberItsProviderHasNotSeen()
+        {
+            Assert.Equal("CV(1)", FileUtil.GenNewName("CV", "", new NameProvider(new string[0])));
+            Assert.Equal("New(3)Category", FileUtil.GenNewName("New", "Category",
+                new NameProvider(new[] { "New(1)Category", "New(2)Category" }.ToList())));
+            File.WriteAllText(Path.Combine(_dir, "Dup(1)a.voy"), "");
+            Directory.CreateDirectory(Path.Combine(_dir, "Dup(2)a.voy"));
+            string old = Path.Combine(_dir, "a.voy");
+            Assert.Equal("Dup(2)a.voy", FileUtil.GenNewName("Dup", old, new FileNameProvider()));
+            Assert.Equal("Dup(1)a.voy", FileUtil.GenNewName("Dup", old, new DirNameProvider()));
+        }
+
+        private static ProductInfo Release(string name, string version, string build, string reversion, long bSize)
+        {
+            ProductInfo p = new ProductInfo { ProductName = name, ProductVersion = version, ProductBuild = build, ProductReversion = reversion };
+            p.Files.Add(new ReleaseFileInfo { FileName = "a.dll", FileSize = 1, Version = "1.0.0.0" });
+            p.Files.Add(new ReleaseFileInfo { FileName = "b.dll", FileSize = bSize, Version = "1.0.0.0" });
+            return p;
+        }
+
+        [Theory]
+        [InlineData("TeldeNix", "1.10", "1", "0", 3, "b.dll")] // newer version, compared as numbers
+        [InlineData("TeldeNix", "1.9", "10", "0", 3, "b.dll")] // newer build, compared as numbers
+        [InlineData("TeldeNix", "1.9", "9", "1", 3, "b.dll")]  // newer reversion
+        [InlineData("TeldeNix", "2.0", "0", "0", 2, null)]     // newer, but no file differs
+        [InlineData("TeldeNix", "1.9", "9", "0", 3, null)]     // same release
+        [InlineData("TeldeNix", "1.9", "8", "5", 3, null)]     // older build
+        [InlineData("TeldeNix", "1.8", "9", "9", 3, null)]     // older version
+        [InlineData("Other", "2.0", "0", "0", 3, null)]        // another product
+        public void Compare_ListsTheChangedFilesOfANewerRelease(string name, string version, string build, string reversion, long bSize, string expected)
+        {
+            ProductInfo local = Release("TeldeNix", "1.9", "9", "0", 2);
+            ProductInfo diff = Release(name, version, build, reversion, bSize).Compare(local);
+            Assert.Equal(expected, diff == null ? null : string.Join(",", diff.Files.Select(f => f.FileName)));
+        }
+    }
+}
