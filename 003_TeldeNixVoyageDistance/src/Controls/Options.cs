@@ -406,7 +406,7 @@ namespace TeldeNix.VoyageDistance.Controls
             {
                 // A null return means success. Any returned message or exception counts as
                 // failure.
-                string err = request.NetworkStatusTest(proxy);
+                object err = request.NetworkStatusTest(proxy);
                 if (err == null)
                 {
                     ret = true;

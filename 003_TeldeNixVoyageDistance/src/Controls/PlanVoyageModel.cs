@@ -523,7 +523,7 @@ namespace TeldeNix.VoyageDistance.Controls
             int succ = msgVO.succ;
             Boolean succSpecified = msgVO.succSpecified;
             String msg = msgVO.msg;
-            int msg_code = msgVO.msg_code;
+            string msg_code = msgVO.msg_code;
             if (succ == 0)
             {
                 return false;
@@ -1136,7 +1136,7 @@ namespace TeldeNix.VoyageDistance.Controls
             int succ = msgVO.succ;
             Boolean succSpecified = msgVO.succSpecified;
             String msg = msgVO.msg;
-            int msg_code = msgVO.msg_code;
+            string msg_code = msgVO.msg_code;
             if (succ == 0)
             {
                 return false;

@@ -7,8 +7,8 @@ using TeldeNix.Utilities;
 
 namespace TeldeNix.VoyageDistance.Controls {
     /// <summary>
-    /// Holds one port of a voyage together with the figures of the leg that reaches it. -1 marks a
-    /// numeric value that is not set and DateTime.MinValue marks an unset time.
+    /// Holds one port of a voyage together with the figures of the leg that reaches it. decimal.MinValue
+    /// marks a numeric value that is not set and DateTime.MinValue marks an unset time.
     /// </summary>
     public  class PortData {
         private Port _port_disp;
@@ -47,16 +47,16 @@ namespace TeldeNix.VoyageDistance.Controls {
         public Port Port_disp {
             get { return _port_disp; }
             // Assigning null does not store null. It swaps in a new empty Port and resets every
-            // leg figure to its unset marker, -1 or MinValue. PortType and Points are kept.
+            // leg figure to its unset marker, MinValue. PortType and Points are kept.
             set {
                 if (value == null) {
                     this._port_disp = new Port();
-                    this.Distance = -1;
-                    this.Weather = -1;
-                    this.Speed = -1;
-                    this.SeaDays = -1;
-                    this.PortDays = -1;
-                    this.PortCharge = -1;
+                    this.Distance = decimal.MinValue;
+                    this.Weather = decimal.MinValue;
+                    this.Speed = decimal.MinValue;
+                    this.SeaDays = decimal.MinValue;
+                    this.PortDays = decimal.MinValue;
+                    this.PortCharge = decimal.MinValue;
                     this.Arrival = DateTime.MinValue;
                     this.Departure = DateTime.MinValue;
                     return;
@@ -160,24 +160,24 @@ namespace TeldeNix.VoyageDistance.Controls {
 
         #region ctor
         public PortData() {
-            this._distance = -1;
-            _weather = -1;
-            this._speed = -1;
-            this._seaDays = -1;
-            this._portDays = -1;
-            this._portCharge = -1;
+            this._distance = decimal.MinValue;
+            _weather = decimal.MinValue;
+            this._speed = decimal.MinValue;
+            this._seaDays = decimal.MinValue;
+            this._portDays = decimal.MinValue;
+            this._portCharge = decimal.MinValue;
             this._arrival = DateTime.MinValue;
             this._departure = DateTime.MinValue;
 
             this._port_disp = new Port();
         }
         public PortData(string id) {
-            this._distance = -1;
-            _weather = -1;
-            this._speed = -1;
-            this._seaDays = -1;
-            this._portDays = -1;
-            this._portCharge = -1;
+            this._distance = decimal.MinValue;
+            _weather = decimal.MinValue;
+            this._speed = decimal.MinValue;
+            this._seaDays = decimal.MinValue;
+            this._portDays = decimal.MinValue;
+            this._portCharge = decimal.MinValue;
             this._arrival = DateTime.MinValue;
             this._departure = DateTime.MinValue;
 

@@ -40,7 +40,7 @@ namespace TeldeNix.VoyageDistance.Controls
             this.textBox = new TextBox();
             this.pictureBox = new PictureBox();
             this.noButton = new Button();
-            this.pictureBox.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox)).BeginInit();
             base.SuspendLayout();
             this.okButton.BackgroundImage = Properties.Resources.button1;
             manager.ApplyResources(this.okButton, "okButton");
@@ -80,7 +80,7 @@ namespace TeldeNix.VoyageDistance.Controls
             base.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             base.MaximizeBox = false;
             base.Name = "ShortTipDlg";
-            this.pictureBox.EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox)).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }

@@ -419,13 +419,13 @@ namespace TeldeNix.VoyageDistance.Controls
             // its speed from the active route further down.
             if (this.ShipStatus == SHIPSTATUS.NotStart)
             {
-                this.Speed = Head.Speed;
+                this.Speed = (double)Head.Speed;
                 this.Progress = 0;
             }
             else if (this.ShipStatus == SHIPSTATUS.End)
             {
                 ReservePoints.Add(new PointF((float)Tail.ToPort.X, (float)Tail.ToPort.Y));
-                this.Speed = Tail.Speed;
+                this.Speed = (double)Tail.Speed;
                 this.Progress = 1;
             }
 
@@ -492,7 +492,7 @@ namespace TeldeNix.VoyageDistance.Controls
                             continue;
                         }
 
-                        this.Speed = r.Speed;
+                        this.Speed = (double)r.Speed;
 
                         // Elapsed time over scheduled time, in hours. For example, 6 h into a 24 h
                         // route gives 0.25, and a 120 nm route then gives pass_dis = 30 nm.

@@ -165,10 +165,10 @@ namespace TeldeNix.VoyageDistance.Controls
         }
 
 		//已有航次是否有内容
-		public enum VoyageFileType { EMTPY, NOTEMPTY, UNKNOWN };
+		public enum VoyageFileType { EMPTY, NOTEMPTY, UNKNOWN };
 		/// <summary>
 		/// Returns NOTEMPTY only if the leg with seq 1 under /voyage can be read. Any exception,
-		/// from a missing, unreadable or leg-less file alike, yields EMTPY, so UNKNOWN is never
+		/// from a missing, unreadable or leg-less file alike, yields EMPTY, so UNKNOWN is never
 		/// returned from here.
 		/// </summary>
 		public VoyageFileType GetVoyageFileType(string filepath)
@@ -183,7 +183,7 @@ namespace TeldeNix.VoyageDistance.Controls
 			}
 			catch (Exception)
 			{
-				vt = VoyageFileType.EMTPY;
+				vt = VoyageFileType.EMPTY;
 			}
 			return vt;
 		}

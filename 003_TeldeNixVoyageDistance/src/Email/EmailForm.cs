@@ -108,7 +108,7 @@ namespace TeldeNix.VoyageDistance.Email
             string str = account.Substring(account.IndexOf("@") + 1);
             if (!string.IsNullOrEmpty(str))
             {
-                string filename = Path.Combine(SystemConfigure.Instance().SystemPath, "conf\\SERVER.INI");
+                string filename = Path.Combine(SystemConfigure.Instance().SystemPath, "conf", "SERVER.INI");
                 if (File.Exists(filename))
                 {
                     string serverName;
@@ -269,8 +269,8 @@ namespace TeldeNix.VoyageDistance.Email
             this.label_subject = new Label();
             this.label_to = new Label();
             this.label_attachment = new Label();
-            this.pictureBox2.BeginInit();
-            this.pictureBox1.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             base.SuspendLayout();
             this.imageList1.ImageStream = (ImageListStreamer)manager.GetObject("imageList1.ImageStream");
             this.imageList1.TransparentColor = Color.Transparent;
@@ -353,8 +353,8 @@ namespace TeldeNix.VoyageDistance.Email
             base.MaximizeBox = false;
             base.MinimizeBox = false;
             base.Name = "EmailForm";
-            this.pictureBox2.EndInit();
-            this.pictureBox1.EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }

@@ -66,7 +66,7 @@ namespace TeldeNix.VoyageDistance.Email
             if (string.IsNullOrEmpty(mailaddress))
                 return;
 
-            string path = Path.Combine(SystemConfigure.Instance().SystemPath, "conf\\SERVER.INI");
+            string path = Path.Combine(SystemConfigure.Instance().SystemPath, "conf", "SERVER.INI");
 
             if (File.Exists(path))
             {

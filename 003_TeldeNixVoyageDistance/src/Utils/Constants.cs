@@ -79,9 +79,9 @@ namespace TeldeNix.VoyageDistance.Utils
         /// These paths are relative, so they resolve against the process's current directory, not
         /// the executable's folder.
         /// </summary>
-        public static string WORKSPACESFILE_PATH = @"conf\workspaces.xml";
-        public static string PORTALIASFILE_PATH = @"conf\alias";
-        public static string PORTSFILE_PATH = @"conf\ports";
+        public static string WORKSPACESFILE_PATH = System.IO.Path.Combine("conf", "workspaces.xml");
+        public static string PORTALIASFILE_PATH = System.IO.Path.Combine("conf", "alias");
+        public static string PORTSFILE_PATH = System.IO.Path.Combine("conf", "ports");
         public static string CONF_PATH = @"conf";
 
         //update file & release file.

@@ -218,7 +218,7 @@ namespace TeldeNix.VoyageDistance.WebService
             try
             {
                 // Second phase: binds the Voyage SOAP client to the service URL just received.
-                wsProxy.Init(new Voyage(), sysConf.VDServicesXsdlUrl, sysConf.VDserviceUrl, sysConf.Proxy);
+                wsProxy.Init(new VDWebService1.Voyage(), sysConf.VDServicesXsdlUrl, sysConf.VDserviceUrl, sysConf.Proxy);
             }
             catch (WebException webex)
             {

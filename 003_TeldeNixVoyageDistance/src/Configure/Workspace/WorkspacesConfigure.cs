@@ -123,7 +123,7 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
         private string GetWorkspaceFileName(string path)
         {
             // For example, C:\ws becomes C:\ws\workspace.xml.
-            return (path + @"\workspace.xml");
+            return Path.Combine(path, "workspace.xml");
         }
 
         /// <summary>
