@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using TeldeNix.VoyageDistance.Configure.Systems;
+using TeldeNix.VoyageDistance.Utils;
+
+// The program's configuration and dialogs are singletons: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TeldeNix.Tests
+{
+    /// <summary>
+    /// The program as Program.Main sets it up, in the tests' output folder, where the build puts
+    /// its conf, maps and the other files it ships.
+    /// </summary>
+    static class TestProgram
+    {
+        public static int ServicePort;
+        public static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
+        private static bool _loaded;
+        private static Process _service;
+
+        public static SystemConfigure Load()
+        {
+            SystemConfigure conf = SystemConfigure.Instance();
+            if (!_loaded)
+            {
+                _loaded = true;
+                Environment.CurrentDirectory = Folder;
+                conf.SystemPath = Folder;
+                conf.LoadConfigure();
+                conf.ResConf.LoadConfigure(Constants.VD_RES);
+            }
+            return conf;
+        }
+
+        /// <summary>
+        /// Starts the voyage service stand-in once for the run and points the program at it.
+        /// </summary>
+        public static SystemConfigure StartService()
+        {
+            SystemConfigure conf = Load();
+            if (_service == null)
+            {
+                System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                ServicePort = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+                ProcessStartInfo info = new ProcessStartInfo("mono", "VoyageService.exe " + ServicePort);
+                info.WorkingDirectory = Folder;
+                info.UseShellExecute = false;
+                info.RedirectStandardOutput = true;
+                _service = Process.Start(info);
+                AppDomain.CurrentDomain.DomainUnload += delegate { _service.Kill(); };
+                AppDomain.CurrentDomain.ProcessExit += delegate { _service.Kill(); };
+                _service.StandardOutput.ReadLine();
+            }
+            conf.ServicesUrl = string.Format("http://127.0.0.1:{0}/", ServicePort);
+            return conf;
+        }
+    }
+
+    /// <summary>
+    /// Answers each modal dialog that opens while it lives with the given result, and keeps the
+    /// texts it showed.
+    /// </summary>
+    sealed class Answer : IDisposable
+    {
+        private readonly Timer _timer = new Timer();
+        public readonly List<string> Seen = new List<string>();
+
+        public Answer(DialogResult result)
+        {
+            _timer.Interval = 100;
+            _timer.Tick += delegate
+            {
+                foreach (Form form in new List<Form>(Forms()))
+                {
+                    if (form.Modal)
+                    {
+                        Seen.Add(Texts(form));
+                        form.DialogResult = result;
+                    }
+                }
+            };
+            _timer.Start();
+        }
+
+        private static IEnumerable<Form> Forms()
+        {
+            foreach (Form form in Application.OpenForms)
+                yield return form;
+        }
+
+        private static string Texts(Control control)
+        {
+            string text = control.Text;
+            foreach (Control child in control.Controls)
+                text += " " + Texts(child);
+            return text;
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+}
