@@ -46,6 +46,7 @@ namespace TeldeNix.VoyageDistance.Controls
             // 
             this._baltictreeViewAdv.BackColor = System.Drawing.Color.White;
             this._baltictreeViewAdv.Cursor = System.Windows.Forms.Cursors.Default;
+            this._baltictreeViewAdv.Dock = System.Windows.Forms.DockStyle.Fill;
             this._baltictreeViewAdv.DragDropMarkColor = System.Drawing.Color.Black;
             this._baltictreeViewAdv.FillUnEditableWithColor = false;
             this._baltictreeViewAdv.GridLineColor = System.Drawing.SystemColors.ControlDark;

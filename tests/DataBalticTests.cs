@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TeldeNix.VoyageDistance;
+using TeldeNix.VoyageDistance.Configure.Port;
+using TeldeNix.VoyageDistance.Configure.Systems;
+using TeldeNix.VoyageDistance.Controls;
+using TeldeNix.VoyageDistance.Gis;
+using TeldeNix.VoyageDistance.WebService;
+using Xunit;
+
+namespace TeldeNix.Tests
+{
+    /// <summary>
+    /// The start with the shipped data (conf, workspace, baltic, system.xml), the Baltic compare
+    /// and the port alias finder, through the main window.
+    /// </summary>
+    public class DataBalticTests : IDisposable
+    {
+        private readonly MainForm _main;
+        private readonly List<string> _startDialogs;
+
+        public DataBalticTests()
+        {
+            TestProgram.Load();
+            _main = new MainForm();
+            using (Answer a = new Answer(DialogResult.OK))
+            {
+                _main.Show();
+                Pump(() => false, 1000);
+                _startDialogs = a.Seen;
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != _main).ToList())
+                form.Close();
+            _main.Dispose();
+        }
+
+        [Fact]
+        public void Start_WithShippedData_LoadsPortsAliasesDefaultWorkspaceAndMap()
+        {
+            Assert.Equal(61, PortConfigure.Instance().GetPort(Port.PORTTYPE.PORT).Length);
+            Assert.Equal(47, PortConfigure.Instance().GetPort(Port.PORTTYPE.RP).Length);
+            Assert.Equal("NLRTM", PortAliasConfigure.Instance().GetPortIdByName("Europoort"));
+            Assert.DoesNotContain(_startDialogs, s => s.Contains("Open Workspace"));
+            Assert.Equal(System.IO.Path.Combine(TestProgram.Folder, "workspace"), _main.Workspace.CurrWorkSpacePath);
+            Assert.Equal(new[] { "Voyages" }, _main.Workspace.GetCategories());
+            string[] layers = _main.Map.MapImage.Map.Layers.Select(l => l.LayerName).ToArray();
+            Assert.Subset(new HashSet<string>(layers), new HashSet<string> { "World", "Countries", "Rivers", "PointsLoactionLayer" });
+            Assert.True(_main.Map.MapImage.Visible);
+        }
+
+        [Fact]
+        public void PlanCompare_PlannedVoyageAgainstShippedBalticRoute_GivesRatio()
+        {
+            SystemConfigure conf = TestProgram.StartService();
+            WSRequestProxy.Instance().Init();
+            conf.IsLogin = true;
+            conf.Session_id = "test-session";
+            _main.Plan.InsertRow("NLRTM");
+            ((PortRow)_main.Plan.Model.GetRow(1)).Id = "USNYC";
+            _main.Plan.getDistanceButton_Click();
+            decimal distance = _main.Plan.Model.ResDistance;
+            Assert.True(distance > 3000);
+
+            string[] seen = WithModal(() => Click(_main.Plan, "compareButton"), delegate(BalticCompareDlg dlg)
+            {
+                Tick(Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), "TC2 Rotterdam-New York");
+                Find<TextBox>(dlg, "_currdwtBox").Text = "74000";
+                Click(dlg, "_compareButton");
+            }, "_balDistextBox", "_currDistancetextBox", "label1");
+            Assert.Equal(new[] { "3287.64", distance.ToString("F2"), (distance / 3287.64m * 2).ToString("N2") }, seen);
+        }
+
+        [Theory]
+        [InlineData(null, "3500", "40000", "BALTIC_NULL")]
+        [InlineData("TC2 Rotterdam-New York", "3500", "", "BALTIC_NULL")]
+        [InlineData("TC2 Rotterdam-New York", "3500", "4O000", "BALTIC_ILLEGAL")]
+        public void VoyageTableCompare_MissingOrIllegalValues_AreRefused(string route, string distance, string dwt, string refusal)
+        {
+            TabPage voyageTab = (TabPage)_main.Info.Parent;
+            ((TabControl)voyageTab.Parent).SelectedTab = voyageTab;
+            Click(_main.Info, "compareButton");
+            BalticCompareDlg dlg = Application.OpenForms.OfType<BalticCompareDlg>().Single();
+            if (route != null)
+                Tick(Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), route);
+            Find<TextBox>(dlg, "_currDistancetextBox").Text = distance;
+            Find<TextBox>(dlg, "_currdwtBox").Text = dwt;
+            Click(dlg, "_compareButton");
+            Assert.Equal(SystemConfigure.Instance().ResConf.GetString(refusal), Find<Label>(dlg, "label2").Text);
+            Assert.Equal("", Find<Label>(dlg, "label1").Text);
+        }
+
+        [Fact]
+        public void BalticTab_TickedRoute_IsShownOnTheMapAndClearedWhenUnticked()
+        {
+            object balticVoyage = typeof(MapControl).GetField("_balticVoyage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_main.Map);
+            Func<int> ports = () => (int)balticVoyage.GetType().GetMethod("GetPortsCount").Invoke(balticVoyage, null);
+            BaticTreeViewControl tree = Find<BaticTreeViewControl>(_main.Baltic, "baticTreeViewControl");
+
+            Tick(tree, "TD2 Jebel Ali-Singapore");
+            Pump(() => ports() == 2, 5000);
+            Assert.Equal(2, ports());
+            Assert.Contains("270,000 mt", Find<TextBox>(_main.Baltic, "textBox1").Text);
+
+            Node(tree, "TD2 Jebel Ali-Singapore").CheckState = CheckState.Unchecked;
+            Pump(() => ports() == 0, 5000);
+            Assert.Equal(0, ports());
+        }
+
+        [Theory]
+        [InlineData("Europoort", new[] { "Rotterdam *", "Europoort", "鹿特丹" }, "NLRTM")]
+        [InlineData("Atlantis", new string[0], "")]
+        public void AliasFinder_FindsPortByAnyNameAndInsertsItIntoThePlan(string name, string[] names, string inserted)
+        {
+            _main.Plan.FindAliasPort();
+            AliasFindDlg dlg = AliasFindDlg.Instance();
+            Find<ComboBox>(dlg, "portComboBox").Text = name;
+            Click(dlg, "findButton");
+            Assert.Equal(names, Find<ListBox>(dlg, "aliasListBox").Items.Cast<string>().ToArray());
+            Click(dlg, "insertButton");
+            Assert.Equal(inserted, ((PortRow)_main.Plan.Model.GetRow(0)).Id);
+        }
+
+        private static void Pump(Func<bool> done, int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static void Click(Control parent, string button)
+        {
+            Find<Button>(parent, button).PerformClick();
+        }
+
+        private static WorkspaceBaseNode Node(BaticTreeViewControl tree, string name)
+        {
+            return tree.TreeView.Root.Children.Select(n => (WorkspaceBaseNode)n.Tag).Single(n => n.Name == name);
+        }
+
+        private static void Tick(BaticTreeViewControl tree, string name)
+        {
+            Node(tree, name).CheckState = CheckState.Checked;
+        }
+
+        /// <summary>
+        /// Opens a modal T with open, drives it once it shows and returns the texts of the named
+        /// controls, then closes it.
+        /// </summary>
+        private static string[] WithModal<T>(Action open, Action<T> drive, params string[] read) where T : Form
+        {
+            string[] texts = null;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal && f.Visible);
+                    if (form == null)
+                        return;
+                    timer.Stop();
+                    drive(form);
+                    texts = read.Select(n => form.Controls.Find(n, true).Single().Text).ToArray();
+                    form.DialogResult = DialogResult.Cancel;
+                };
+                timer.Start();
+                open();
+            }
+            return texts;
+        }
+    }
+}
