@@ -36,9 +36,10 @@ namespace TeldeNix.Tests
 
         public void Dispose()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != _main).ToList())
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f is AliasFindDlg || f is BalticCompareDlg).ToList())
                 form.Close();
             _main.Dispose();
+            SystemConfigure.Instance().IsLogin = false;
         }
 
         [Fact]
@@ -53,6 +54,7 @@ namespace TeldeNix.Tests
             string[] layers = _main.Map.MapImage.Map.Layers.Select(l => l.LayerName).ToArray();
             Assert.Subset(new HashSet<string>(layers), new HashSet<string> { "World", "Countries", "Rivers", "PointsLoactionLayer" });
             Assert.True(_main.Map.MapImage.Visible);
+            Assert.Equal(61, MapPorts("_portsLocation")());
         }
 
         [Fact]
@@ -99,8 +101,7 @@ namespace TeldeNix.Tests
         [Fact]
         public void BalticTab_TickedRoute_IsShownOnTheMapAndClearedWhenUnticked()
         {
-            object balticVoyage = typeof(MapControl).GetField("_balticVoyage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_main.Map);
-            Func<int> ports = () => (int)balticVoyage.GetType().GetMethod("GetPortsCount").Invoke(balticVoyage, null);
+            Func<int> ports = MapPorts("_balticVoyage");
             BaticTreeViewControl tree = Find<BaticTreeViewControl>(_main.Baltic, "baticTreeViewControl");
 
             Tick(tree, "TD2 Jebel Ali-Singapore");
@@ -125,6 +126,15 @@ namespace TeldeNix.Tests
             Assert.Equal(names, Find<ListBox>(dlg, "aliasListBox").Items.Cast<string>().ToArray());
             Click(dlg, "insertButton");
             Assert.Equal(inserted, ((PortRow)_main.Plan.Model.GetRow(0)).Id);
+        }
+
+        /// <summary>
+        /// The number of ports the map's voyage layer set of that name holds.
+        /// </summary>
+        private Func<int> MapPorts(string field)
+        {
+            BaseVoyage voyage = (BaseVoyage)typeof(MapControl).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_main.Map);
+            return voyage.GetPortsCount;
         }
 
         private static void Pump(Func<bool> done, int ms)
