@@ -101,7 +101,8 @@ namespace TeldeNix.VoyageDistance
             Controls.Add(statusStrip);
             MainMenuStrip = menuStrip;
             ResumeLayout(true);
-            centreSplit.SplitterDistance = Math.Max(0, centreSplit.Height - Constants.PLANVOYAGE_HEIGHT);
+            centreSplit.SplitterDistance = Math.Max(0, centreSplit.Height - Constants.PLANVOYAGE_HEIGHT
+                - (bottomTabs.Height - bottomTabs.DisplayRectangle.Height));
         }
 
         private void AddTab(Control control, string text)
@@ -122,7 +123,6 @@ namespace TeldeNix.VoyageDistance
         private ToolStripButton Button(string text, Image image, EventHandler click)
         {
             ToolStripButton button = new ToolStripButton(text, image, click);
-            button.DisplayStyle = ToolStripItemDisplayStyle.Image;
             toolStrip.Items.Add(button);
             return button;
         }
