@@ -89,6 +89,7 @@ namespace TeldeNix.VoyageDistance
 			}
 			prtImage = Draw(map,tablename,disUnit,timeUnit,columnHeaders,tableData,childCount);
 			prtDocument.PrintPage +=new PrintPageEventHandler(Document_PrintPage);
+			prtDocument.PrintController = new StandardPrintController();//Mono's preview leaves its own controller on the document
 			try 
 			{
 				PrintDialog PD=new PrintDialog();
@@ -152,6 +153,7 @@ namespace TeldeNix.VoyageDistance
 			}
 			prtImage = Draw(map,tablename,disUnit,timeUnit,columnHeaders,tableData,childCount);
 			prtDocument.PrintPage+=new PrintPageEventHandler(Document_PrintPage);
+			prtDocument.PrintController = new StandardPrintController();//Mono's preview would print for real through a print dialog's controller
 			try
 			{
 				PrintPreviewDialog PPD=new PrintPreviewDialog();

@@ -13,8 +13,7 @@ namespace TeldeNix.VoyageDistance.Email
     using System.Windows.Forms;
 
     /// <summary>
-    /// Uses the shared EMail instance. Its attachment list is only ever added to here, so entries
-    /// carry over between forms.
+    /// Uses the shared EMail instance; each new form starts its attachment list afresh.
     /// </summary>
     public class EmailForm : Form
     {
@@ -59,7 +58,8 @@ namespace TeldeNix.VoyageDistance.Email
                 this.textBox_body.Text = body + "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n===============================" +
                     "\r\n============Created by Voyage Distance";
             }
-            if (attachment != null)
+            this.email.attachment.Clear();
+            if (!string.IsNullOrEmpty(attachment))
             {
                 this.email.attachment.Add(attachment);
                 // The box shows only the file name, while the list keeps the full path.

@@ -78,8 +78,8 @@ namespace TeldeNix.VoyageDistance.Email
                 if (content.Contains(mailaddress))
                     return;
             }
-            // Example line: "example.com<p>smtp.example.com<s><pt>465<ssl>1".
-            string serverinfo = mailaddress + "<p>" + smtp + "<s><pt>" + port + "<ssl>" + ssl;
+            // Example line: "example.com<s>smtp.example.com<pt>465<ssl>1", as EmailForm.GetServer reads it.
+            string serverinfo = mailaddress + "<s>" + smtp + "<pt>" + port + "<ssl>" + ssl;
             // Opened for append; the file is created if it is missing.
             StreamWriter sw2 = new StreamWriter(path, true);
             sw2.WriteLine(serverinfo);  

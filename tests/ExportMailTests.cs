@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Aga.Controls.Tree;
+using TeldeNix.Utilities;
+using TeldeNix.VoyageDistance;
+using TeldeNix.VoyageDistance.Configure.Systems;
+using TeldeNix.VoyageDistance.Configure.Workspace;
+using TeldeNix.VoyageDistance.Controls;
+using TeldeNix.VoyageDistance.Email;
+using Xunit;
+
+namespace TeldeNix.Tests
+{
+    /// <summary>
+    /// Export, print and e-mail of a workspace voyage, through the main window's File menu joins.
+    /// </summary>
+    public class ExportMailTests : IDisposable
+    {
+        private const string Voyage = "Shanghai-Singapore";
+        private const string Leg = "fromId=\"CNSHA\" fromName=\"Shanghai\" fromLoc=\"31❋14'0&quot;N,121❋29'0&quot;E\" " +
+            "fromEta=\"2024-01-01 08:00\" fromEtd=\"2024-01-02 08:00\" portDays=\"1.00\" toId=\"SGSIN\" toName=\"Singapore\" " +
+            "toLoc=\"1❋16'0&quot;N,103❋50'0&quot;E\" toEta=\"2024-01-08 08:00\" distance=\"2200.00\" speed=\"14.00\" " +
+            "weather=\"5.00\" seaDays=\"6.00\" totalDistance=\"2200.00\"";
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "tn-export-" + Guid.NewGuid().ToString("N"));
+        private readonly SystemConfigure _conf = TestProgram.Load();
+        private readonly MainForm _form;
+
+        public ExportMailTests()
+        {
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(Path.Combine(_dir, "workspace.xml"),
+                "<workspace text=\"Tests\"><category text=\"Asia\"/><voyage text=\"" + Voyage + ".voy\"/></workspace>");
+            File.WriteAllText(Path.Combine(_dir, Voyage + ".voy"), "<voyage><leg seq=\"1\" " + Leg + "><route seq=\"1\" " + Leg +
+                " points=\"121.5,31.2|114,20|103.8,1.3\"/></leg></voyage>");
+            WorkspaceConfigure.Instance().reloadConfigure(Path.Combine(_dir, "workspace.xml"));
+            _form = new MainForm();
+            _form.Workspace.SetModel();
+        }
+
+        public void Dispose()
+        {
+            _form.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private void SelectVoyage(bool category = false)
+        {
+            TreeViewAdv tree = _form.Workspace.Controls.OfType<TreeViewAdv>().Single();
+            tree.SelectedNode = tree.Root.Children.Single(n => (n.Tag is CategoryNode) == category);
+        }
+
+        private static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void ExportToJpg_DrawsTheMapAndTableOnOnePage()
+        {
+            SelectVoyage();
+            string file = Path.Combine(_dir, Voyage + ".jpg");
+            using (Dialogs dialogs = new Dialogs { SaveAs = file })
+            {
+                _form.Workspace.ExportJpg();
+                Assert.Contains("The voyage has been exported.", dialogs.Seen.Last());
+            }
+            using (Image jpg = Image.FromFile(file))
+            {
+                Assert.Equal(new Size(VoyageDocument.Instance().Width, VoyageDocument.Instance().Height), jpg.Size);
+            }
+        }
+
+        [Fact]
+        public void ExportToCsv_WritesTheLegAndRouteRowsInTheChosenUnits()
+        {
+            SelectVoyage();
+            string file = Path.Combine(_dir, Voyage + ".csv");
+            _conf.UnitLong = UnitUtil.UNIT_LONG.KM;
+            try
+            {
+                using (new Dialogs { SaveAs = file })
+                {
+                    _form.Workspace.ExportCsv();
+                }
+            }
+            finally
+            {
+                _conf.UnitLong = UnitUtil.UNIT_LONG.NM;
+            }
+            string[] lines = File.ReadAllLines(file, Encoding.GetEncoding("gb2312"));
+            Assert.Equal(new[] { Voyage, "KM  H" }, lines.Take(2));
+            Assert.StartsWith("From,From ETA,Port Days,", lines[2]);
+            Assert.StartsWith("\"Shanghai\",", lines[3]);
+            Assert.EndsWith("\"4,074\",\"5.0%\",\"14.00\",\"6.00\",\"4,074.40\",", lines[3]);
+            Assert.Equal(lines[3], lines[4]);
+        }
+
+        [Fact]
+        public void PrintPreview_RendersTheVoyagePage()
+        {
+            SelectVoyage();
+            Bitmap shown = null;
+            using (new Dialogs { Handle = form => (shown = Render(form.Controls.OfType<PrintPreviewControl>().Single())) == null })
+            {
+                _form.Workspace.OnVoyagePrintPrivew();
+            }
+            // a white page on the control's grey, with the map's green sea on it
+            Assert.True(Count(shown, c => c.R > 250 && c.G > 250 && c.B > 250) > 1000);
+            Assert.True(Count(shown, c => c.G > 200 && c.R < 180 && c.B < 180) > 500);
+        }
+
+        [Fact]
+        public void Print_SendsThePageToTheDefaultQueueAsPdf()
+        {
+            SelectVoyage();
+            DirectoryInfo pdfs = new DirectoryInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF"));
+            Func<FileInfo[]> printed = () => pdfs.Exists ? pdfs.GetFiles("*.pdf") : new FileInfo[0];
+            string[] before = printed().Select(f => f.Name).ToArray();
+            using (new Answer(DialogResult.OK))
+            {
+                _form.Workspace.OnVoyagePrint();
+            }
+            Func<bool> arrived = () => printed().Any(f => !before.Contains(f.Name) && f.Length > 1000);
+            for (Stopwatch wait = Stopwatch.StartNew(); !arrived() && wait.Elapsed.TotalSeconds < 30; pdfs.Refresh())
+                System.Threading.Thread.Sleep(200);
+            Assert.True(arrived());
+        }
+
+        [Fact]
+        public void SendByEmail_DeliversTheVoyageJpgThenTheFeedbackWithoutIt()
+        {
+            SelectVoyage();
+            ProcessStartInfo info = new ProcessStartInfo("/usr/bin/python3", "-u -m aiosmtpd -n -l 127.0.0.1:8025");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            StringBuilder received = new StringBuilder();
+            using (Process smtp = Process.Start(info))
+            using (Dialogs answer = new Dialogs())
+            {
+                smtp.OutputDataReceived += delegate(object s, DataReceivedEventArgs e) { lock (received) received.AppendLine(e.Data); };
+                smtp.BeginOutputReadLine();
+                try
+                {
+                    for (Stopwatch up = Stopwatch.StartNew(); up.Elapsed.TotalSeconds < 10; System.Threading.Thread.Sleep(100))
+                    {
+                        try { new System.Net.Sockets.TcpClient("127.0.0.1", 8025).Close(); break; }
+                        catch (System.Net.Sockets.SocketException) { }
+                    }
+                    _form.Workspace.OnVoyageSendEMail();
+                    Send(answer, "captain@localhost.localdomain", 1);
+                    MainForm.SendMail("support@localhost.localdomain", "FeedBack", "a note", "");
+                    Send(answer, null, 2);
+                }
+                finally
+                {
+                    if (!smtp.HasExited)
+                        smtp.Kill();
+                }
+            }
+            string[] mails = received.ToString().Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None);
+            Assert.Equal(3, mails.Length);
+            Assert.Contains("To: captain@localhost.localdomain", mails[1]);
+            Assert.Contains("content-disposition: attachment; filename=" + Voyage + ".jpg", mails[1]);
+            Assert.Contains("To: support@localhost.localdomain", mails[2]);
+            Assert.DoesNotContain("attachment", mails[2]);
+        }
+
+        /// <summary>
+        /// Fills the newest mail form's sender (and recipient) and presses Send; waits for the
+        /// success message.
+        /// </summary>
+        private static void Send(Dialogs answer, string to, int sent)
+        {
+            EmailForm mail = Application.OpenForms.OfType<EmailForm>().Last();
+            if (to != null)
+                Find<TextBox>(mail, "textBox_to").Text = to;
+            TextBox account = Find<TextBox>(mail, "textBox_account");
+            account.Text = "me@localhost.localdomain";
+            Leave(account);
+            Find<Button>(mail, "buttonSend").PerformClick();
+            Stopwatch wait = Stopwatch.StartNew();
+            while (answer.Seen.Count(s => s.Contains("Send Email Successfully")) < sent && wait.Elapsed.TotalSeconds < 30)
+                Application.DoEvents();
+            Assert.Equal(sent, answer.Seen.Count(s => s.Contains("Send Email Successfully")));
+            mail.Close();
+        }
+
+        private static void Leave(Control control)
+        {
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        [Theory]
+        [InlineData("2525", "127.0.0.1", 2525)]
+        [InlineData("25x", null, 0)]
+        public void MailSetting_SavedForTheSendersDomain_IsReadBackByTheMailForm(string port, string server, int readPort)
+        {
+            string ini = Path.Combine(_conf.SystemPath, "conf", "SERVER.INI");
+            string shipped = File.ReadAllText(ini);
+            EMail email = EMail.Instance();
+            try
+            {
+                using (EmailForm first = new EmailForm("", "", "", ""))
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    first.Show();
+                    Find<TextBox>(first, "textBox_account").Text = "me@saved.test";
+                    Leave(Find<TextBox>(first, "textBox_account"));
+                    bool filled = false;
+                    dialogs.Handle = delegate(Form form)
+                    {
+                        if (!(form is MailSettingForm) || filled)
+                            return false;
+                        filled = true;
+                        Find<TextBox>(form, "textBox_smtp").Text = "127.0.0.1";
+                        Find<TextBox>(form, "textBox_port").Text = port;
+                        Find<CheckBox>(form, "checkBox_ssl").Checked = true;
+                        form.BeginInvoke((MethodInvoker)Find<Button>(form, "OKbtn").PerformClick);
+                        return true;
+                    };
+                    Find<Button>(first, "buttonSettings").PerformClick();
+                    Assert.Equal(server == null, dialogs.Seen.Any(s => s.Contains("Port format error!")));
+                }
+                email.server = null;
+                email.port = 0;
+                email.ssl = false;
+                using (EmailForm second = new EmailForm("", "", "", ""))
+                {
+                    second.Show();
+                    Find<TextBox>(second, "textBox_account").Text = "you@saved.test";
+                    Leave(Find<TextBox>(second, "textBox_account"));
+                }
+                Assert.Equal(server, email.server);
+                Assert.Equal(readPort, email.port);
+                Assert.Equal(server != null, email.ssl);
+            }
+            finally
+            {
+                File.WriteAllText(ini, shipped);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Export_WithNoVoyageSelected_OnlySaysSo(bool category)
+        {
+            if (category)
+                SelectVoyage(true);
+            using (Dialogs answer = new Dialogs())
+            {
+                _form.Workspace.ExportJpg();
+                Assert.Contains(category ? "Only voyage can be export!" : "No voyage selected to export!", Assert.Single(answer.Seen));
+            }
+        }
+
+        private static Bitmap Render(Control control)
+        {
+            Bitmap bitmap = new Bitmap(control.Width, control.Height);
+            control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+            return bitmap;
+        }
+
+        private static int Count(Bitmap bitmap, Func<Color, bool> match)
+        {
+            int count = 0;
+            for (int x = 0; x < bitmap.Width; x++)
+                for (int y = 0; y < bitmap.Height; y++)
+                    if (match(bitmap.GetPixel(x, y)))
+                        count++;
+            return count;
+        }
+    }
+
+    /// <summary>
+    /// Answers the modal dialogs opened meanwhile: a file dialog gets SaveAs typed into its name
+    /// box before its own OK button; any other goes to Handle and, unless that took it, is closed
+    /// with OK. Keeps the texts it saw.
+    /// </summary>
+    sealed class Dialogs : IDisposable
+    {
+        private readonly Timer _timer = new Timer();
+        public readonly List<string> Seen = new List<string>();
+        public string SaveAs;
+        public Func<Form, bool> Handle = delegate { return false; };
+
+        public Dialogs()
+        {
+            _timer.Interval = 200;
+            _timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (!form.Modal || form.DialogResult != DialogResult.None)
+                        continue;
+                    Seen.Add(Texts(form));
+                    ComboBox name = SaveAs == null ? null : All(form).OfType<ComboBox>()
+                        .FirstOrDefault(c => c.Text == Path.GetFileNameWithoutExtension(SaveAs));
+                    if (name != null)
+                    {
+                        name.Text = SaveAs;
+                        form.AcceptButton.PerformClick();
+                        continue;
+                    }
+                    if (!Handle(form))
+                        form.DialogResult = DialogResult.OK;
+                }
+            };
+            _timer.Start();
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                    yield return inner;
+            }
+        }
+
+        private static string Texts(Control control)
+        {
+            // Mono's message box draws its text itself
+            FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return control.Text + " " + (message == null ? null : message.GetValue(control)) + " " + string.Join(" ", All(control).Select(c => c.Text));
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+}
