@@ -34,6 +34,9 @@ namespace TeldeNix.Tests
                 conf.LoadConfigure();
                 conf.ResConf.LoadConfigure(Constants.VD_RES);
             }
+            // Each test starts from the shipped default workspace, whichever one an earlier test opened.
+            TeldeNix.VoyageDistance.Configure.Workspace.WorkspaceConfigure.Instance().reloadConfigure(
+                Path.Combine(Folder, "workspace", "workspace.xml"));
             return conf;
         }
 
