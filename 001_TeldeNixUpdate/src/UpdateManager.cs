@@ -75,6 +75,7 @@ namespace TeldeNix.Update
                 try
                 {
                     logger.LInfo("Load update file successfully.");
+                    Directory.CreateDirectory(bakpath);
                     foreach (ReleaseFileInfo released in releaseInfo.Files)
                     {//copy file
                         logger.LInfo("Copying Files...");

@@ -11,6 +11,7 @@ using TeldeNix.Utilities.Update;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Utils;
 using TeldeNix.VoyageDistance.Message;
+using TeldeNix.VoyageDistance.WebService;
 
 namespace TeldeNix.VoyageDistance.Controls.Update
 {
@@ -267,6 +268,12 @@ namespace TeldeNix.VoyageDistance.Controls.Update
                     if (!Directory.Exists(config.LocalPath))
                     {
                         Directory.CreateDirectory(config.LocalPath);
+                    }
+
+                    // The update address comes from the service's client_conf.cfg, read by Init.
+                    if (config.OnlineUrl == null)
+                    {
+                        WSRequestProxy.Instance().Init();
                     }
 
                     // Errors during the check are swallowed. Completion then relies on whatever
