@@ -237,8 +237,9 @@ namespace VoyageService
 
         /// <summary>
         /// The great-circle way between two points, with a point every 3 degrees of arc or less
-        /// (to 4 decimals, as reported). Longitudes run on across 180 so a way over the date line
-        /// stays in one piece.
+        /// (to 4 decimals, as reported). Longitudes stay within -180..180: a way over the date line
+        /// ends at one edge and goes on from the other at the same latitude, where the program
+        /// splits its lines (BaseVoyage.AutoLineSegment).
         /// </summary>
         public static Hop Way(Node a, Node b)
         {
@@ -250,14 +251,16 @@ namespace VoyageService
             for (int i = 0; i <= n; i++)
             {
                 double[] p = Between(a, b, (double)i / n);
-                if (i > 0)
-                {
-                    double prevLon = points[i - 1][0];
-                    while (p[0] - prevLon > 180) p[0] -= 360;
-                    while (p[0] - prevLon < -180) p[0] += 360;
-                }
                 p[0] = Math.Round(p[0], 4);
                 p[1] = Math.Round(p[1], 4);
+                double[] last = i > 0 ? points[points.Count - 1] : null;
+                if (last != null && Math.Abs(p[0] - last[0]) > 180)
+                {
+                    double edge = last[0] > 0 ? 180 : -180;
+                    double y = Math.Round(last[1] + (p[1] - last[1]) * (edge - last[0]) / (p[0] + 2 * edge - last[0]), 4);
+                    points.Add(new double[] { edge, y });
+                    points.Add(new double[] { -edge, y });
+                }
                 points.Add(p);
             }
             hop.PointSet = Format(points);
