@@ -71,7 +71,6 @@ namespace TeldeNix.VoyageDistance
 
             leftSplit.Dock = DockStyle.Fill;
             leftSplit.FixedPanel = FixedPanel.Panel1;
-            leftSplit.SplitterDistance = Constants.WORKSPACE_WIDTH;
             ws.Dock = DockStyle.Fill;
             leftSplit.Panel1.Controls.Add(ws);
 
@@ -101,6 +100,7 @@ namespace TeldeNix.VoyageDistance
             Controls.Add(statusStrip);
             MainMenuStrip = menuStrip;
             ResumeLayout(true);
+            leftSplit.SplitterDistance = Constants.WORKSPACE_WIDTH;
             centreSplit.SplitterDistance = Math.Max(0, centreSplit.Height - Constants.PLANVOYAGE_HEIGHT);
         }
 
@@ -306,7 +306,8 @@ namespace TeldeNix.VoyageDistance
 
             // the workspace tree
             ws.RenderVoyage += ws_RenderVoyage;
-            ws.RemoveVoyage += delegate(WorkspaceEventArgs e) { map.CommonVoyageRemove(e.Id); info.ClearVoyage(e.Id); };
+            ws.WorkSpaceChanged += delegate { map.CommonVoyageClear(); info.Model = null; };
+            ws.RemoveVoyage += delegate(WorkspaceEventArgs e) { map.CommonVoyageRemove(e.WorkspaceBaseNode.Id); info.ClearVoyage(e.WorkspaceBaseNode.Id); };
             ws.VoyageNameChange += delegate(WorkspaceEventArgs e)
             {
                 plan.ActiveVoyageNameChange(e.Name, e.WorkspaceBaseNode.Name);

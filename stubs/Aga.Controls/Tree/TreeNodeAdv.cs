@@ -6,7 +6,7 @@ namespace Aga.Controls.Tree
 {
     /// <summary>
     /// One row of a TreeViewAdv; Tag is the item the model yielded. Children are loaded from the
-    /// model when the node is first expanded.
+    /// model when the node is created.
     /// </summary>
     public class TreeNodeAdv
     {
