@@ -66,7 +66,7 @@ namespace TeldeNix.Tests
         {
             SelectVoyage();
             string file = Path.Combine(_dir, Voyage + ".jpg");
-            using (Dialogs dialogs = new Dialogs { SaveAs = file })
+            using (Answer dialogs = SaveAs(file))
             {
                 _form.Workspace.ExportJpg();
                 Assert.Contains("The voyage has been exported.", dialogs.Seen.Last());
@@ -85,7 +85,7 @@ namespace TeldeNix.Tests
             _conf.UnitLong = UnitUtil.UNIT_LONG.KM;
             try
             {
-                using (new Dialogs { SaveAs = file })
+                using (SaveAs(file))
                 {
                     _form.Workspace.ExportCsv();
                 }
@@ -107,7 +107,7 @@ namespace TeldeNix.Tests
         {
             SelectVoyage();
             Bitmap shown = null;
-            using (new Dialogs { Handle = form => (shown = Render(form.Controls.OfType<PrintPreviewControl>().Single())) == null })
+            using (new Answer(DialogResult.OK) { Handle = form => (shown = Render(form.Controls.OfType<PrintPreviewControl>().Single())) == null })
             {
                 _form.Workspace.OnVoyagePrintPrivew();
             }
@@ -142,7 +142,7 @@ namespace TeldeNix.Tests
             info.RedirectStandardOutput = true;
             StringBuilder received = new StringBuilder();
             using (Process smtp = Process.Start(info))
-            using (Dialogs answer = new Dialogs())
+            using (Answer answer = new Answer(DialogResult.OK))
             {
                 smtp.OutputDataReceived += delegate(object s, DataReceivedEventArgs e) { lock (received) received.AppendLine(e.Data); };
                 smtp.BeginOutputReadLine();
@@ -176,7 +176,7 @@ namespace TeldeNix.Tests
         /// Fills the newest mail form's sender (and recipient) and presses Send; waits for the
         /// success message.
         /// </summary>
-        private static void Send(Dialogs answer, string to, int sent)
+        private static void Send(Answer answer, string to, int sent)
         {
             EmailForm mail = Application.OpenForms.OfType<EmailForm>().Last();
             if (to != null)
@@ -208,7 +208,7 @@ namespace TeldeNix.Tests
             try
             {
                 using (EmailForm first = new EmailForm("", "", "", ""))
-                using (Dialogs dialogs = new Dialogs())
+                using (Answer dialogs = new Answer(DialogResult.OK))
                 {
                     first.Show();
                     Find<TextBox>(first, "textBox_account").Text = "me@saved.test";
@@ -254,11 +254,29 @@ namespace TeldeNix.Tests
         {
             if (category)
                 SelectVoyage(true);
-            using (Dialogs answer = new Dialogs())
+            using (Answer answer = new Answer(DialogResult.OK))
             {
                 _form.Workspace.ExportJpg();
                 Assert.Contains(category ? "Only voyage can be export!" : "No voyage selected to export!", Assert.Single(answer.Seen));
             }
+        }
+
+        /// <summary>
+        /// Types the file into a file dialog's name box before its OK; any other dialog gets OK.
+        /// </summary>
+        private static Answer SaveAs(string file)
+        {
+            Answer answer = new Answer(DialogResult.OK);
+            answer.Handle = form =>
+            {
+                ComboBox name = Answer.All(form).OfType<ComboBox>().FirstOrDefault(c => c.Text == Path.GetFileNameWithoutExtension(file));
+                if (name == null)
+                    return false;
+                name.Text = file;
+                form.AcceptButton.PerformClick();
+                return true;
+            };
+            return answer;
         }
 
         private static Bitmap Render(Control control)
@@ -276,66 +294,6 @@ namespace TeldeNix.Tests
                     if (match(bitmap.GetPixel(x, y)))
                         count++;
             return count;
-        }
-    }
-
-    /// <summary>
-    /// Answers the modal dialogs opened meanwhile: a file dialog gets SaveAs typed into its name
-    /// box before its own OK button; any other goes to Handle and, unless that took it, is closed
-    /// with OK. Keeps the texts it saw.
-    /// </summary>
-    sealed class Dialogs : IDisposable
-    {
-        private readonly Timer _timer = new Timer();
-        public readonly List<string> Seen = new List<string>();
-        public string SaveAs;
-        public Func<Form, bool> Handle = delegate { return false; };
-
-        public Dialogs()
-        {
-            _timer.Interval = 200;
-            _timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    if (!form.Modal || form.DialogResult != DialogResult.None)
-                        continue;
-                    Seen.Add(Texts(form));
-                    ComboBox name = SaveAs == null ? null : All(form).OfType<ComboBox>()
-                        .FirstOrDefault(c => c.Text == Path.GetFileNameWithoutExtension(SaveAs));
-                    if (name != null)
-                    {
-                        name.Text = SaveAs;
-                        form.AcceptButton.PerformClick();
-                        continue;
-                    }
-                    if (!Handle(form))
-                        form.DialogResult = DialogResult.OK;
-                }
-            };
-            _timer.Start();
-        }
-
-        private static IEnumerable<Control> All(Control control)
-        {
-            foreach (Control child in control.Controls)
-            {
-                yield return child;
-                foreach (Control inner in All(child))
-                    yield return inner;
-            }
-        }
-
-        private static string Texts(Control control)
-        {
-            // Mono's message box draws its text itself
-            FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            return control.Text + " " + (message == null ? null : message.GetValue(control)) + " " + string.Join(" ", All(control).Select(c => c.Text));
-        }
-
-        public void Dispose()
-        {
-            _timer.Dispose();
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Utils;
@@ -67,13 +68,14 @@ namespace TeldeNix.Tests
     }
 
     /// <summary>
-    /// Answers each modal dialog that opens while it lives with the given result, and keeps the
-    /// texts it showed.
+    /// Answers each modal dialog that opens while it lives: Handle may take it first, else it is
+    /// closed with the given result; keeps the texts the dialogs showed.
     /// </summary>
     sealed class Answer : IDisposable
     {
         private readonly Timer _timer = new Timer();
         public readonly List<string> Seen = new List<string>();
+        public Func<Form, bool> Handle = delegate { return false; };
 
         public Answer(DialogResult result)
         {
@@ -82,11 +84,10 @@ namespace TeldeNix.Tests
             {
                 foreach (Form form in new List<Form>(Forms()))
                 {
-                    if (form.Modal)
-                    {
-                        Seen.Add(Texts(form));
-                        form.DialogResult = result;
-                    }
+                    if (!form.Modal || form.DialogResult != DialogResult.None || Handle(form))
+                        continue;
+                    Seen.Add(Texts(form));
+                    form.DialogResult = result;
                 }
             };
             _timer.Start();
@@ -98,11 +99,23 @@ namespace TeldeNix.Tests
                 yield return form;
         }
 
+        public static IEnumerable<Control> All(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                    yield return inner;
+            }
+        }
+
         private static string Texts(Control control)
         {
-            string text = control.Text;
-            foreach (Control child in control.Controls)
-                text += " " + Texts(child);
+            // Mono's message box draws its text itself
+            FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            string text = control.Text + " " + (message == null ? null : message.GetValue(control));
+            foreach (Control child in All(control))
+                text += " " + child.Text;
             return text;
         }
 

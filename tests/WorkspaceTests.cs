@@ -37,7 +37,7 @@ namespace TeldeNix.Tests
 
         private string Switch(string folder)
         {
-            using (new Dialogs(DialogResult.No, folder))
+            using (Choose(DialogResult.No, folder))
                 Assert.True(ws.SwitchWorkspace());
             return folder;
         }
@@ -77,7 +77,7 @@ namespace TeldeNix.Tests
         private WorkspaceBaseNode Import(string file)
         {
             ws.NewCategory();
-            using (new Dialogs(DialogResult.OK, file, "New(1)Category"))
+            using (Choose(DialogResult.OK, file, "New(1)Category"))
                 ws.Import();
             return (WorkspaceBaseNode)tree.Root.Children[0].Children.Single().Tag;
         }
@@ -107,7 +107,7 @@ namespace TeldeNix.Tests
         public void SwitchingAwayPromptsToSaveAndReopeningKeepsTheTree()
         {
             Show(Voyage("A.voy"));
-            using (new Dialogs(DialogResult.Yes, Path.Combine(dir, "other")))
+            using (Choose(DialogResult.Yes, Path.Combine(dir, "other")))
                 ws.SwitchWorkspace();
             Assert.Equal("", Rows(tree.Root));
             Assert.Null(_form.Info.Model);
@@ -149,7 +149,7 @@ namespace TeldeNix.Tests
             Show(Voyage("A.voy"));
             Assert.NotNull(_form.Info.Model);
             Select(0, 0);
-            using (new Dialogs(DialogResult.OK))
+            using (Choose(DialogResult.OK))
             {
                 if (delete)
                     ws.Delete();
@@ -168,7 +168,7 @@ namespace TeldeNix.Tests
             ws.NewCategory();
             string outside = Path.Combine(Directory.CreateDirectory(dir + "-out").FullName, "Trip.voy");
             File.WriteAllText(outside, "<voyage />");
-            using (new Dialogs(DialogResult.OK, outside, "New(2)Category"))
+            using (Choose(DialogResult.OK, outside, "New(2)Category"))
                 ws.Import();
             Assert.Equal("New(1)Category[];New(2)Category[Trip.voy]", Rows(tree.Root));
             Assert.Equal("<voyage />", File.ReadAllText(Path.Combine(dir, "Trip.voy")));
@@ -216,7 +216,7 @@ namespace TeldeNix.Tests
             string file = Voyage("A.voy");
             Show(file);
             _form.Info.Controls.Find("startFromEtaDateTimePicker", true).Cast<DateTimePicker>().Single().Value = new DateTime(2031, 2, 1, 6, 0, 0);
-            using (new Dialogs(DialogResult.Yes))
+            using (Choose(DialogResult.Yes))
                 _form.Info.Save();
             VoyageInfoModel saved = new VoyageInfoModel();
             Assert.True(saved.Read(file));
@@ -231,55 +231,37 @@ namespace TeldeNix.Tests
             WorkspaceBaseNode node = Import(file);
             string expected;
             MsgDesResourceProvider.Instance().GetMessageDescription(Constants.MFW_VOYAGEFILEERROR, out expected);
-            using (Dialogs d = new Dialogs(DialogResult.OK))
+            using (Answer d = Choose(DialogResult.OK))
             {
                 node.CheckState = CheckState.Checked;
                 Assert.Contains(d.Seen, s => s.Contains(expected));
             }
             Assert.Null(_form.Info.Model);
         }
-    }
 
-    /// <summary>
-    /// Answers the modal dialogs that open while it lives: the workspace and import dialogs get the
-    /// given folder or file (and category) and OK, any other the given result, its texts kept.
-    /// </summary>
-    sealed class Dialogs : IDisposable
-    {
-        private readonly Timer _timer = new Timer();
-        public readonly List<string> Seen = new List<string>();
-
-        public Dialogs(DialogResult answer, string path = null, string category = "")
+        /// <summary>
+        /// Answers the workspace and import dialogs with the given folder or file (and category)
+        /// and OK, any other dialog with the given result.
+        /// </summary>
+        private static Answer Choose(DialogResult answer, string path = null, string category = "")
         {
-            _timer.Interval = 100;
-            _timer.Tick += delegate
+            Answer choose = new Answer(answer);
+            choose.Handle = form =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                OpenVoyageFileDlg import = form as OpenVoyageFileDlg;
+                if (form is OpenWrokspaceDlg)
+                    ((OpenWrokspaceDlg)form).Default = path;
+                else if (import != null)
                 {
-                    OpenVoyageFileDlg import = form as OpenVoyageFileDlg;
-                    if (form is OpenWrokspaceDlg)
-                        ((OpenWrokspaceDlg)form).Default = path;
-                    else if (import != null)
-                    {
-                        import.Controls.OfType<BrowseControl>().Single().FilePath = path;
-                        import.Category = category;
-                    }
-                    else
-                        Seen.Add(Texts(form));
-                    form.DialogResult = form is OpenWrokspaceDlg || import != null ? DialogResult.OK : answer;
+                    import.Controls.OfType<BrowseControl>().Single().FilePath = path;
+                    import.Category = category;
                 }
+                else
+                    return false;
+                form.DialogResult = DialogResult.OK;
+                return true;
             };
-            _timer.Start();
-        }
-
-        private static string Texts(Control control)
-        {
-            return control.Text + " " + string.Join(" ", control.Controls.Cast<Control>().Select(Texts));
-        }
-
-        public void Dispose()
-        {
-            _timer.Dispose();
+            return choose;
         }
     }
 }

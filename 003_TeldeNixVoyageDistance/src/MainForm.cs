@@ -269,8 +269,9 @@ namespace TeldeNix.VoyageDistance
         #region joins
         private void JoinControls()
         {
-            MessageManager.Instance().MessageChanged += delegate(MessageEventArgs e) { ShowMessage(e.ResMsg); };
-            WSRequestProxy.Instance().SessionTimeOut += delegate { sysConf.IsLogin = false; UpdateLoginItems(); Login(); };
+            // The singletons outlive this window: a closed one takes no more of their events.
+            MessageManager.Instance().MessageChanged += delegate(MessageEventArgs e) { if (!IsDisposed) ShowMessage(e.ResMsg); };
+            WSRequestProxy.Instance().SessionTimeOut += delegate { if (!IsDisposed) { sysConf.IsLogin = false; UpdateLoginItems(); Login(); } };
             UpdateLoginItems();
 
             // the plan grid
@@ -293,10 +294,10 @@ namespace TeldeNix.VoyageDistance
 
             // design mode
             DesignVoyageToolKits kits = DesignVoyageKitsForm.CurrToolForm().DesignToolKits;
-            kits.UpButtonClick += delegate { MoveDesignPoint(-1); };
-            kits.DownButtonClick += delegate { MoveDesignPoint(1); };
-            kits.DelButtonClick += delegate { MoveDesignPoint(0); };
-            kits.ClearButtonClick += delegate { DesignVoyageModel.CurrLine.ResetPortPoint(); DrawDesignVoyage(); };
+            kits.UpButtonClick += delegate { if (!IsDisposed) MoveDesignPoint(-1); };
+            kits.DownButtonClick += delegate { if (!IsDisposed) MoveDesignPoint(1); };
+            kits.DelButtonClick += delegate { if (!IsDisposed) MoveDesignPoint(0); };
+            kits.ClearButtonClick += delegate { if (!IsDisposed) { DesignVoyageModel.CurrLine.ResetPortPoint(); DrawDesignVoyage(); } };
             map.SelectPoint += AddDesignPoint;
             map.MapMouseDown += delegate(SharpMap.Geometries.Point p)
             {
