@@ -354,6 +354,12 @@ namespace TeldeNix.VoyageDistance
         #region plan and design
         private void DrawPlanVoyage(Controls.Voyage voyage)
         {
+            // A null voyage is the fetched route dropped (ports moved, routing point changed).
+            if (voyage == null)
+            {
+                map.PlanVoyageRemoveVoyageLine();
+                return;
+            }
             List<CustPoint> points = new List<CustPoint>();
             List<CustPoint> ports = new List<CustPoint>();
             List<RPointArray> rpas = new List<RPointArray>();
@@ -375,6 +381,8 @@ namespace TeldeNix.VoyageDistance
             DesignVoyageKitsForm kitsForm = DesignVoyageKitsForm.CurrToolForm();
             map.PlanVoyageClear();
             map.DesignVoyageClear();
+            // The distance fetched in the other mode is not this mode's: Get distance asks again.
+            plan.Model.HasGetDistance = false;
             if (e.IsDesignMode)
             {
                 DesignVoyageModel.CurrLine = new LineData(e.IPortList);
@@ -421,8 +429,12 @@ namespace TeldeNix.VoyageDistance
             if (line == null)
                 return;
             list.Items.AddRange(line.PortPointIds.ToArray());
+            // The drawn route changed: Get distance asks for it again.
+            plan.Model.HasGetDistance = false;
             List<CustPoint> ports = new List<CustPoint>(line.PortList.ToArray());
-            map.DesignVoyageDraw(line.Points.ToArray(), ports.ToArray(), line.PortPoints.ToArray());
+            // The design layer has no routing point layer: the drawn points show with the ports.
+            ports.AddRange(line.PortPoints);
+            map.DesignVoyageDraw(line.Points.ToArray(), ports.ToArray(), null);
         }
         #endregion
 

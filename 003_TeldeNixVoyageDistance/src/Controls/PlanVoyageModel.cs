@@ -1347,7 +1347,7 @@ namespace TeldeNix.VoyageDistance.Controls
 
         /// <summary>
         /// seq is 1-based, so seq - 1 is the row that changed. Each later filled row is recomputed
-        /// from that same row's departure, not from the row just before it.
+        /// from the departure of the row just before it.
         /// </summary>
         internal void OnDepartureChange(int seq)
         {
@@ -1358,7 +1358,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 {
                     return;
                 }
-                row.Arrival = DateUtil.Add(this.GetRow(seq - 1).Departure, PortData.OrgUnitTime, (double)row.SeaDays);
+                row.Arrival = DateUtil.Add(this.GetRow(i - 1).Departure, PortData.OrgUnitTime, (double)row.SeaDays);
             }
         }
 
