@@ -122,7 +122,7 @@ namespace TeldeNix.VoyageDistance
         private ToolStripButton Button(string text, Image image, EventHandler click)
         {
             ToolStripButton button = new ToolStripButton(text, image, click);
-            button.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            button.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
             toolStrip.Items.Add(button);
             return button;
         }
@@ -327,7 +327,8 @@ namespace TeldeNix.VoyageDistance
 
             // map tools
             map.ToolChanged += delegate { UpdateToolButtons(); };
-            map.ExistMeassure += delegate { rulerButton.Checked = false; };
+            map.ExistMeassure += delegate { map.ruler_Click(false); };
+            Resize += delegate { map.ShowInTasker(WindowState == FormWindowState.Minimized); };
 
             // the Baltic compare
             baltic.BalticShow += delegate(BalitcInfoModel m)
@@ -631,11 +632,27 @@ namespace TeldeNix.VoyageDistance
                     return;
                 if (options.ChangeLanguage)
                 {
+                    // held at their designed size while the designed layout is applied, then docked again
+                    foreach (TabPage page in bottomTabs.TabPages) page.SuspendLayout();
                     plan.SwitchLanguage();
                     info.SwitchLanguage();
                     baltic.SwitchLanguage();
+                    foreach (TabPage page in bottomTabs.TabPages) page.ResumeLayout();
                     MessageShowDlg.Instance().SwitchLanguage();
                     LiveUpdateDlg.Instance().SwitchLanguage();
+                    MessageManager.Instance().RefreshMessage();
+                }
+                if (options.ModifyIndex == 2)
+                {
+                    sysConf.UseHttpProxy = options.UseHttpProxy;
+                    sysConf.UseIEProxySetting = options.UseIEProxySetting;
+                    sysConf.ProxyAddress = options.ProxyAddress;
+                    sysConf.ProxyPort = options.ProxyPort;
+                    sysConf.CheckUser = options.CheckUser;
+                    sysConf.ProxyUser = options.ProxyUser;
+                    sysConf.ProxyPassword = options.ProxyPassword;
+                    sysConf.ProxyRegion = options.ProxyRegion;
+                    sysConf.SaveConfigure();
                 }
             }
             plan.RefreshResult();

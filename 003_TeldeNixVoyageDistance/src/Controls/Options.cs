@@ -43,7 +43,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             get
             {
-                return sysConf.ServicesUrl.Remove(sysConf.ServicesUrl.IndexOf("/client_conf.cfg"));
+                return sysConf.ServicesUrl.Replace("/client_conf.cfg", "");
             }
             set
             {
@@ -575,15 +575,18 @@ namespace TeldeNix.VoyageDistance.Controls
                       
                         if (LanguageComboBox.SelectedIndex == 0)
                         {
-                            this.ChangeLanguage = sysConf.CurrLanguage == Constants.LANGUAGE.zh_CHS;
+                            this.ChangeLanguage = sysConf.CurrLanguage != Constants.LANGUAGE.zh_CHS;
+                            sysConf.CurrLanguage = Constants.LANGUAGE.zh_CHS;
                         }
                         else if (LanguageComboBox.SelectedIndex == 1)
                         {
-                            this.ChangeLanguage = sysConf.CurrLanguage == Constants.LANGUAGE.zh_CHT;
+                            this.ChangeLanguage = sysConf.CurrLanguage != Constants.LANGUAGE.zh_CHT;
+                            sysConf.CurrLanguage = Constants.LANGUAGE.zh_CHT;
                         }
                         else if (LanguageComboBox.SelectedIndex == 2)
                         { 
-                            this.ChangeLanguage = sysConf.CurrLanguage == Constants.LANGUAGE.en_US;    
+                            this.ChangeLanguage = sysConf.CurrLanguage != Constants.LANGUAGE.en_US;
+                            sysConf.CurrLanguage = Constants.LANGUAGE.en_US;
                         }
 
                         /// length
