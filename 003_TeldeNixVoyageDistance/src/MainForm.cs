@@ -80,7 +80,7 @@ namespace TeldeNix.VoyageDistance
             map.Dock = DockStyle.Fill;
             centreSplit.Panel1.Controls.Add(map);
             bottomTabs.Dock = DockStyle.Fill;
-            AddTab(plan, sysConf.ResConf.GetString(Constants.S_Departure) == null ? "Plan" : "Plan");
+            AddTab(plan, "Plan");
             AddTab(info, "Voyage");
             AddTab(baltic, "Baltic");
             centreSplit.Panel2.Controls.Add(bottomTabs);
