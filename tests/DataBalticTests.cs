@@ -29,7 +29,7 @@ namespace TeldeNix.Tests
             using (Answer a = new Answer(DialogResult.OK))
             {
                 _main.Show();
-                Pump(() => false, 1000);
+                Ui.Wait(() => false, 1000);
                 _startDialogs = a.Seen;
             }
         }
@@ -72,8 +72,8 @@ namespace TeldeNix.Tests
 
             string[] seen = WithModal(() => Click(_main.Plan, "compareButton"), delegate(BalticCompareDlg dlg)
             {
-                Tick(Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), "TC2 Rotterdam-New York");
-                Find<TextBox>(dlg, "_currdwtBox").Text = "74000";
+                Tick(Ui.Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), "TC2 Rotterdam-New York");
+                Ui.Find<TextBox>(dlg, "_currdwtBox").Text = "74000";
                 Click(dlg, "_compareButton");
             }, "_balDistextBox", "_currDistancetextBox", "label1");
             Assert.Equal(new[] { "3287.64", distance.ToString("F2"), (distance / 3287.64m * 2).ToString("N2") }, seen);
@@ -90,27 +90,27 @@ namespace TeldeNix.Tests
             Click(_main.Info, "compareButton");
             BalticCompareDlg dlg = Application.OpenForms.OfType<BalticCompareDlg>().Single();
             if (route != null)
-                Tick(Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), route);
-            Find<TextBox>(dlg, "_currDistancetextBox").Text = distance;
-            Find<TextBox>(dlg, "_currdwtBox").Text = dwt;
+                Tick(Ui.Find<BaticTreeViewControl>(dlg, "baticTreeViewDlg"), route);
+            Ui.Find<TextBox>(dlg, "_currDistancetextBox").Text = distance;
+            Ui.Find<TextBox>(dlg, "_currdwtBox").Text = dwt;
             Click(dlg, "_compareButton");
-            Assert.Equal(SystemConfigure.Instance().ResConf.GetString(refusal), Find<Label>(dlg, "label2").Text);
-            Assert.Equal("", Find<Label>(dlg, "label1").Text);
+            Assert.Equal(SystemConfigure.Instance().ResConf.GetString(refusal), Ui.Find<Label>(dlg, "label2").Text);
+            Assert.Equal("", Ui.Find<Label>(dlg, "label1").Text);
         }
 
         [Fact]
         public void BalticTab_TickedRoute_IsShownOnTheMapAndClearedWhenUnticked()
         {
             Func<int> ports = MapPorts("_balticVoyage");
-            BaticTreeViewControl tree = Find<BaticTreeViewControl>(_main.Baltic, "baticTreeViewControl");
+            BaticTreeViewControl tree = Ui.Find<BaticTreeViewControl>(_main.Baltic, "baticTreeViewControl");
 
             Tick(tree, "TD2 Jebel Ali-Singapore");
-            Pump(() => ports() == 2, 5000);
+            Ui.Wait(() => ports() == 2, 5000);
             Assert.Equal(2, ports());
-            Assert.Contains("270,000 mt", Find<TextBox>(_main.Baltic, "textBox1").Text);
+            Assert.Contains("270,000 mt", Ui.Find<TextBox>(_main.Baltic, "textBox1").Text);
 
             Node(tree, "TD2 Jebel Ali-Singapore").CheckState = CheckState.Unchecked;
-            Pump(() => ports() == 0, 5000);
+            Ui.Wait(() => ports() == 0, 5000);
             Assert.Equal(0, ports());
         }
 
@@ -121,9 +121,9 @@ namespace TeldeNix.Tests
         {
             _main.Plan.FindAliasPort();
             AliasFindDlg dlg = AliasFindDlg.Instance();
-            Find<ComboBox>(dlg, "portComboBox").Text = name;
+            Ui.Find<ComboBox>(dlg, "portComboBox").Text = name;
             Click(dlg, "findButton");
-            Assert.Equal(names, Find<ListBox>(dlg, "aliasListBox").Items.Cast<string>().ToArray());
+            Assert.Equal(names, Ui.Find<ListBox>(dlg, "aliasListBox").Items.Cast<string>().ToArray());
             Click(dlg, "insertButton");
             Assert.Equal(inserted, ((PortRow)_main.Plan.Model.GetRow(0)).Id);
         }
@@ -137,24 +137,9 @@ namespace TeldeNix.Tests
             return voyage.GetPortsCount;
         }
 
-        private static void Pump(Func<bool> done, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         private static void Click(Control parent, string button)
         {
-            Find<Button>(parent, button).PerformClick();
+            Ui.Find<Button>(parent, button).PerformClick();
         }
 
         private static WorkspaceBaseNode Node(BaticTreeViewControl tree, string name)

@@ -56,11 +56,6 @@ namespace TeldeNix.Tests
             tree.SelectedNode = tree.Root.Children.Single(n => (n.Tag is CategoryNode) == category);
         }
 
-        private static T Find<T>(Control form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void ExportToJpg_DrawsTheMapAndTableOnOnePage()
         {
@@ -180,11 +175,11 @@ namespace TeldeNix.Tests
         {
             EmailForm mail = Application.OpenForms.OfType<EmailForm>().Last();
             if (to != null)
-                Find<TextBox>(mail, "textBox_to").Text = to;
-            TextBox account = Find<TextBox>(mail, "textBox_account");
+                Ui.Find<TextBox>(mail, "textBox_to").Text = to;
+            TextBox account = Ui.Find<TextBox>(mail, "textBox_account");
             account.Text = "me@localhost.localdomain";
             Leave(account);
-            Find<Button>(mail, "buttonSend").PerformClick();
+            Ui.Find<Button>(mail, "buttonSend").PerformClick();
             Stopwatch wait = Stopwatch.StartNew();
             while (answer.Seen.Count(s => s.Contains("Send Email Successfully")) < sent && wait.Elapsed.TotalSeconds < 30)
                 Application.DoEvents();
@@ -211,21 +206,21 @@ namespace TeldeNix.Tests
                 using (Answer dialogs = new Answer(DialogResult.OK))
                 {
                     first.Show();
-                    Find<TextBox>(first, "textBox_account").Text = "me@saved.test";
-                    Leave(Find<TextBox>(first, "textBox_account"));
+                    Ui.Find<TextBox>(first, "textBox_account").Text = "me@saved.test";
+                    Leave(Ui.Find<TextBox>(first, "textBox_account"));
                     bool filled = false;
                     dialogs.Handle = delegate(Form form)
                     {
                         if (!(form is MailSettingForm) || filled)
                             return false;
                         filled = true;
-                        Find<TextBox>(form, "textBox_smtp").Text = "127.0.0.1";
-                        Find<TextBox>(form, "textBox_port").Text = port;
-                        Find<CheckBox>(form, "checkBox_ssl").Checked = true;
-                        form.BeginInvoke((MethodInvoker)Find<Button>(form, "OKbtn").PerformClick);
+                        Ui.Find<TextBox>(form, "textBox_smtp").Text = "127.0.0.1";
+                        Ui.Find<TextBox>(form, "textBox_port").Text = port;
+                        Ui.Find<CheckBox>(form, "checkBox_ssl").Checked = true;
+                        form.BeginInvoke((MethodInvoker)Ui.Find<Button>(form, "OKbtn").PerformClick);
                         return true;
                     };
-                    Find<Button>(first, "buttonSettings").PerformClick();
+                    Ui.Find<Button>(first, "buttonSettings").PerformClick();
                     Assert.Equal(server == null, dialogs.Seen.Any(s => s.Contains("Port format error!")));
                 }
                 email.server = null;
@@ -234,8 +229,8 @@ namespace TeldeNix.Tests
                 using (EmailForm second = new EmailForm("", "", "", ""))
                 {
                     second.Show();
-                    Find<TextBox>(second, "textBox_account").Text = "you@saved.test";
-                    Leave(Find<TextBox>(second, "textBox_account"));
+                    Ui.Find<TextBox>(second, "textBox_account").Text = "you@saved.test";
+                    Leave(Ui.Find<TextBox>(second, "textBox_account"));
                 }
                 Assert.Equal(server, email.server);
                 Assert.Equal(readPort, email.port);
@@ -269,7 +264,7 @@ namespace TeldeNix.Tests
             Answer answer = new Answer(DialogResult.OK);
             answer.Handle = form =>
             {
-                ComboBox name = Answer.All(form).OfType<ComboBox>().FirstOrDefault(c => c.Text == Path.GetFileNameWithoutExtension(file));
+                ComboBox name = Ui.All(form).OfType<ComboBox>().FirstOrDefault(c => c.Text == Path.GetFileNameWithoutExtension(file));
                 if (name == null)
                     return false;
                 name.Text = file;

@@ -22,17 +22,6 @@ namespace TeldeNix.Tests
             return Path.Combine(TestProgram.Folder, "update", file);
         }
 
-        private static bool Wait(Func<bool> done, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return done();
-        }
-
         /// <summary>
         /// Does what a click does, with the dialog's worker reporting back to this thread.
         /// </summary>
@@ -43,7 +32,7 @@ namespace TeldeNix.Tests
             try
             {
                 click();
-                Assert.True(Wait(done, 120));
+                Assert.True(Ui.Wait(done, 120000));
             }
             finally
             {
@@ -158,7 +147,7 @@ namespace TeldeNix.Tests
             try
             {
                 // the main window's set-up writes conf/workspaces.xml: the program is up
-                Assert.True(Wait(() => File.Exists(Path.Combine(dir, "conf/workspaces.xml")), 120), "the program did not come up");
+                Assert.True(Ui.Wait(() => File.Exists(Path.Combine(dir, "conf/workspaces.xml")), 120000), "the program did not come up");
                 Thread.Sleep(1000);
                 Assert.Equal(complete, first.HasExited);
                 Assert.Single(Running(exe));

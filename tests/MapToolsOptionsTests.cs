@@ -76,16 +76,6 @@ namespace TeldeNix.Tests
                 .First(i => i.Text == text);
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
-        private static string Texts(Control control)
-        {
-            return control.Controls.Cast<Control>().Aggregate(control.Text, (text, child) => text + " " + Texts(child));
-        }
-
         /// <summary>
         /// Opens Options with the menu item, lets fill set its fields, then clicks its OK; an Options still
         /// open afterwards (a setting refused) is cancelled. Other dialogs are answered OK; their texts are returned.
@@ -101,7 +91,7 @@ namespace TeldeNix.Tests
                     List<Form> modal = Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList();
                     foreach (Form other in modal.Where(f => !(f is Options)))
                     {
-                        seen.Add(Texts(other));
+                        seen.Add(Ui.Texts(other));
                         other.DialogResult = DialogResult.OK;
                     }
                     Options options = modal.OfType<Options>().FirstOrDefault();
@@ -113,7 +103,7 @@ namespace TeldeNix.Tests
                     {
                         if (!filled)
                             fill(options);
-                        Find<Button>(options, filled ? "cancelButton" : "okButton").PerformClick();
+                        Ui.Find<Button>(options, filled ? "cancelButton" : "okButton").PerformClick();
                         filled = true;
                         busy = false;
                     });
@@ -206,9 +196,9 @@ namespace TeldeNix.Tests
             Click(MouseButtons.Right, x, 90);
             Control display = _form.Map.Controls.OfType<TeldeNix.VoyageDistance.Controls.Map.DistanceDisplay>().Single();
             Assert.True(display.Visible);
-            Assert.Equal("360NM", Find<Label>(display, "disLabel").Text);
+            Assert.Equal("360NM", Ui.Find<Label>(display, "disLabel").Text);
 
-            Find<Button>(display, "exitButton").PerformClick();
+            Ui.Find<Button>(display, "exitButton").PerformClick();
             Pump();
             Assert.False(display.Visible);
             Assert.Equal(Tools.None, _image.ActiveTool);
@@ -222,21 +212,21 @@ namespace TeldeNix.Tests
             _form.Plan.Model.ResDistance = 100;
             _form.Plan.Model.ResDays = 48;
             _form.Plan.RefreshResult();
-            Assert.Equal("100NM", Find<Label>(_form.Plan, "disUnitlabel").Text);
+            Assert.Equal("100NM", Ui.Find<Label>(_form.Plan, "disUnitlabel").Text);
             MessageManager.Instance().PostMessage(new ResultMessage(Constants.UDW_PROGRAMNOTEXIST));
             try
             {
                 RunOptions("Language...", o =>
                 {
-                    Find<ComboBox>(o, "LanguageComboBox").SelectedIndex = 0;
-                    Find<ComboBox>(o, "disUnitComboBox").SelectedIndex = 1;
-                    Find<ComboBox>(o, "timUnitComboBox").SelectedIndex = 1;
+                    Ui.Find<ComboBox>(o, "LanguageComboBox").SelectedIndex = 0;
+                    Ui.Find<ComboBox>(o, "disUnitComboBox").SelectedIndex = 1;
+                    Ui.Find<ComboBox>(o, "timUnitComboBox").SelectedIndex = 1;
                 });
 
-                Label distance = Find<Label>(_form.Plan, "disUnitlabel");
+                Label distance = Ui.Find<Label>(_form.Plan, "disUnitlabel");
                 Assert.Equal("185KM", distance.Text);
                 Assert.True(distance.Bottom <= _form.Plan.ClientSize.Height);
-                Assert.Equal("2.00D", Find<Label>(_form.Plan, "timeUnitlabel").Text);
+                Assert.Equal("2.00D", Ui.Find<Label>(_form.Plan, "timeUnitlabel").Text);
                 Assert.Equal(_conf.ResConf.GetString(Constants.S_Port, "zh-CHS"), _form.Plan.ColumnHeader[1]);
                 Assert.Equal(_conf.ResConf.GetString(Constants.UDW_PROGRAMNOTEXIST + Constants.MSG_NAME, "zh-CHS"), _form.Status);
                 string saved = File.ReadAllText(_conf.FileName);
@@ -265,7 +255,7 @@ namespace TeldeNix.Tests
             string old = _conf.ServicesUrl;
             try
             {
-                List<string> seen = RunOptions("Options...", o => Find<TextBox>(o, "serviceTextBox").Text = reachable ? standIn : closed);
+                List<string> seen = RunOptions("Options...", o => Ui.Find<TextBox>(o, "serviceTextBox").Text = reachable ? standIn : closed);
 
                 Assert.Equal(reachable ? standIn + "/client_conf.cfg" : old, _conf.ServicesUrl);
                 Assert.Equal(!reachable, seen.Any(t => t.Contains(_conf.ResConf.GetString("TIP_ServiceNotExist_n"))));
@@ -286,10 +276,10 @@ namespace TeldeNix.Tests
             {
                 List<string> seen = RunOptions("Proxy...", o =>
                 {
-                    Find<CheckBox>(o, "useHttpProxyCheckBox").Checked = true;
-                    Find<TextBox>(o, "_address").Text = "127.0.0.1";
-                    Find<TextBox>(o, "_port").Text = "1";
-                    Find<Button>(o, "testButton").PerformClick();
+                    Ui.Find<CheckBox>(o, "useHttpProxyCheckBox").Checked = true;
+                    Ui.Find<TextBox>(o, "_address").Text = "127.0.0.1";
+                    Ui.Find<TextBox>(o, "_port").Text = "1";
+                    Ui.Find<Button>(o, "testButton").PerformClick();
                 });
 
                 Assert.Contains(seen, t => t.Contains(_conf.ResConf.GetString("TIP_Failure_n")));

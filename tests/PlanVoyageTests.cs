@@ -64,55 +64,6 @@ namespace TeldeNix.Tests
         }
     }
 
-    static class Ui
-    {
-        public static void Pump(int ms = 300)
-        {
-            for (DateTime end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(10))
-                Application.DoEvents();
-        }
-
-        /// <summary>
-        /// Raises a key or mouse event on a control as the user's key or mouse does.
-        /// </summary>
-        public static void Raise(Control control, string method, EventArgs e) =>
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-    }
-
-    /// <summary>
-    /// Fills the save dialog with a name and a category, answers every other modal dialog with the
-    /// given result and keeps the texts they showed.
-    /// </summary>
-    sealed class SaveAnswer : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
-        public readonly List<string> Seen = new List<string>();
-
-        public SaveAnswer(DialogResult result, string name, string category)
-        {
-            _timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    if (form is NewVoyageDlg)
-                    {
-                        form.Controls.OfType<TextBox>().Single().Text = name;
-                        form.Controls.OfType<ComboBox>().Single().SelectedItem = category;
-                        ((Button)form.Controls["okButton"]).PerformClick();
-                        continue;
-                    }
-                    Seen.Add(Texts(form));
-                    form.DialogResult = result;
-                }
-            };
-            _timer.Start();
-        }
-
-        private static string Texts(Control c) => c.Text + " " + string.Join(" ", c.Controls.Cast<Control>().Select(Texts));
-
-        public void Dispose() => _timer.Dispose();
-    }
-
     public class PlanVoyageTests : IClassFixture<PlanWindow>
     {
         private readonly PlanWindow _w;
@@ -139,6 +90,24 @@ namespace TeldeNix.Tests
         private string[] Ids() => Enumerable.Range(0, Model.Root.Nodes.Count - 1).Select(i => Row(i).Id).ToArray();
         private decimal[] Legs() => new[] { Row(1).Distance, Row(2).Distance };
         private void Select(int row) => Tree.SelectedNode = Tree.Root.Children[row];
+
+        /// <summary>
+        /// Fills the save dialog with a name and a category; every other dialog gets the result.
+        /// </summary>
+        private static Answer SaveAs(DialogResult result, string name, string category)
+        {
+            Answer answer = new Answer(result);
+            answer.Handle = form =>
+            {
+                if (!(form is NewVoyageDlg))
+                    return false;
+                form.Controls.OfType<TextBox>().Single().Text = name;
+                form.Controls.OfType<ComboBox>().Single().SelectedItem = category;
+                ((Button)form.Controls["okButton"]).PerformClick();
+                return true;
+            };
+            return answer;
+        }
 
         private static string Message(string key)
         {
@@ -329,7 +298,7 @@ namespace TeldeNix.Tests
                 Assert.Contains(answer.Seen, s => s.Contains(Message(Constants.PVW_CANONLYSAVE)));
             }
             Click("getDistanceButton");
-            using (new SaveAnswer(DialogResult.OK, "Asia trip", "Asia"))
+            using (SaveAs(DialogResult.OK, "Asia trip", "Asia"))
                 Click("saveVoyageButton");
 
             Assert.Equal("Asia trip.voy", Model.VoyageName);
@@ -350,7 +319,7 @@ namespace TeldeNix.Tests
             Enter("Shanghai", "Singapore");
             Click("getDistanceButton");
             string name = "Kept " + answer;
-            using (SaveAnswer save = new SaveAnswer(answer, name, "Asia"))
+            using (Answer save = SaveAs(answer, name, "Asia"))
             {
                 Click("clearButton");
                 Assert.Contains(save.Seen, s => s.Contains(Message(Constants.SF_PVSaveVoyageOrNot)));

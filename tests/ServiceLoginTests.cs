@@ -127,7 +127,7 @@ namespace TeldeNix.Tests
                 Form login = modal.FirstOrDefault(f => f is LoginForm);
                 if (tip != null)
                 {
-                    Seen.Add(Texts(tip));
+                    Seen.Add(Ui.Texts(tip));
                     tip.DialogResult = DialogResult.OK;
                 }
                 else if (login != null && !typed)
@@ -145,14 +145,6 @@ namespace TeldeNix.Tests
                 }
             };
             _timer.Start();
-        }
-
-        private static string Texts(Control control)
-        {
-            string text = control.Text;
-            foreach (Control child in control.Controls)
-                text += " " + Texts(child);
-            return text;
         }
 
         public void Dispose()

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Utils;
@@ -73,7 +75,7 @@ namespace TeldeNix.Tests
     /// </summary>
     sealed class Answer : IDisposable
     {
-        private readonly Timer _timer = new Timer();
+        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
         public readonly List<string> Seen = new List<string>();
         public Func<Form, bool> Handle = delegate { return false; };
 
@@ -86,7 +88,7 @@ namespace TeldeNix.Tests
                 {
                     if (!form.Modal || form.DialogResult != DialogResult.None || Handle(form))
                         continue;
-                    Seen.Add(Texts(form));
+                    Seen.Add(Ui.Texts(form));
                     form.DialogResult = result;
                 }
             };
@@ -99,6 +101,46 @@ namespace TeldeNix.Tests
                 yield return form;
         }
 
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// What the tests do to the program's windows as a user's input and the message loop do.
+    /// </summary>
+    static class Ui
+    {
+        public static void Pump(int ms = 300)
+        {
+            for (DateTime end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(10))
+                Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs the message loop until done or ms have passed; says whether it is done.
+        /// </summary>
+        public static bool Wait(Func<bool> done, int ms)
+        {
+            for (DateTime end = DateTime.Now.AddMilliseconds(ms); !done() && DateTime.Now < end; Thread.Sleep(20))
+                Application.DoEvents();
+            return done();
+        }
+
+        /// <summary>
+        /// Raises a key or mouse event on a control as the user's key or mouse does.
+        /// </summary>
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
         public static IEnumerable<Control> All(Control control)
         {
             foreach (Control child in control.Controls)
@@ -109,7 +151,10 @@ namespace TeldeNix.Tests
             }
         }
 
-        private static string Texts(Control control)
+        /// <summary>
+        /// The texts a window shows, its own and its controls'.
+        /// </summary>
+        public static string Texts(Control control)
         {
             // Mono's message box draws its text itself
             FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -117,11 +162,6 @@ namespace TeldeNix.Tests
             foreach (Control child in All(control))
                 text += " " + child.Text;
             return text;
-        }
-
-        public void Dispose()
-        {
-            _timer.Dispose();
         }
     }
 }
