@@ -285,7 +285,7 @@ namespace Aga.Controls.Tree
             for (TreeNodeAdv parent = node.Parent; parent != null && parent != _root; parent = parent.Parent)
             {
                 if (!parent.Expanded)
-                    ExpandCore(parent, true);
+                    parent.Expanded = true;
             }
             Changed();
             int index = _rows.IndexOf(node);
