@@ -66,9 +66,11 @@ namespace TeldeNix.Tests
                 _form.Workspace.ExportJpg();
                 Assert.Contains("The voyage has been exported.", dialogs.Seen.Last());
             }
-            using (Image jpg = Image.FromFile(file))
+            using (Bitmap jpg = new Bitmap(file))
             {
                 Assert.Equal(new Size(VoyageDocument.Instance().Width, VoyageDocument.Instance().Height), jpg.Size);
+                // the voyage, not shown before, drawn on the map in red
+                Assert.True(Count(jpg, c => c.R > 200 && c.G < 80 && c.B < 80) > 100);
             }
         }
 

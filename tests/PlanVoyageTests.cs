@@ -58,6 +58,7 @@ namespace TeldeNix.Tests
         public void Dispose()
         {
             SystemConfigure.Instance().IsLogin = false;
+            ((CheckBox)Form.Plan.Controls["DesignCheckBox"]).Checked = false;
             DesignVoyageKitsForm.CurrToolForm().Hide();
             Form.Dispose();
             Directory.Delete(Dir, true);
@@ -214,6 +215,31 @@ namespace TeldeNix.Tests
         }
 
         [Fact]
+        public void AMovedPortIsSavedWithItsOwnLocation()
+        {
+            Enter("Rotterdam", "Southampton", "New York", "Houston");
+            Select(1);
+            Click("moveDownButton");
+            Click("deleteRowButton");
+            Assert.Equal(new[] { "NLRTM", "USNYC", "USHOU" }, Ids().Take(3));
+            Click("getDistanceButton");
+            using (SaveAs(DialogResult.OK, "Atlantic", "Asia"))
+                Click("saveVoyageButton");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(_w.Dir, "Atlantic.voy"));
+            foreach (XmlElement leg in doc.SelectNodes("//leg"))
+            {
+                foreach (string end in new[] { "from", "to" })
+                {
+                    TeldeNix.VoyageDistance.Configure.Port.Port port = new TeldeNix.VoyageDistance.Configure.Port.Port(leg.GetAttribute(end + "Id"));
+                    Assert.True(TeldeNix.VoyageDistance.Configure.Port.PortConfigure.Instance().GetPortWithId(ref port));
+                    Assert.Equal(port.Location, leg.GetAttribute(end + "Loc"));
+                }
+            }
+        }
+
+        [Fact]
         public void TheGridHoldsThreeToTenPorts()
         {
             using (Answer answer = new Answer(DialogResult.OK))
@@ -365,6 +391,40 @@ namespace TeldeNix.Tests
             Ui.Pump();
             Click("getDistanceButton");
             Assert.NotEmpty(Shapes("PlanVoyageVoyageLayer"));
+        }
+
+        [Fact]
+        public void DesignModeEnteredBeforeThePortsFollowsThemThroughAClear()
+        {
+            ((CheckBox)Plan.Controls["DesignCheckBox"]).Checked = true;
+            Ui.Pump();
+            Enter("Rotterdam", "New York");
+            Assert.Equal(new[] { "Rotterdam", "New York" }, KitList);
+            ClickMap(-30, 45);
+            Assert.Equal(new[] { "Rotterdam", "Point0", "New York" }, KitList);
+            Click("getDistanceButton");
+            LineData line = (LineData)typeof(LineData).Assembly.GetType("TeldeNix.VoyageDistance.Controls.DesignVoyageModel")
+                .GetProperty("CurrLine").GetValue(null, null);
+            DistanceMsgVO reply = (DistanceMsgVO)WSRequestProxy.Instance().InvokeRequestDesignVoyage(line.PointsSet, line.PortIdSet, line.PortPositionSet);
+            Assert.Equal((decimal)reply.legList[1].distance, Row(1).Distance);
+
+            // a port refused by the tool kit keeps the distance
+            Kit.PortlistBox.SelectedIndex = 2;
+            Click("DelButton", Kit);
+            Assert.Equal((decimal)reply.legList[1].distance, Row(1).Distance);
+
+            using (new Answer(DialogResult.No))
+                Click("clearButton");
+            Assert.Empty(KitList);
+            Enter("Shanghai", "Rotterdam");
+            Assert.Equal(new[] { "Shanghai", "Rotterdam" }, KitList);
+            Click("getDistanceButton");
+            Assert.True(Row(1).Distance > 0);
+
+            // the plan mode shows the plan's ports again
+            ((CheckBox)Plan.Controls["DesignCheckBox"]).Checked = false;
+            Ui.Pump();
+            Assert.Subset(new HashSet<string>(ShapeIds("PlanVoyagePortsLayer")), new HashSet<string> { "CNSHA", "NLRTM" });
         }
 
         [Fact]

@@ -195,6 +195,8 @@ namespace TeldeNix.Tests
             WorkspaceBaseNode node = Show(Voyage("A.voy"));
             VoyageInfoModel model = (VoyageInfoModel)_form.Info.Model;
             Assert.Equal(node.Id, model.VoyageId);
+            // the route's 1,304.6 NM, its leg saying 1,300
+            Assert.InRange(model.DistanceTotal, 1300m, 1310m);
             Assert.StartsWith("CV", node.Id);
             Assert.Single(_form.Info.Controls.Find("voyageInfoTable", true).Cast<TreeViewAdv>().Single().Root.Children);
             SharpMap.Forms.MapImage image = _form.Map.MapImage;

@@ -162,9 +162,9 @@ namespace TeldeNix.VoyageDistance
             Item(voyage, "Save planned voyage...", Properties.Resources.icnSave.ToBitmap(), delegate { plan.saveVoyageButton_Click(); });
             Item(voyage, "Insert row", null, delegate { plan.InsertRow_Click(); });
             Item(voyage, "Delete row", null, delegate { plan.deleteRowButton_Click(); });
-            Item(voyage, "Move up", null, delegate { plan.moveUpButton_Click(); });
-            Item(voyage, "Move down", null, delegate { plan.moveDownButton_Click(); });
-            Item(voyage, "Clear", null, delegate { plan.clearButton_Click(); });
+            Item(voyage, "Move up", null, delegate { plan.moveUpButton_Click(); FollowPlanPorts(); });
+            Item(voyage, "Move down", null, delegate { plan.moveDownButton_Click(); FollowPlanPorts(); });
+            Item(voyage, "Clear", null, delegate { plan.clearButton_Click(); FollowPlanPorts(); });
             Item(voyage, "Find port by alias...", Properties.Resources.icnQuestion.ToBitmap(), delegate { plan.FindAliasPort(); });
 
             ToolStripMenuItem mapMenu = new ToolStripMenuItem("&Map");
@@ -279,8 +279,10 @@ namespace TeldeNix.VoyageDistance
             plan.SetPort += delegate(object sender, PlanVoyageModelEventArgs e)
             {
                 OnUiThread(delegate { map.PlanVoyageAddPort(e.Port.X, e.Port.Y, e.Port.Id, e.Port.Name); });
+                FollowPlanPorts();
             };
-            plan.RemovePort += delegate(object sender, PlanVoyageModelEventArgs e) { map.PlanVoyageRemovePort(e.Port.Id); };
+            plan.RemovePort += delegate(object sender, PlanVoyageModelEventArgs e) { map.PlanVoyageRemovePort(e.Port.Id); FollowPlanPorts(); };
+            plan.PortChanged += delegate { FollowPlanPorts(); };
             plan.NewPlanVoyage += delegate(object sender, PlanVoyageModelEventArgs e) { DrawPlanVoyage(e.Voyage); };
             plan.ClearVoyage += delegate { map.PlanVoyageClear(); };
             plan.RemoveVoyageLine += delegate { map.PlanVoyageRemoveVoyageLine(); };
@@ -382,7 +384,6 @@ namespace TeldeNix.VoyageDistance
         private void plan_ChangeMode(object sender, PlanVoyageModelEventArgs e)
         {
             DesignVoyageKitsForm kitsForm = DesignVoyageKitsForm.CurrToolForm();
-            map.PlanVoyageClear();
             map.DesignVoyageClear();
             // The distance fetched in the other mode is not this mode's: Get distance asks again.
             plan.Model.HasGetDistance = false;
@@ -409,6 +410,25 @@ namespace TeldeNix.VoyageDistance
         }
 
         /// <summary>
+        /// In design mode the design line follows the plan's ports once the grid's change is done.
+        /// </summary>
+        private void FollowPlanPorts()
+        {
+            if (plan.IsDesignMode && IsHandleCreated)
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    LineData line = DesignVoyageModel.CurrLine;
+                    if (!plan.IsDesignMode || line == null)
+                        return;
+                    plan.Model.RefreshPortList();
+                    if (string.Join("|", plan.Model.PortList.ConvertAll(delegate(Port p) { return p.Id; }).ToArray()) == line.PortIdSet)
+                        return;
+                    line.ResetPortList(plan.Model.PortList);
+                    DrawDesignVoyage();
+                }));
+        }
+
+        /// <summary>
         /// Moves the point selected in the tool kit up (-1) or down (1), or deletes it (0).
         /// </summary>
         private void MoveDesignPoint(int step)
@@ -417,9 +437,13 @@ namespace TeldeNix.VoyageDistance
             LineData line = DesignVoyageModel.CurrLine;
             if (line == null || list.SelectedIndex < 0)
                 return;
+            string before = line.PointsSet;
             int index = step < 0 ? line.MovePortPointUp(list.SelectedIndex)
                 : step > 0 ? line.MovePortPointDown(list.SelectedIndex)
                 : line.DeletePortPoint(list.SelectedIndex);
+            // a refused move or delete (a port, an end) keeps the route and the distance fetched for it
+            if (line.PointsSet == before)
+                return;
             DrawDesignVoyage();
             list.SelectedIndex = Math.Min(index, list.Items.Count - 1);
         }
@@ -535,7 +559,7 @@ namespace TeldeNix.VoyageDistance
             string[][] rows;
             int[] childCount;
             if (VoyageDocumentData(e, out name, out rows, out childCount)
-                && VoyageDocument.Instance().Export(jpg ? MapImage() : null, name, info.ColumnHeader.ToArray(),
+                && VoyageDocument.Instance().Export(jpg ? MapImage(e) : null, name, info.ColumnHeader.ToArray(),
                     childCount, rows, sysConf.LongUnit, sysConf.TimeUnit))
             {
                 MessageShowDlg.Instance().ShowTip(Constants.TIP_ExportSucc);
@@ -550,9 +574,9 @@ namespace TeldeNix.VoyageDistance
             if (!VoyageDocumentData(e, out name, out rows, out childCount))
                 return;
             if (preview)
-                VoyageDocument.Instance().PrintPreview(MapImage(), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount);
+                VoyageDocument.Instance().PrintPreview(MapImage(e), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount);
             else
-                VoyageDocument.Instance().Print(MapImage(), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount);
+                VoyageDocument.Instance().Print(MapImage(e), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount);
         }
 
         /// <summary>
@@ -566,13 +590,17 @@ namespace TeldeNix.VoyageDistance
             if (!VoyageDocumentData(e, out name, out rows, out childCount))
                 return;
             string file = Path.Combine(Path.GetTempPath(), name + ".jpg");
-            VoyageDocument.Instance().Draw(MapImage(), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount)
+            VoyageDocument.Instance().Draw(MapImage(e), name, sysConf.LongUnit, sysConf.TimeUnit, info.ColumnHeader.ToArray(), rows, childCount)
                 .Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
             SendMail("", name, "", file);
         }
 
-        private Image MapImage()
+        /// <summary>
+        /// The map with the voyage on it, shown as its check box in the tree shows it.
+        /// </summary>
+        private Image MapImage(WorkspaceEventArgs e)
         {
+            e.WorkspaceBaseNode.CheckState = CheckState.Checked;
             Control image = map.MapImage;
             Bitmap bitmap = new Bitmap(Math.Max(1, image.Width), Math.Max(1, image.Height));
             image.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));

@@ -421,32 +421,10 @@ namespace TeldeNix.VoyageDistance.Controls
                 start.Data.Departure = this.ComDeparture;
             }
     
-            string id = p2.Id;
-            p2.Data.Port_disp.Id = p1.Id;
-            p1.Data.Port_disp.Id = id;
-
-            string name = p2.Name;
-            p2.Data.Port_disp.Name = p1.Name;
-            p1.Data.Port_disp.Name = name;
-
-            double x = p2.Port_disp.X;
-            p2.Port_disp.X = p1.Port_disp.X;
-            p1.Port_disp.X = x;
-
-            double y = p2.Port_disp.Y;
-            p2.Port_disp.Y = p1.Port_disp.Y;
-            p1.Port_disp.Y = y;
-
-            //交换国家和区域
-            string country = p2.Data.Country;
-            p2.Data.Country = p1.Data.Country;
-            p1.Data.Country = country;
-
-            // This second exchange puts the countries back as they were, so together the two
-            // blocks leave the country unchanged.
-            country = p2.Data.Country;
-            p2.Data.Country = p1.Data.Country;
-            p1.Data.Country = country;
+            //交换港口：代码、名称、坐标、位置、国家和时区
+            Port port = p2.Port_disp;
+            p2.Data.Port_disp = p1.Port_disp;
+            p1.Data.Port_disp = port;
 
             if (p1.IsEmpty)
             {

@@ -453,7 +453,7 @@ namespace TeldeNix.VoyageDistance.Controls
                     else
                         throw new Exception("This route is empty.");
                     // As used here, index 0 holds the route's total length and index i holds the
-                    // length from point i-1 to point i, in sea miles.
+                    // length from point i-1 to point i, in kilometres.
                     List<double> distanceList = PointUtil.CalcDistance(routePointList);
                     decimal thisRouteDistance = (decimal)distanceList[0];
                     total_distance += thisRouteDistance;
@@ -495,7 +495,7 @@ namespace TeldeNix.VoyageDistance.Controls
                         this.Speed = (double)r.Speed;
 
                         // Elapsed time over scheduled time, in hours. For example, 6 h into a 24 h
-                        // route gives 0.25, and a 120 nm route then gives pass_dis = 30 nm.
+                        // route gives 0.25, and a 120 km route then gives pass_dis = 30 km.
                         double ratio = DateUtil.DateTimeSub(CurrentTime, r.FromEtd, UnitUtil.UNIT_TIME.HOUR) /
                             DateUtil.DateTimeSub(r.ToEta, r.FromEtd, UnitUtil.UNIT_TIME.HOUR);
                         if (double.IsInfinity(ratio))
@@ -543,11 +543,11 @@ namespace TeldeNix.VoyageDistance.Controls
                     }
                 }
             }
-            // Totals are converted from sea miles into the configured length unit. DistanceLeft is
-            // the total minus the covered distance.
-            _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, total_distance, SystemConfigure.Instance().UnitLong);
-            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.NM, reserve_distance, SystemConfigure.Instance().UnitLong);
-            // This is the fraction of distance covered, e.g. 30 of 120 nm gives 0.25. It replaces
+            // Totals are converted from kilometres into the segments' unit, which the views convert
+            // for display. DistanceLeft is the total minus the covered distance.
+            _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, total_distance, SegmentData.OrgUnitLong);
+            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, reserve_distance, SegmentData.OrgUnitLong);
+            // This is the fraction of distance covered, e.g. 30 of 120 km gives 0.25. It replaces
             // the 0 or 1 set earlier.
             this.Progress = (double)(reserve_distance / total_distance);
             if (VoyageRefresh != null)

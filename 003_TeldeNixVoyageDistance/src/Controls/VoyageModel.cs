@@ -698,6 +698,46 @@ namespace TeldeNix.VoyageDistance.Controls
             IsModified = true;
 
         }
+
+        /// <summary>
+        /// Follows the plan's ports: they take the given order, and the points drawn between two
+        /// ports stay while those two still follow each other; the others go.
+        /// </summary>
+        public void ResetPortList(List<Port> portList)
+        {
+            List<Segment> segments = new List<Segment>();
+            for (int i = 0; i < portList.Count; i++)
+            {
+                if (i > 0)
+                    segments.AddRange(PointsBetween(portList[i - 1].Id, portList[i].Id));
+                segments.Add(new Segment(portList[i].Id, portList[i].X, portList[i].Y));
+            }
+            _portSegments = segments;
+            PortList.Clear();
+            PortList.AddRange(portList);
+            IsModified = true;
+        }
+
+        /// <summary>
+        /// The points drawn between two ports that follow each other on the line, none when they don't.
+        /// </summary>
+        private List<Segment> PointsBetween(string fromId, string toId)
+        {
+            List<Segment> points = new List<Segment>();
+            for (int i = 0, port = 0; i < TotalCount; i++)
+            {
+                if (port < PortList.Count && this[i].EndPoint.Id == PortList[port].Id)
+                {
+                    if (port > 0 && PortList[port - 1].Id == fromId && PortList[port].Id == toId)
+                        return points;
+                    points.Clear();
+                    port++;
+                }
+                else
+                    points.Add(this[i]);
+            }
+            return new List<Segment>();
+        }
         public void MovePortPoint(string id, double x, double y)
         {
             // Moves every inner entry with this id in place, including configured ports. The route
