@@ -437,12 +437,13 @@ namespace TeldeNix.VoyageDistance
             LineData line = DesignVoyageModel.CurrLine;
             if (line == null || list.SelectedIndex < 0)
                 return;
-            string before = line.PointsSet;
+            line.IsModified = false;
             int index = step < 0 ? line.MovePortPointUp(list.SelectedIndex)
                 : step > 0 ? line.MovePortPointDown(list.SelectedIndex)
                 : line.DeletePortPoint(list.SelectedIndex);
-            // a refused move or delete (a port, an end) keeps the route and the distance fetched for it
-            if (line.PointsSet == before)
+            // a refused move or delete (a port, an end) leaves the line unmodified: the route and
+            // the distance fetched for it stay
+            if (!line.IsModified)
                 return;
             DrawDesignVoyage();
             list.SelectedIndex = Math.Min(index, list.Items.Count - 1);
