@@ -1,8 +1,16 @@
 using System;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
 using TeldeNix.Utilities;
 using TeldeNix.Utilities.Encrypt;
+using TeldeNix.Utilities.WebService;
 using Xunit;
 
 namespace TeldeNix.Tests
@@ -55,6 +63,22 @@ namespace TeldeNix.Tests
         public void ParseDecimalPos_WritesLatitudeThenLongitude(string pos, string expected)
         {
             Assert.Equal(expected, Coordinate.ParseDecimalPos(pos));
+        }
+
+        [Fact]
+        public void ParseDecimalPos_OfAPoint_UnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(new PointF(121.5f, -33.875f), PointUtil.Parse("121.5,-33.875", ','));
+                Assert.Equal("33\u274B52'30\"S 121\u274B30'0\"E", Coordinate.ParseDecimalPos(new PointF(121.5f, -33.875f)));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -125,6 +149,106 @@ namespace TeldeNix.Tests
             string old = Path.Combine(_dir, "a.voy");
             Assert.Equal("Dup(2)a.voy", FileUtil.GenNewName("Dup", old, new FileNameProvider()));
             Assert.Equal("Dup(1)a.voy", FileUtil.GenNewName("Dup", old, new DirNameProvider()));
+        }
+
+        [Fact]
+        public void CopyFileAndCreateFile_TakeABareNameAndRenameClearOfFiles()
+        {
+            string src = Path.Combine(_dir, "a.voy");
+            File.WriteAllText(src, "<voyage/>");
+            File.WriteAllText(Path.Combine(_dir, "New(1)a.voy"), "<voyage/>");
+            Assert.Equal(Path.Combine(_dir, "New(2)a.voy"), FileUtil.CreateFile(src, FileUtil.OPERTYPE.RENAME));
+            Assert.Equal("<voyage/>", File.ReadAllText(Path.Combine(_dir, "New(1)a.voy")));
+            string bare = "tn-util-" + Guid.NewGuid().ToString("N") + ".voy";
+            try
+            {
+                Assert.Equal(bare, FileUtil.CopyFile(src, bare, FileUtil.OPERTYPE.NONE));
+                Assert.Equal("<voyage/>", File.ReadAllText(bare));
+                Assert.Equal(bare, FileUtil.CreateFile(bare, FileUtil.OPERTYPE.DELETE));
+                Assert.Equal("", File.ReadAllText(bare));
+            }
+            finally
+            {
+                File.Delete(bare);
+            }
+        }
+
+        [Fact]
+        public void WebServiceManager_ReadsALocalWsdlFileAndFetchesASecureAddress()
+        {
+            string path = Path.Combine(_dir, "client.wsdl");
+            File.WriteAllText(path, string.Concat(Enumerable.Repeat("服务\n", 12)) + "支持", new UTF8Encoding(true));
+            string line;
+            Assert.True(WebServiceManager.Instance().NetworkStatusTest(path, new HttpProxy(), out line, out line, out line, out line,
+                out line, out line, out line, out line, out line, out line, out line, out line, out line));
+            Assert.Equal("支持", line);
+            Assert.Throws<WebException>(() => WebServiceManager.Instance().NetworkStatusTest("https://localhost:1/client_conf.cfg", new HttpProxy()));
+        }
+
+        [Fact]
+        public void HttpProxy_ReadsTheSystemProxySettings()
+        {
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
+            string[] names = { "ProxyEnable", "ProxyServer", "ProxyOverride" };
+            object[] saved = names.Select(n => key.GetValue(n)).ToArray();
+            try
+            {
+                key.DeleteValue("ProxyEnable", false); // none set: no proxy
+                HttpProxy none = new HttpProxy { UseHttpProxy = true, UseIEProxySetting = true };
+                Assert.False(none.UseHttpProxy);
+                key.SetValue("ProxyEnable", 1);
+                key.SetValue("ProxyServer", "http=proxy.example:3128;https=proxy.example:3129");
+                key.SetValue("ProxyOverride", "<local>");
+                HttpProxy proxy = new HttpProxy { UseHttpProxy = true, UseIEProxySetting = true };
+                Assert.Equal(new object[] { true, true, "proxy.example", "3128" },
+                    new object[] { proxy.UseHttpProxy, proxy.BypassProxyOnLocal, proxy.ProxyAddress, proxy.ProxyPort });
+            }
+            finally
+            {
+                for (int i = 0; i < names.Length; i++)
+                {
+                    if (saved[i] == null)
+                        key.DeleteValue(names[i], false);
+                    else
+                        key.SetValue(names[i], saved[i]);
+                }
+                key.Close();
+            }
+        }
+
+        [Fact]
+        public void Logger_AtLevelOne_WritesErrorsOnly()
+        {
+            Logger log = Logger.Instance();
+            log.TargetTp = Logger.TargetType.FILE;
+            log.FileName = Path.Combine(_dir, "log.txt");
+            log.LogLevel = 1;
+            try
+            {
+                log.LError("disk full");
+                log.LInfo("saved");
+                log.LDebug("tick");
+                Assert.EndsWith(" Error disk full", File.ReadAllLines(log.FileName).Single());
+            }
+            finally
+            {
+                log.TargetTp = Logger.TargetType.CONSOLE;
+                log.LogLevel = 3;
+                log.FileName = "";
+            }
+        }
+
+        [Fact]
+        public void SetLang_TakesAMenuStripWithASeparatorAtTopLevel()
+        {
+            using (Form form = new Form())
+            {
+                MenuStrip menu = new MenuStrip();
+                menu.Items.Add(new ToolStripMenuItem("File"));
+                menu.Items.Add(new ToolStripSeparator());
+                form.Controls.Add(menu);
+                LocaleUtil.SetLang(Thread.CurrentThread.CurrentUICulture.Name, form, typeof(TeldeNix.VoyageDistance.login.LoginForm));
+            }
         }
 
         private static ProductInfo Release(string name, string version, string build, string reversion, long bSize)

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 
 namespace TeldeNix.Utilities
 {
@@ -23,7 +24,7 @@ namespace TeldeNix.Utilities
 
         public static string ParseDecimalPos(PointF point)
         {
-            return ParseDecimalPos(string.Format("{0},{1}", point.X, point.Y));
+            return ParseDecimalPos(string.Format(CultureInfo.InvariantCulture, "{0},{1}", point.X, point.Y));
         }
 
         public static BaseCoordinate[] ParseDMS(string dms, char seqXY)
@@ -113,15 +114,15 @@ namespace TeldeNix.Utilities
 
             //形如34.5对应的度分秒
             double nd = Math.Abs(c);
-            this.Degree = (int)Math.Truncate(nd);
-            double md = (nd - this.Degree) * 60;
-            this.Minute = (int)Math.Truncate(md);
-            this.Second = (int)Math.Truncate((md - this.Minute) * 60);
+            int sd = (int)Math.Round(nd * 3600);
+            this.Degree = sd / 3600;
+            this.Minute = sd / 60 % 60;
+            this.Second = sd % 60;
         }
 
         public virtual void ParseDecimalCoordinate(string coor)
         {
-            double c = double.Parse(coor);
+            double c = double.Parse(coor, CultureInfo.InvariantCulture);
             ParseDecimalCoordinate(c);
         }
 
@@ -198,7 +199,7 @@ namespace TeldeNix.Utilities
 
         public override void ParseDecimalCoordinate(string coor)
         {
-            double c = double.Parse(coor);
+            double c = double.Parse(coor, CultureInfo.InvariantCulture);
             if (c < -90)
                 c = -90;
             else if (c > 90)

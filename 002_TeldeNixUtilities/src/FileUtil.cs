@@ -30,8 +30,8 @@ namespace TeldeNix.Utilities
                     return "";
             }
 
-            if(!Directory.Exists(Path.GetDirectoryName(desfile)))
-                Directory.CreateDirectory(Path.GetDirectoryName(desfile));
+            if(!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(desfile))))
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(desfile)));
 
             File.Copy(srcfile, desfile);
             return desfile;
@@ -52,14 +52,14 @@ namespace TeldeNix.Utilities
                     File.Delete(file);
 
                 if (oper == OPERTYPE.RENAME)
-                    file = Path.Combine(Path.GetDirectoryName(file), GenNewName("New", file, new DirNameProvider()));
+                    file = Path.Combine(Path.GetDirectoryName(file), GenNewName("New", file, new FileNameProvider()));
 
                 if (oper == OPERTYPE.NONE)
                     return "";
             }
 
-            if(!Directory.Exists(Path.GetDirectoryName(file)))
-                Directory.CreateDirectory(Path.GetDirectoryName(file));
+            if(!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(file))))
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
 
             FileStream fs = File.Create(file);
             if (fs != null)

@@ -145,8 +145,13 @@ namespace TeldeNix.Utilities
             string SubKeyName = @"Software\Microsoft\Windows\CurrentVersion\Internet Settings";        //IE中属性的注册表key名  
 
             subregkey = regkey.OpenSubKey(SubKeyName, true);        //取注册表key对象
+            if (subregkey == null)      //no proxy settings (as under Mono): no proxy, as ProxyEnable 0
+            {
+                _useHttpProxy = false;
+                return;
+            }
 
-            int i = (int)subregkey.GetValue("ProxyEnable");
+            int i = (int)subregkey.GetValue("ProxyEnable", 0);
 
             if (i == 0)
                 _useHttpProxy = false;
@@ -155,7 +160,7 @@ namespace TeldeNix.Utilities
 
             string server = (string)subregkey.GetValue("ProxyServer");
             string overrideString = (string)subregkey.GetValue("ProxyOverride");
-            _bypassProxyOnLocal = (overrideString == "<local>") ? false : true;
+            _bypassProxyOnLocal = (overrideString != null && overrideString.IndexOf("<local>") != -1) ? true : false;
             SetIPPort(server, ref _proxyAddress, ref _proxyPort);
         }
 
@@ -163,6 +168,9 @@ namespace TeldeNix.Utilities
         {
             if (string.IsNullOrEmpty(server))
                 return;
+            string[] entries = server.Split(';');       //"host:port", or per protocol "http=host:port;https=host:port"
+            server = Array.Find(entries, e => e.StartsWith("http=")) ?? entries[0];
+            server = server.Substring(server.IndexOf('=') + 1);
             if (server.IndexOf('.') == -1)
             {
                 throw new Exception("The format of proxy server ip address error!");

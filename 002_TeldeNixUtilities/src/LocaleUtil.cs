@@ -72,8 +72,8 @@ namespace TeldeNix.Utilities
                 MenuStrip mnu = (MenuStrip)control;
                 if (mnu.Items.Count > 0)
                 {
-                    foreach (System.Windows.Forms.ToolStripMenuItem item in mnu.Items)
-                        AppLang(item, resources);
+                    foreach (System.Windows.Forms.ToolStripItem item in mnu.Items)
+                        AppLang(item as System.Windows.Forms.ToolStripMenuItem, resources);
                 }
             }
             if (control is ContextMenuStrip)

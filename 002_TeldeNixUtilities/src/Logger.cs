@@ -64,7 +64,7 @@ namespace TeldeNix.Utilities
 
         public void LError(string str)
         {
-            if (LogLevel > 2)
+            if (LogLevel > 0)
                 Out(str, " Error ");
         }
 
@@ -76,7 +76,8 @@ namespace TeldeNix.Utilities
 
         public void LDebug(string str)
         {
-            Out(str, " Debug ");
+            if (LogLevel > 2)
+                Out(str, " Debug ");
         }
 
         private void Out(string str, string level)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 
 namespace TeldeNix.Utilities
 {
@@ -21,7 +22,7 @@ namespace TeldeNix.Utilities
             if (string.IsNullOrEmpty(str) || str.IndexOf(sep) < 0)
                 return PointF.Empty;
             string[] first = str.Split(sep);
-            return new PointF(float.Parse(first[0]), float.Parse(first[1]));
+            return new PointF(float.Parse(first[0], CultureInfo.InvariantCulture), float.Parse(first[1], CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// 将字符串解析为点集

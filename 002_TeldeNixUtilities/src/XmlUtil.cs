@@ -78,9 +78,6 @@ namespace TeldeNix.Utilities
                     oStreamReader = new System.IO.StreamReader(tempXmlFilePath);
                     tempXml = oStreamReader.ReadToEnd();
                 }
-                catch
-                {
-                }
                 finally
                 {
                     if (oStreamReader != null )

@@ -233,7 +233,7 @@ namespace TeldeNix.Utilities.WebService
                 return source;
             }
 
-            if (source.StartsWith("http://"))
+            if (source.StartsWith("http://") || source.StartsWith("https://"))
             {
                 try
                 {
@@ -258,9 +258,8 @@ namespace TeldeNix.Utilities.WebService
             {
                 FileStream fileStream = new FileStream(fileFullPathName, FileMode.Open, FileAccess.Read);
                 StreamReader streamReader = new StreamReader(fileStream);
-                char[] cBuffer = new char[fileStream.Length];
-                int i = streamReader.ReadBlock(cBuffer, 0, (int)fileStream.Length);
-                string result = new string(cBuffer);
+                string result = streamReader.ReadToEnd();
+                streamReader.Close();
                 return result;
             }
             else
