@@ -58,6 +58,14 @@ namespace TeldeNix.Tests
                     Assert.Equal(File.ReadAllText(Served("readme.txt")), File.ReadAllText(Path.Combine(conf.LocalPath, "readme.txt")));
 
                     Button download = dlg.Controls.OfType<Button>().Single(b => b.Name == "downButton");
+                    // a listed file the service lacks: no restart offered, and Download tries again
+                    U.ProductInfo broken = new U.ProductInfo(update);
+                    broken.Files.Add(new U.ReleaseFileInfo { FileName = "doc/Missing.txt" });
+                    broken.Save(conf.LocalPath, "update.xml");
+                    Run(download.PerformClick, () => !dlg.IsRunning);
+                    Assert.False(dlg.CompleteDown);
+                    Assert.DoesNotContain(answer.Seen, s => s.Contains("Restart now to update?"));
+                    update.Save(conf.LocalPath, "update.xml");
                     Run(download.PerformClick, () => dlg.CompleteDown);
                     Assert.Equal(File.ReadAllText(Served("doc/VoyageDistance.txt")),
                         File.ReadAllText(Path.Combine(conf.LocalPath, "doc/VoyageDistance.txt")));

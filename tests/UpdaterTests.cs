@@ -78,15 +78,25 @@ namespace TeldeNix.Tests
         }
 
         [Theory]
-        [InlineData("release.xml")] // its copy fails after the listed files were copied: rolled back from download/bakup
-        [InlineData("lib/b.txt")]   // a listed file is missing: nothing is copied
-        public void BrokenDownload_LeavesTheProgramAsItWas(string missing)
+        [InlineData("release.xml", false)] // its copy fails after the listed files were copied: rolled back from download/bakup
+        [InlineData("lib/b.txt", false)]   // a listed file is missing: nothing is copied
+        [InlineData("release.xml", true)]  // the list has update.exe too, which the program fetched into its folder already
+        public void BrokenDownload_LeavesTheProgramAsItWas(string missing, bool updater)
         {
+            if (updater)
+            {
+                U.ProductInfo update = new U.ProductInfo();
+                update.Load(Path.Combine(_dir, "download", "update.xml"));
+                update.Files.Add(new U.ReleaseFileInfo { FileName = "update.exe", FileSize = 1 });
+                update.Save(Path.Combine(_dir, "download"), "update.xml");
+                File.Copy(Path.Combine(_dir, "update.exe"), Path.Combine(_dir, "download", "update.exe"));
+            }
             File.Delete(Path.Combine(_dir, "download", missing));
             Assert.True(Run(Name + " download update.xml release.xml conf") == 0, _output);
             Assert.Equal("old", Read("a.txt"));
             Assert.Null(Read("lib/b.txt"));
             Assert.Equal("old release", Read("release.xml"));
+            Assert.True(File.Exists(Path.Combine(_dir, "update.exe")));
             Assert.False(Directory.Exists(Path.Combine(_dir, "download")));
         }
 

@@ -97,6 +97,20 @@ namespace TeldeNix.Tests
         }
 
         [Fact]
+        public void XmlUtil_DeleteAttribute_PassesOverCommentsAndText()
+        {
+            string path = Path.Combine(_dir, "workspaces.xml");
+            File.WriteAllText(path, "<workspaces><!-- the default one -->text<workspace type=\"default\"/><workspace type=\"other\"/></workspaces>");
+            XmlUtil xml = new XmlUtil(path);
+            xml.DeleteAttribute("/workspaces", "type", "default");
+            Assert.Equal(new string[] { null, "other" }, xml.GetXmlNodesValue("/workspaces/workspace", "type"));
+            // update.exe's copy
+            TeldeNix.Update.XmlUtil copy = new TeldeNix.Update.XmlUtil(path);
+            copy.DeleteAttribute("/workspaces", "type", "other");
+            Assert.Equal(new string[] { "default", null }, copy.GetXmlNodesValue("/workspaces/workspace", "type"));
+        }
+
+        [Fact]
         public void DES_RoundTripsWithTheProgramsKeys()
         {
             string single = DES.EncryptString("张三 user", VdKey);
@@ -149,6 +163,20 @@ namespace TeldeNix.Tests
             ProductInfo local = Release("TeldeNix", "1.9", "9", "0", 2);
             ProductInfo diff = Release(name, version, build, reversion, bSize).Compare(local);
             Assert.Equal(expected, diff == null ? null : string.Join(",", diff.Files.Select(f => f.FileName)));
+        }
+
+        [Fact]
+        public void ReleaseFileInfo_OfADllOrExe_ReadsItsVersionWithoutLoadingIt()
+        {
+            string native = Path.Combine(_dir, "native.dll");
+            string managed = Path.Combine(_dir, "managed.exe");
+            File.WriteAllText(native, "MZ, not a .NET assembly");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VoyageService.exe"), managed);
+            Assert.Equal("", new ReleaseFileInfo(native).Version);
+            Assert.Equal("", new TeldeNix.Update.ReleaseFileInfo(native).Version); // update.exe's copy
+            Assert.Equal("1.0.0.0", new ReleaseFileInfo(managed).Version);
+            Assert.DoesNotContain(AppDomain.CurrentDomain.GetAssemblies(), a => !a.IsDynamic && a.Location == managed);
+            Assert.False(new ReleaseFileInfo(native).Equals(null));
         }
     }
 }

@@ -36,9 +36,9 @@ namespace TeldeNix.Update
                 {
                     ReleaseFileInfo releaseFileInfo = new ReleaseFileInfo();
                     releaseFileInfo.FileName = FileNames[i];
-                    releaseFileInfo.FileSize = long.Parse(xmlUtil.GetXmlNodeValue("/release/files/file[@name='" + FileNames[i] + "']", "size"));
-                    releaseFileInfo.Version = xmlUtil.GetXmlNodeValue("/release/files/file[@name='" + FileNames[i] + "']", "version");
-                    releaseFileInfo.LastModifyDate = Convert.ToDateTime(xmlUtil.GetXmlNodeValue("/release/files/file[@name='" + FileNames[i] + "']", "lastupdate"));
+                    releaseFileInfo.FileSize = long.Parse(xmlUtil.GetXmlNodeValue("/release/files/file[" + (i + 1) + "]", "size"));
+                    releaseFileInfo.Version = xmlUtil.GetXmlNodeValue("/release/files/file[" + (i + 1) + "]", "version");
+                    releaseFileInfo.LastModifyDate = Convert.ToDateTime(xmlUtil.GetXmlNodeValue("/release/files/file[" + (i + 1) + "]", "lastupdate"));
                     Files.Add(releaseFileInfo);
 
                 }
@@ -53,6 +53,7 @@ namespace TeldeNix.Update
         {
             ProductName = productInfo.ProductName;
             ProductVersion = productInfo.ProductVersion;
+            ProductBuild = productInfo.ProductBuild;
             _files = new Collection<ReleaseFileInfo>();
             for (int i = 0; i < productInfo.Files.Count; i++)
             {

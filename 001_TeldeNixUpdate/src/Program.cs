@@ -28,6 +28,7 @@ namespace TeldeNix.Update
             {
                 logger.LInfo("Close the program");
                 proc.Kill();
+                proc.WaitForExit();
             }
 
             logger.LInfo("Start update process. Parameters: ");

@@ -48,9 +48,15 @@ namespace TeldeNix.Update
             path = path.ToLower();
             if (path.EndsWith(".dll") || path.EndsWith(".exe"))// get its assembly version
             {
-                Assembly ass = Assembly.LoadFile(path);
-                AssemblyName assName = ass.GetName();
-                Version = assName.Version.ToString();;
+                try
+                {
+                    AssemblyName assName = AssemblyName.GetAssemblyName(path);
+                    Version = assName.Version.ToString();
+                }
+                catch (BadImageFormatException)// a native dll or exe: its file version
+                {
+                    Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
+                }
             }
             else
             {
@@ -130,7 +136,7 @@ namespace TeldeNix.Update
         public override bool Equals(object obj)
         {
             ReleaseFileInfo releaseFileInfo = obj as ReleaseFileInfo;
-            return FileName == releaseFileInfo.FileName && FileSize == releaseFileInfo.FileSize && Version == releaseFileInfo.Version;
+            return releaseFileInfo != null && FileName == releaseFileInfo.FileName && FileSize == releaseFileInfo.FileSize && Version == releaseFileInfo.Version;
         }
        
         public void Update(ReleaseFileInfo update)

@@ -149,6 +149,10 @@ namespace TeldeNix.Update
                     foreach (ReleaseFileInfo released in releaseInfo.Files)
                     {//copy file
                         string file = released.FileName;
+                        if ("update.exe".Equals(file.ToLower()))//neither backed up nor copied: the running updater stays
+                        {
+                            continue;
+                        }
                         if (!File.Exists(Path.Combine(bakpath, file)))//不备份存在部分
                         {
                             File.Delete(file);

@@ -428,8 +428,8 @@ namespace TeldeNix.Update
             XmlNodeList childs = xn.ChildNodes;
             foreach (XmlNode child in childs)
             {
-                XmlElement element = (XmlElement)child;
-                if (element.GetAttribute(NodeAttribute) == NodeAttributeValue)
+                XmlElement element = child as XmlElement;
+                if (element != null && element.GetAttribute(NodeAttribute) == NodeAttributeValue)
                 {
                     element.RemoveAttribute(NodeAttribute);
                 }

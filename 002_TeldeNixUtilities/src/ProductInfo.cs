@@ -61,11 +61,11 @@ namespace TeldeNix.Utilities
 
                     fileInfo.FileName = files[i];
                     fileInfo.FileSize = long.Parse(xmlUtil.GetXmlNodeValue(
-                        "/release/files/file[@name='" + files[i] + "']", "size"));
+                        "/release/files/file[" + (i + 1) + "]", "size"));
                     fileInfo.Version = xmlUtil.GetXmlNodeValue(
-                        "/release/files/file[@name='" + files[i] + "']", "version");
+                        "/release/files/file[" + (i + 1) + "]", "version");
                     fileInfo.LastModifyDate = Convert.ToDateTime(xmlUtil.GetXmlNodeValue(
-                        "/release/files/file[@name='" + files[i] + "']", "lastupdate"));
+                        "/release/files/file[" + (i + 1) + "]", "lastupdate"));
 
                     Files.Add(fileInfo);
                     
@@ -253,14 +253,10 @@ namespace TeldeNix.Utilities
             string[] srcVersions = src.ProductVersion.Split('.');
             string[] desVersions = des.ProductVersion.Split('.');
 
-            if (desVersions.Length > srcVersions.Length)
-            {
-                return null;
-            }
-
             for (int i = 0; i < desVersions.Length; i++)
             {
-                if (int.Parse(desVersions[i]) > int.Parse(srcVersions[i]))
+                // the same leading parts and the installed version has more: it is newer
+                if (i == srcVersions.Length || int.Parse(desVersions[i]) > int.Parse(srcVersions[i]))
                 {
                     return null;
                 }

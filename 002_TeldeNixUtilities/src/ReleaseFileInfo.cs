@@ -44,10 +44,16 @@ namespace TeldeNix.Utilities
             path = path.ToLower();
             if (path.EndsWith(".dll") || path.EndsWith(".exe"))
             {
-                //dll or exe
-                System.Reflection.Assembly assm = System.Reflection.Assembly.LoadFile(path);
-                System.Reflection.AssemblyName aName = assm.GetName();
-                Version = aName.Version.ToString();
+                //dll or exe: its assembly version, read without loading it; a native one: its file version
+                try
+                {
+                    System.Reflection.AssemblyName aName = System.Reflection.AssemblyName.GetAssemblyName(path);
+                    Version = aName.Version.ToString();
+                }
+                catch (BadImageFormatException)
+                {
+                    Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
+                }
             }
             else
             {
@@ -148,7 +154,7 @@ namespace TeldeNix.Utilities
         {
             ReleaseFileInfo a = obj as ReleaseFileInfo;
 
-            return (this.FileName == a.FileName && this.FileSize == a.FileSize && this.Version == a.Version);
+            return (a != null && this.FileName == a.FileName && this.FileSize == a.FileSize && this.Version == a.Version);
         }
 
         public void Update(ReleaseFileInfo update)

@@ -476,8 +476,8 @@ namespace TeldeNix.Utilities
             XmlNodeList nodes = xmlDoc.SelectSingleNode(NodePath).ChildNodes;
             foreach (XmlNode node in nodes)
             {
-                XmlElement e = (XmlElement)node;
-                if (e.GetAttribute(NodeAttribute) == NodeAttributeValue)
+                XmlElement e = node as XmlElement;
+                if (e != null && e.GetAttribute(NodeAttribute) == NodeAttributeValue)
                 {
                     e.RemoveAttribute(NodeAttribute);
                 }

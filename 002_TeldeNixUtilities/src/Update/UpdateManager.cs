@@ -54,9 +54,10 @@ namespace TeldeNix.Utilities.Update
                 {
                     string localpathfile = diff.Files[i].FileName;
 
-                    if ("update.exe" == localpathfile.ToLower())
+                    if ("update.exe" == localpathfile.ToLower() &&
+                        !DownloadFile(onlineUpdateUrl + "\\" + diff.Files[i].FileName, localpathfile, proxy))
                     {
-                        DownloadFile(onlineUpdateUrl + "\\" + diff.Files[i].FileName, localpathfile, proxy);
+                        return false;
                     }
 
                     localpathfile = System.IO.Path.Combine(downloadPath, diff.Files[i].FileName);
@@ -68,7 +69,10 @@ namespace TeldeNix.Utilities.Update
 
                     ReportProgress(100 * i / diff.Files.Count);
 
-                    DownloadFile(onlineUpdateUrl + "\\" + diff.Files[i].FileName, localpathfile, proxy);
+                    if (!DownloadFile(onlineUpdateUrl + "\\" + diff.Files[i].FileName, localpathfile, proxy))
+                    {
+                        return false;
+                    }
                 }
 
                 return true;

@@ -183,8 +183,10 @@ namespace TeldeNix.VoyageDistance.Controls.Update
             }
 
             // This is set before the worker starts so IsRunning is already true. That covers the
-            // gap until RunWorkerAsync and keeps the buttons disabled.
+            // gap until RunWorkerAsync and keeps the buttons disabled. An earlier check's answer
+            // does not count for this one.
             _checkingUpdate = true;
+            _existNewRelease = false;
 
             SystemConfigure config = SystemConfigure.Instance();
             string filePath = Constants.RELEASE_FILE;            
@@ -276,8 +278,8 @@ namespace TeldeNix.VoyageDistance.Controls.Update
                         WSRequestProxy.Instance().Init();
                     }
 
-                    // Errors during the check are swallowed. Completion then relies on whatever
-                    // _existNewRelease was last set to.
+                    // Errors during the check are swallowed. Completion then finds no new release,
+                    // as _existNewRelease was cleared when the check started.
                     manager.CheckUpdate(
                         config.OnlineUrl,
                         config.LocalPath,
@@ -302,7 +304,7 @@ namespace TeldeNix.VoyageDistance.Controls.Update
                 // TotalCount is set before any file is fetched so that progress reports show the
                 // right total.
                 TotalCount = _updateInfo.Files.Count;
-                manager.OnlineUpdate(
+                e.Result = manager.OnlineUpdate(
                     config.LocalPath,
                     config.OnlineUrl,
                     config.Proxy,
@@ -392,10 +394,10 @@ namespace TeldeNix.VoyageDistance.Controls.Update
             }
             else
             {
-                // The download counts as complete only when every file was reported. After a
-                // cancel or an exception in DoWork the counts differ, so CompleteDown stays false
-                // and the dialog stays as it is.
-                if (TotalCount == DownloadCount)
+                // The download counts as complete only when every file was reported and fetched.
+                // After a failed file or an exception in DoWork CompleteDown stays false and the
+                // dialog stays as it is, with Download to try again.
+                if (e.Error == null && (bool)e.Result && TotalCount == DownloadCount)
                 {
                     CompleteDown = true;
 
@@ -468,6 +470,7 @@ namespace TeldeNix.VoyageDistance.Controls.Update
                     else
                     {
                         updateInfoRichTextBox.Text = "Begin download new release.";
+                        DownloadCount = 0;
                         downloadBackgroundWorker.RunWorkerAsync();
                     }
                 }
@@ -489,9 +492,12 @@ namespace TeldeNix.VoyageDistance.Controls.Update
         private void LiveUpdateDlg_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing would dispose the shared instance and its worker. Hiding keeps both, so
-            // Instance() can show it again.
-            e.Cancel = true;
-            this.Hide();
+            // Instance() can show it again. An application exit or a shutdown closes it.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         public MainForm Parent1
