@@ -296,6 +296,19 @@ namespace TeldeNix.Tests
         }
 
         [Fact]
+        public void ASpeedThatIsNoneOrNoNumberIsRefusedAndATypedChargeReachesTheTotals()
+        {
+            Enter("Shanghai", "Singapore", "Colombo");
+            Click("getDistanceButton");
+            decimal seaDays = Row(1).SeaDays;
+            Row(1).Speed_disp = "0";
+            Row(1).Speed_disp = "";
+            Assert.Equal(new[] { 15m, seaDays }, new[] { Row(1).Speed, Row(1).SeaDays });
+            Row(1).PortCharge_disp = "12.50";
+            Assert.Equal(12.5m, Result.PortCharge);
+        }
+
+        [Fact]
         public void AnotherRoutingPointChosenOnTheMapGivesANewRoute()
         {
             Enter("Shanghai", "Singapore");

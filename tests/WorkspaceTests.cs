@@ -59,15 +59,17 @@ namespace TeldeNix.Tests
         }
 
         /// <summary>
-        /// Writes a voyage of one leg and one route at sea, leaving a year from now.
+        /// Writes a voyage of one leg and one route at sea through the points (none when null),
+        /// leaving a year from now or at the given time.
         /// </summary>
-        private string Voyage(string name)
+        private string Voyage(string name, string points = "130,20|120,15|110,10", DateTime? leaves = null)
         {
-            DateTime departure = DateTime.Today.AddYears(1);
+            DateTime departure = leaves ?? DateTime.Today.AddYears(1);
             string common = string.Format("fromId=\"P1\" fromName=\"EAST\" fromLoc=\"20d0m0sN,130d0m0sE\" fromEta=\"{0:yyyy-MM-dd HH:mm}\" fromEtd=\"{1:yyyy-MM-dd HH:mm}\" portDays=\"24.00\" toId=\"P2\" toName=\"WEST\" toLoc=\"10d0m0sN,110d0m0sE\" toEta=\"{2:yyyy-MM-dd HH:mm}\" distance=\"1300.00\" speed=\"13.00\" weather=\"0.00\" seaDays=\"100.00\" totalDistance=\"1300.00\"",
                 departure, departure.AddHours(24), departure.AddHours(124));
             string file = Path.Combine(dir, name);
-            File.WriteAllText(file, "<voyage><leg seq=\"1\" " + common + "><route seq=\"1\" " + common + " points=\"130,20|120,15|110,10\" /></leg></voyage>");
+            File.WriteAllText(file, "<voyage><leg seq=\"1\" " + common + ">"
+                + (points == null ? "" : "<route seq=\"1\" " + common + " points=\"" + points + "\" />") + "</leg></voyage>");
             return file;
         }
 
@@ -213,16 +215,40 @@ namespace TeldeNix.Tests
         }
 
         [Fact]
-        public void ANewDepartureMovesTheEtasAndIsSaved()
+        public void AShipUnderWayIsDrawnWhereItsCoveredDistanceEnds()
         {
-            string file = Voyage("A.voy");
-            Show(file);
+            // 75 of the route's 100 hours at sea: three quarters of two equal segments along 10N
+            Show(Voyage("A.voy", "110,10|120,10|130,10", DateTime.Now.AddHours(-99)));
+            VoyageInfoModel model = (VoyageInfoModel)_form.Info.Model;
+            Assert.InRange(model.Progress, 0.74, 0.76);
+            Assert.InRange(model.ReservePoints[0].X, 124.8f, 125.2f);
+        }
+
+        [Theory]
+        [InlineData("130,20|120,15|110,10")]
+        [InlineData(null)]
+        public void ANewDepartureMovesTheEtasAndIsSaved(string points)
+        {
+            string file = Voyage("A.voy", points);
+            WorkspaceBaseNode node = Import(file);
+            using (Choose(DialogResult.OK))
+                node.CheckState = CheckState.Checked;
             _form.Info.Controls.Find("startFromEtaDateTimePicker", true).Cast<DateTimePicker>().Single().Value = new DateTime(2031, 2, 1, 6, 0, 0);
             using (Choose(DialogResult.Yes))
                 _form.Info.Save();
             VoyageInfoModel saved = new VoyageInfoModel();
             Assert.True(saved.Read(file));
             Assert.Equal(new DateTime(2031, 2, 6, 10, 0, 0), saved.Arrival);
+        }
+
+        [Fact]
+        public void ARoutesSpeedOrPortDaysThatIsNoNumberKeepsTheOldValue()
+        {
+            Show(Voyage("A.voy"));
+            BaseSegment route = (BaseSegment)((VoyageInfoModel)_form.Info.Model).Root.Nodes[0].Nodes[0];
+            route.Speed_disp = "";
+            route.PortDays_disp = "";
+            Assert.Equal(new[] { 13m, 24m }, new[] { route.Speed, route.PortDays });
         }
 
         [Fact]

@@ -330,9 +330,13 @@ namespace TeldeNix.VoyageDistance.Controls
             }
             set
             {
-                // Unlike Weather, bad text throws FormatException to the caller, and no range
-                // check is applied.
-                Speed = decimal.Parse(value);
+                // As in Weather, unparsable text is ignored and the old value stays; so is a
+                // speed of zero or less, which GetSeaDays would divide by.
+                decimal speed;
+                if (decimal.TryParse(value, out speed) && speed > 0)
+                {
+                    Speed = speed;
+                }
             }
         }
 
@@ -361,8 +365,12 @@ namespace TeldeNix.VoyageDistance.Controls
             set
             {
                 // Converted from the display unit back to the stored unit before the setter runs,
-                // so subclass recalculation works in stored units.
-                PortDays = UnitUtil.Convert(SystemConfigure.Instance().UnitTime, decimal.Parse(value), SegmentData.OrgUnitTime);
+                // so subclass recalculation works in stored units. Unparsable text is ignored.
+                decimal days;
+                if (decimal.TryParse(value, out days))
+                {
+                    PortDays = UnitUtil.Convert(SystemConfigure.Instance().UnitTime, days, SegmentData.OrgUnitTime);
+                }
             }
         }
 
@@ -534,12 +542,13 @@ namespace TeldeNix.VoyageDistance.Controls
             set
             {
                 // FromEta is stored before GetFromEtd reads it. The new arrival is then pushed
-                // into the first route, so that route starts when the leg does.
+                // into the first route, if the leg has one yet, so that route starts when the
+                // leg does.
                 if (base.FromEta != value)
                 {
                     base.FromEta = value;
                     FromEtd = GetFromEtd();
-                    BaseSegment rs = (BaseSegment)Nodes[0];
+                    BaseSegment rs = Nodes.Count > 0 ? (BaseSegment)Nodes[0] : null;
                     if (rs != null)
                     {
                         rs.FromEta = value;

@@ -250,8 +250,11 @@ namespace TeldeNix.VoyageDistance.Controls
 			}
 			set
 			{
-				// This parse is not guarded, so text that is not a number throws to the caller.
-				Speed=decimal.Parse(value);
+				// Text that is not a number, or a speed of zero or less, is ignored and the old
+				// value stays, as for the common speed, so GetSeaDays never divides by zero.
+				decimal num;
+				if(decimal.TryParse(value,out num)&&num>0)
+					Speed=num;
 			}
 		}
 		/// <summary>
@@ -301,9 +304,10 @@ namespace TeldeNix.VoyageDistance.Controls
                 {
 				    // Input is in the user's time unit and is stored in the base unit
 				    // PortData.OrgUnitTime.
+				    decimal old=PortDays;
 				    PortDays=UnitUtil.Convert(SystemConfigure.Instance().UnitTime,decimal.Parse(value),PortData.OrgUnitTime);
                     //若发生改变
-                    if (UnitUtil.Convert(PortData.OrgUnitTime, PortDays, SystemConfigure.Instance().UnitTime).ToString("N2") != value)
+                    if (PortDays != old)
                         ((PlanVoyageModel)FindModel()).OnPortDaysChange(Seq);
                 }
                 else
@@ -337,9 +341,10 @@ namespace TeldeNix.VoyageDistance.Controls
                     && (decimal.Parse(value) >= 0)) 
                     || value == "-0.1")
                 {
+				    decimal old=PortCharge;
 				    PortCharge=decimal.Parse(value);
                     //若发生改变
-                    if (decimal.Parse(PortCharge.ToString("N2")).ToString("N2") != value)
+                    if (PortCharge != old)
                         ((PlanVoyageModel)FindModel()).OnPortChargeChange(Seq);
                 }
                 else
@@ -447,8 +452,8 @@ namespace TeldeNix.VoyageDistance.Controls
 			if(Distance.Equals(decimal.MinValue))
 				return 0;
 			// Sea days are distance divided by effective speed, where weather cuts speed by its
-			// percentage. Example: 1200 over (1-20/100)*15 gives 1200/12 = 100. A zero speed
-			// throws DivideByZeroException. Weather_disp caps input at 99 so the factor stays
+			// percentage. Example: 1200 over (1-20/100)*15 gives 1200/12 = 100. Speed_disp takes
+			// only speeds above zero and Weather_disp caps input at 99, so the divisor stays
 			// above zero.
 			return  Distance/((1-Weather/100)*Speed);
 		}

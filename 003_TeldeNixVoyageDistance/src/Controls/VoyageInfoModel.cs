@@ -521,8 +521,11 @@ namespace TeldeNix.VoyageDistance.Controls
                                 int sgnY = Math.Sign(p1.Y - p0.Y);
                                 double disX = Math.Abs(p1.X - p0.X);
                                 double disY = Math.Abs(p1.Y - p0.Y);
-                                double x = p0.X + sgnX * disX * ratio;
-                                double y = p0.Y + sgnY * disY * ratio;
+                                // The split lies at the covered part of this segment: pass_dis less
+                                // the length before the segment, over the segment's length.
+                                double part = (pass_dis - (distance - d)) / d;
+                                double x = p0.X + sgnX * disX * part;
+                                double y = p0.Y + sgnY * disY * part;
                                 PointF p = new PointF((float)x, (float)y);
                                 PassPoints.Add(p0);
                                 PassPoints.Add(p);
@@ -548,8 +551,9 @@ namespace TeldeNix.VoyageDistance.Controls
             _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, total_distance, SegmentData.OrgUnitLong);
             _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, reserve_distance, SegmentData.OrgUnitLong);
             // This is the fraction of distance covered, e.g. 30 of 120 km gives 0.25. It replaces
-            // the 0 or 1 set earlier.
-            this.Progress = (double)(reserve_distance / total_distance);
+            // the 0 or 1 set earlier, unless the legs have no routes yet.
+            if (total_distance > 0)
+                this.Progress = (double)(reserve_distance / total_distance);
             if (VoyageRefresh != null)
                 VoyageRefresh(this, null);
         }
