@@ -248,6 +248,12 @@ namespace TeldeNix.Tests
                     Click("insertRowButton");
                 Assert.Equal(10, Ids().Length);
                 Assert.Contains(answer.Seen, s => s.Contains(string.Format(Message(Constants.SF_PVMaxRowCount), 10)));
+                // Enter on the empty last row adds no row there and keeps it selected
+                Select(9);
+                Type("");
+                Escape();
+                Assert.Equal(10, Ids().Length);
+                Assert.Same(Tree.Root.Children[9], Tree.SelectedNode);
                 for (int i = 0; i < 8; i++)
                     Click("deleteRowButton");
                 Assert.Equal(3, Ids().Length);
@@ -320,6 +326,13 @@ namespace TeldeNix.Tests
             Enter("Shanghai", "Singapore", "Colombo");
             using (Answer answer = new Answer(DialogResult.OK))
             {
+                Click("saveVoyageButton");
+                Assert.Contains(answer.Seen, s => s.Contains(Message(Constants.PVW_CANONLYSAVE)));
+                // a row put in before a port asks for the distance again
+                Click("getDistanceButton");
+                Select(1);
+                Click("insertRowButton");
+                answer.Seen.Clear();
                 Click("saveVoyageButton");
                 Assert.Contains(answer.Seen, s => s.Contains(Message(Constants.PVW_CANONLYSAVE)));
             }

@@ -184,7 +184,6 @@ namespace TeldeNix.VoyageDistance.Controls
 
 			planVoyageTable.Model.NodesInserted += new EventHandler<TreeModelEventArgs>(Model_NodesInserted);
 			planVoyageTable.Model.NodesRemoved += new EventHandler<TreeModelEventArgs>(Model_NodesRemoved);
-			planVoyageTable.SelectionChanged += new EventHandler(planVoyageTable_SelectionChanged);
 			disUnitlabel.Click += new EventHandler(disUnitlabel_Click);
 			timeUnitlabel.Click += new EventHandler(timeUnitlabel_Click);
 
@@ -322,8 +321,8 @@ namespace TeldeNix.VoyageDistance.Controls
 		{
 			BaseRow curRow = (BaseRow)planVoyageTable.SelectedNode.Tag;
 			// The condition reduces to: the current row is a port row, and it is either still
-			// empty or one more row fits under CheckTableRowCount. An empty row can always move
-			// on, because leaving it never adds a row.
+			// empty or one more row fits under CheckTableRowCount. An empty row skips the check; if
+			// it is the last port row, InsertRow checks, and a refused insert leaves it selected.
 			if ((!(!curRow.IsEmpty && !CheckTableRowCount(1))) && curRow is PortRow)
 			{
 				TreeNodeAdv node = planVoyageTable.SelectedNode.NextNode;
@@ -467,6 +466,7 @@ namespace TeldeNix.VoyageDistance.Controls
 			BaseRow root = model.Root;
 			int pos = 0;
 			PortRow row = null;
+			TreeNodeAdv selected = planVoyageTable.SelectedNode;
 			if (planVoyageTable.SelectedNode != null)
 			{
 				if (planVoyageTable.SelectedNode.Tag is PortRow)
@@ -485,7 +485,8 @@ namespace TeldeNix.VoyageDistance.Controls
 			}
 			// A non-empty id fills the row at pos with that port instead of inserting a new row,
 			// so the row count does not change and no limit check is needed. An empty id inserts a
-			// blank row before or after pos, and only if the row limit allows it.
+			// blank row before or after pos, and only if the row limit allows it; a refused insert
+			// keeps the selection.
 			if (id != "")
 			{
 				row = (PortRow)model.GetRow(pos);
@@ -494,11 +495,17 @@ namespace TeldeNix.VoyageDistance.Controls
 			else
 			{
 				if (!CheckTableRowCount(1))
+				{
+					planVoyageTable.SelectedNode = selected;
 					return false;
+				}
 				row = new PortRow(null);
 				if (before)
 				{
 					root.Nodes.Insert(pos, row);
+					// The ports pushed down lose their times and no longer match the fetched legs.
+					if (!model.GetRow(pos + 1).IsEmpty)
+						model.HasGetDistance = false;
 				}
 				else
 				{
@@ -905,6 +912,7 @@ namespace TeldeNix.VoyageDistance.Controls
 		public void FindAliasPort()
 		{
 			AliasFindDlg dlg = AliasFindDlg.Instance();
+			dlg.InsertPort -= new AliasFindDlgEventHandler(dlg_InsertPort);
 			dlg.InsertPort += new AliasFindDlgEventHandler(dlg_InsertPort);
 			dlg.Show();
 		}

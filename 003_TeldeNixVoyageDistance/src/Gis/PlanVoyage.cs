@@ -267,10 +267,10 @@ namespace TeldeNix.VoyageDistance.Gis
                 return null;
             }
             {
-                CurrPoint = id;
-                // This throws KeyNotFoundException when id has no entry in RPointArrayMap. Callers
-                // can check with IsOtherRPoint first.
+                // This throws KeyNotFoundException when id has no entry in RPointArrayMap, before
+                // CurrPoint takes it. Callers can check with IsOtherRPoint first.
                 CustPoint[] ps = RPointArrayMap[id].ToArray();
+                CurrPoint = id;
                 foreach (var p in ps)
                 {
                     _replaceRPoints.Add(p);
