@@ -103,6 +103,9 @@ namespace TeldeNix.Tests
         {
             Func<int> ports = MapPorts("_balticVoyage");
             BaticTreeViewControl tree = Ui.Find<BaticTreeViewControl>(_main.Baltic, "baticTreeViewControl");
+            // a second subscriber beside the main window's
+            List<string> shown = new List<string>();
+            _main.Baltic.BalticShow += m => shown.Add(m == null ? null : m.VoyageName);
 
             Tick(tree, "TD2 Jebel Ali-Singapore");
             Ui.Wait(() => ports() == 2, 5000);
@@ -112,6 +115,7 @@ namespace TeldeNix.Tests
             Node(tree, "TD2 Jebel Ali-Singapore").CheckState = CheckState.Unchecked;
             Ui.Wait(() => ports() == 0, 5000);
             Assert.Equal(0, ports());
+            Assert.Equal(new[] { "TD2 Jebel Ali-Singapore", null }, shown);
         }
 
         [Theory]

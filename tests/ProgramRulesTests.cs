@@ -4,7 +4,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Aga.Controls.Tree;
+using SharpMap.Layers;
 using TeldeNix.VoyageDistance.Controls;
+using TeldeNix.VoyageDistance.Gis;
 using TeldeNix.VoyageDistance.Utils;
 using Xunit;
 
@@ -12,8 +14,8 @@ namespace TeldeNix.Tests
 {
     /// <summary>
     /// The rules the program's jobs rest on: the tree rows' upkeep (BaseNode, through the plan
-    /// grid's model) and the great-circle points the map draws. StartTool's two branches are in
-    /// LiveUpdateTests (the hand-off).
+    /// grid's model), the routing-point groups, the map's layers and the great-circle points the
+    /// map draws. StartTool's two branches are in LiveUpdateTests (the hand-off).
     /// </summary>
     public class ProgramRulesTests
     {
@@ -65,6 +67,29 @@ namespace TeldeNix.Tests
             Assert.Empty(other.Root.Nodes);
             Assert.Equal(new[] { "inserted 1", "changed 1", "removed 0", "removed 0", "other inserted 0" }, seen);
             Assert.True(model.IsModified);
+        }
+
+        [Fact]
+        public void RoutingPointGroup_IsFoundByTheWholeId()
+        {
+            RPointArray rpa = new RPointArray();
+            rpa.RPoint = new SharpMap.Geometries.CustPoint(0, 0, "RPA", "A");
+            rpa.RpGroupMap = new Dictionary<string, string> { { "G1", "XRPB|RPD" }, { "G2", "RPB|RPC" } };
+            Assert.Equal("G2;RPA|RPB|RPC", rpa.FindRPGroup("RPB"));
+        }
+
+        [Fact]
+        public void MapLayers_LabelsWithoutLimitsShowAtEveryZoom_AVoyageWithoutNameLabelsTakesAName()
+        {
+            object geos;
+            Layer labels = (Layer)LabelLayerFactory.Instance().Create("labels", out geos, new LayerConfigure(new VectorLayer("ports"), "Name"));
+            Assert.InRange(40.0, labels.MinVisible, labels.MaxVisible);
+
+            SimpleVoyage voyage = new SimpleVoyage();
+            voyage.VoyageWithLabel = false;
+            Dictionary<string, ILayer> registered = new Dictionary<string, ILayer>();
+            voyage.Create(new LayerCollection(), ref registered);
+            voyage.SetVoyageName("TC2", 4, 52, "TC2");
         }
 
         /// <summary>

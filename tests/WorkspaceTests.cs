@@ -101,18 +101,28 @@ namespace TeldeNix.Tests
             ws.NewVoyage();
             Assert.Equal("New(1)Category[];New(2)Category[New(1)Voyage.voy]", Rows(tree.Root));
             Assert.True(File.Exists(Path.Combine(dir, "New(1)Voyage.voy")));
+
+            // a file of that name outside the workspace, answered No: replaced
+            File.WriteAllText(Path.Combine(dir, "Trip.voy"), "<voyage />");
+            using (Choose(DialogResult.No))
+                Assert.True(ws.CreateVoyage("Trip", "New(2)Category"));
+            Assert.Equal("New(1)Category[];New(2)Category[New(1)Voyage.voy,Trip.voy]", Rows(tree.Root));
+            Assert.Equal("", File.ReadAllText(Path.Combine(dir, "Trip.voy")));
         }
 
-        [Fact]
-        public void SwitchingAwayPromptsToSaveAndReopeningKeepsTheTree()
+        [Theory]
+        [InlineData("New(1)Category")]
+        [InlineData("St John's")]
+        public void SwitchingAwayPromptsToSaveAndReopeningKeepsTheTree(string category)
         {
             Show(Voyage("A.voy"));
+            ((WorkspaceBaseNode)tree.Root.Children[0].Tag).Name = category;
             using (Choose(DialogResult.Yes, Path.Combine(dir, "other")))
                 ws.SwitchWorkspace();
             Assert.Equal("", Rows(tree.Root));
             Assert.Null(_form.Info.Model);
             Switch(dir);
-            Assert.Equal("New(1)Category[A.voy]", Rows(tree.Root));
+            Assert.Equal(category + "[A.voy]", Rows(tree.Root));
             Assert.False(ws.IsModified());
         }
 
@@ -210,6 +220,14 @@ namespace TeldeNix.Tests
             node.CheckState = CheckState.Unchecked;
             Assert.Null(_form.Info.Model);
             Assert.Empty(Application.OpenForms.OfType<VoyageInfoDlg>());
+
+            // the voyage as a Baltic route by its name, again after the map is cleared
+            _form.Map.BalticVoyageAdd(ref model);
+            _form.Map.Clear();
+            _form.Map.BalticVoyageAdd(ref model);
+            object baltic = typeof(TeldeNix.VoyageDistance.Gis.MapControl).GetField("_balticVoyage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_form.Map);
+            Assert.Equal(2, ((TeldeNix.VoyageDistance.Gis.BaseVoyage)baltic).GetPortsCount());
+            _form.Map.BalticVoyageClear();
         }
 
         [Fact]

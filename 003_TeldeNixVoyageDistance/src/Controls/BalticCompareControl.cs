@@ -179,10 +179,7 @@ namespace TeldeNix.VoyageDistance.Controls
                     textBox1.Text = UserModel.VoyageDesc_EN;
                 if (UserModel != null)
                 {
-                    // Handlers run on a thread-pool thread and must marshal to the UI thread
-                    // before touching controls. An asynchronous delegate call accepts only a
-                    // single subscriber.
-                    di.BeginInvoke(UserModel, null, null);
+                    OnbalticShow(UserModel);
                 }
             }
         }

@@ -36,16 +36,16 @@ namespace TeldeNix.VoyageDistance.Controls
         /// <returns></returns>
         public string FindRPGroup(string rp)
         {
-            // Appending "|" to both sides forces the match to end at a separator: "A1" matches
-            // "A1|A12|" but "A" does not. The result is "key;RPoint.Id|group" for the first
-            // matching key in dictionary order, or "" if none matches.
+            // Putting "|" around both sides forces the match to start and end at a separator:
+            // "A1" matches "A1|A12" but "A" and "1" do not. The result is "key;RPoint.Id|group"
+            // for the first matching key in dictionary order, or "" if none matches.
             Dictionary<string, string>.KeyCollection keys = RpGroupMap.Keys;
             string rpStr;
             string s;
-            rp += "|";
+            rp = "|" + rp + "|";
             foreach (string key in keys)
             {
-                rpStr = RpGroupMap[key] + "|";
+                rpStr = "|" + RpGroupMap[key] + "|";
                 if (rpStr.IndexOf(rp) != -1)
                 {
                     s = string.Format("{1};{0}|{2}", RPoint.Id, key, RpGroupMap[key]);

@@ -260,14 +260,14 @@ namespace TeldeNix.VoyageDistance.Controls
                 if (File.Exists(path))
                 {
                     rm.GetMessageName(Constants.SF_WSReNameOrReplaceExistVoyage, out info);                    
-                    // Answering No deletes the existing file with that name. Yes cancels the add
-                    // and returns false.
+                    // Answering No replaces the existing file with that name by an empty one. Yes
+                    // cancels the add and returns false.
                     if (dlg.ShowTip(
                         string.Format(info, filename),
                         title, MessageBoxButtons.YesNo, MessageBoxIcon.Question)
                         == DialogResult.No)
                     {
-                        File.Delete(path);
+                        FileUtil.CreateFile(path, FileUtil.OPERTYPE.DELETE);
                     }
                     else
                     {

@@ -5,6 +5,7 @@ using System.IO;
 using TeldeNix.Utilities;
 using TeldeNix.VoyageDistance.Configure.Systems;
 using TeldeNix.VoyageDistance.Configure;
+using TeldeNix.VoyageDistance.Configure.Workspace;
 using TeldeNix.VoyageDistance.Message;
 using TeldeNix.VoyageDistance.Utils;
 
@@ -375,7 +376,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             get
             {
-                return "/category[@text='" + Text + "']";
+                return "/category[@text=" + WorkspaceConfigure.XPathLiteral(Text) + "]";
             }
         }
 

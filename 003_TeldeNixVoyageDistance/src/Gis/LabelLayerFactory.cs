@@ -56,9 +56,15 @@ namespace TeldeNix.VoyageDistance.Gis
             layer.Style.ForeColor = conf.LabelColor;
             // A new font is created for each layer with the configured size in points.
             layer.Style.Font = new Font(FontFamily.GenericMonospace, conf.FontSize);
-            // Both limits are copied as they are, so an unset Int32.MinValue reaches the layer.
-            layer.MaxVisible = conf.Maxvisible;
-            layer.MinVisible = conf.Minvisible;
+            // Limits are copied only when set, so the layer keeps its own defaults otherwise.
+            if (conf.Maxvisible != Int32.MinValue)
+            {
+                layer.MaxVisible = conf.Maxvisible;
+            }
+            if (conf.Minvisible != Int32.MinValue)
+            {
+                layer.MinVisible = conf.Minvisible;
+            }
             layer.Style.HorizontalAlignment = conf.HoriAE;
             layer.Style.VerticalAlignment= conf.VertAE;
             // Thorough collision detection hides overlapping labels at the cost of more work when

@@ -912,14 +912,14 @@ namespace TeldeNix.VoyageDistance.Gis
             EnableRefresh = true;
         }
         /// <summary>
-        /// BeginInvoke on the delegate runs PortsRefresh on a pool thread. MapRefresh marshals the
-        /// redraw back to the UI thread.
+        /// The control's BeginInvoke queues PortsRefresh on the UI thread, which draws the port
+        /// layer, so the layer is never refilled while it is drawn.
         /// </summary>
         public void OnPortsRefresh()
         {
             if (PortRefresh != null)
             {
-                PortRefresh.BeginInvoke(null, null);
+                this.BeginInvoke(PortRefresh);
             }
         }
         public void PortsRefresh()
@@ -1018,6 +1018,7 @@ namespace TeldeNix.VoyageDistance.Gis
             if (_balticVoyage != null)
             {
                 _balticVoyage.Clear();
+                _balticVoyagePortIdMap.Clear();
                 MapRefresh();
             }
         }
@@ -1298,6 +1299,7 @@ namespace TeldeNix.VoyageDistance.Gis
             if (_balticVoyage != null)
             {
                 _balticVoyage.Clear();
+                _balticVoyagePortIdMap.Clear();
                 MapRefresh();
             }
         }
@@ -1326,8 +1328,7 @@ namespace TeldeNix.VoyageDistance.Gis
             MapRefresh();
         }
         /// <summary>
-        /// This can be called from non-UI threads, such as the PortRefresh pool thread. Invoke
-        /// blocks until the UI thread redraws.
+        /// This can be called from non-UI threads. Invoke blocks until the UI thread redraws.
         /// </summary>
         public void MapRefresh()
         {
@@ -1476,6 +1477,10 @@ namespace TeldeNix.VoyageDistance.Gis
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                _voyageTimer.Dispose();
             }
             base.Dispose(disposing);
         }

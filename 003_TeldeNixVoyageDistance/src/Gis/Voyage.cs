@@ -1007,14 +1007,15 @@ namespace TeldeNix.VoyageDistance.Gis
 
         /// <summary>
         /// Replaces any earlier name point that has the same id, so each voyage keeps a single name
-        /// point.
+        /// point. A voyage created without name labels has no name points.
         /// </summary>
         public void SetVoyageName(string id, float x, float y, string name)
         {
-            if (_voyageNames != null)
+            if (_voyageNames == null)
             {
-                RemovePort(_voyageNames, id);
+                return;
             }
+            RemovePort(_voyageNames, id);
 
             CustPoint point = new CustPoint(x, y, id, name);
             _voyageNames.Add(point);

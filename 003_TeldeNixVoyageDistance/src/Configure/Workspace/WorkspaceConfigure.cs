@@ -163,7 +163,7 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
         /// Builds an XPath string literal for any text. Example: St John's becomes "St John's".
         /// a'b"c has both quote kinds and becomes concat('a',"'",'b"c').
         /// </summary>
-        private static string XPathLiteral(string value)
+        internal static string XPathLiteral(string value)
         {
             if (value == null)
             {
