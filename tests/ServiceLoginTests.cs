@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using TeldeNix.VoyageDistance;
 using TeldeNix.VoyageDistance.Configure.Systems;
@@ -68,6 +71,31 @@ namespace TeldeNix.Tests
                 Assert.NotEqual(0, login.Cancelled);
             }
             Assert.False(_conf.IsLogin);
+        }
+
+        [Fact]
+        public void Init_WhenTheVoyageServiceAddressAnswersNotFound_FailsWithTheProtocolError()
+        {
+            // A services address (served from the stand-in's update folder) whose client_conf.cfg
+            // names a voyage service that is not there.
+            string dir = Path.Combine(TestProgram.Folder, "update", "moved");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "client_conf.cfg"),
+                new WebClient().DownloadString(_conf.ServicesUrl).Replace("/voyage", "/moved"));
+            _conf.ServicesUrl = _conf.ServicesUrl.Replace("client_conf.cfg", "update/moved/");
+            MessageManager messages = MessageManager.Instance();
+            FieldInfo shown = typeof(MessageManager).GetField("_lastMessage", BindingFlags.NonPublic | BindingFlags.Instance);
+            object before = shown.GetValue(messages);
+            try
+            {
+                Assert.False(WSRequestProxy.Instance().Init());
+                Assert.Equal(Constants.PROTOCAL_ERROR, messages.LastMessage.SystemCode);
+            }
+            finally
+            {
+                shown.SetValue(messages, before); // an error outranks every later message in the status bar
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]

@@ -207,9 +207,13 @@ namespace TeldeNix.VoyageDistance.Message
             }
             set
             {
-                // Null or Success messages are also remembered as the last info message.
+                // Null or Success messages are also remembered as the last info message; null
+                // goes on as the ready message that takes its place.
                 if (value == null || value.CodeType == ResultMessage.SystemCodeType.INFO)
+                {
                     LastInfoMessage = value;
+                    value = LastInfoMessage;
+                }
                 // The shown message is replaced only by one that compares >= it; lower-ranked
                 // messages are neither shown nor stacked.
                 if(_lastMessage==null||value>=_lastMessage)

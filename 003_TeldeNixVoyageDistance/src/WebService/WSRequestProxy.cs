@@ -131,11 +131,12 @@ namespace TeldeNix.VoyageDistance.WebService
             }
             catch (WebException e)
             {
-                string errorKey = "";
+                string errorKey = Constants.CONNECT_FAILURE;
                 WebExceptionStatus status = e.Status;
                 List<string> prms = new List<string>();
 
-                // For any status other than these two, the message key stays empty.
+                // Any other status is reported as a connection failure, since a message with an
+                // empty key can't be posted.
                 if (status == WebExceptionStatus.ConnectFailure)
                 {
                     errorKey = Constants.CONNECT_FAILURE;
@@ -218,7 +219,14 @@ namespace TeldeNix.VoyageDistance.WebService
             try
             {
                 // Second phase: binds the Voyage SOAP client to the service URL just received.
-                wsProxy.Init(new VDWebService1.Voyage(), sysConf.VDServicesXsdlUrl, sysConf.VDserviceUrl, sysConf.Proxy);
+                // The overload returns its WebException as a ResultMessage instead of throwing.
+                ResultMessage initMsg = (ResultMessage)wsProxy.Init(new VDWebService1.Voyage(),
+                    sysConf.VDServicesXsdlUrl, sysConf.VDserviceUrl, sysConf.Proxy);
+                if (initMsg != null)
+                {
+                    msgMgr.PostMessage(initMsg);
+                    return false;
+                }
             }
             catch (WebException webex)
             {

@@ -89,6 +89,7 @@ namespace TeldeNix.VoyageDistance.Configure.Port
 			_country = p.Country;
 			_location = p.Location;
 			_utc = new TimeZoneUnit(p.Utc);
+			_onlyForManual = p.OnlyForManual;
 		}
 		
 		public override string ToString() {
