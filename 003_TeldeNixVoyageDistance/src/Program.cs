@@ -68,11 +68,10 @@ namespace TeldeNix.VoyageDistance
             {
                 if (process.Id!=current.Id)
                 {
-                    // The comparison is against the current process's own module path, so any
-                    // other process with the same name is returned when the paths match after
-                    // slash normalization.
+                    // The other process is returned only when it runs from this program's path,
+                    // after slash normalization.
                     if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") ==
-                        current.MainModule.FileName)
+                        process.MainModule.FileName)
                     {
                         return process;
                     }

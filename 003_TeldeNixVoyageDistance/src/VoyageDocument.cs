@@ -102,6 +102,8 @@ namespace TeldeNix.VoyageDistance
 			catch(Exception error) 
 			{
 				MessageBox.Show(error.Message);
+				prtDocument.Dispose();
+				return false;
 			}
 			prtDocument.Dispose();
 			return true;

@@ -180,10 +180,11 @@ namespace TeldeNix.VoyageDistance.Controls
         }
 
         /// <summary>
-        /// Closes without opening a page, unlike the company logo.
+        /// Opens the home page, as the company logo does.
         /// </summary>
         private void companyLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            WWWService.GoHomePage();
             this.Close();
         }
 

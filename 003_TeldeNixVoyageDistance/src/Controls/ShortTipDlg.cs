@@ -194,20 +194,22 @@ namespace TeldeNix.VoyageDistance.Controls
 
         protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
         {
-            // keyData includes modifiers, so only plain C, O, N and Y match here. The key still
-            // goes on to the base handler afterwards.
+            // keyData includes modifiers, so only plain C, O, N and Y match here; C and N only
+            // while their buttons show. The key still goes on to the base handler afterwards.
             if (msg.Msg == 0x100) // WM_KEYDOWN
             {
                 switch (keyData)
                 {
                     case Keys.C:
-                        cancelButton_Click(null, null);
+                        if (cancelButton.Visible)
+                            cancelButton_Click(null, null);
                         break;
                     case Keys.O:
                         okButton_Click(null, null);
                         break;
                     case Keys.N:
-                        noButton_Click(null, null);
+                        if (noButton.Visible)
+                            noButton_Click(null, null);
                         break;
                     case Keys.Y:
                         okButton_Click(null, null);

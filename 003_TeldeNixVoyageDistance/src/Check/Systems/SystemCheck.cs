@@ -79,8 +79,8 @@ namespace TeldeNix.VoyageDistance.Check.Systems
                     }
                 }
             }
-            // A message is posted even when everything passes, with an empty code and empty list.
-            _msgMgr.PostMessage(new ResultMessage(resultcode, resultString));
+            if (resultcode != "")
+                _msgMgr.PostMessage(new ResultMessage(resultcode, resultString));
         }
 
         /// <summary>
