@@ -78,6 +78,10 @@ namespace TeldeNix.Utilities
                     oStreamReader = new System.IO.StreamReader(tempXmlFilePath);
                     tempXml = oStreamReader.ReadToEnd();
                 }
+                catch
+                {
+                    throw;      // a file that won't read is not taken as empty
+                }
                 finally
                 {
                     if (oStreamReader != null )

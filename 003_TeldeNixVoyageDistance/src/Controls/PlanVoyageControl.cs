@@ -184,6 +184,9 @@ namespace TeldeNix.VoyageDistance.Controls
 
 			planVoyageTable.Model.NodesInserted += new EventHandler<TreeModelEventArgs>(Model_NodesInserted);
 			planVoyageTable.Model.NodesRemoved += new EventHandler<TreeModelEventArgs>(Model_NodesRemoved);
+			// the designer joins it too: joined once
+			planVoyageTable.SelectionChanged -= new EventHandler(planVoyageTable_SelectionChanged);
+			planVoyageTable.SelectionChanged += new EventHandler(planVoyageTable_SelectionChanged);
 			disUnitlabel.Click += new EventHandler(disUnitlabel_Click);
 			timeUnitlabel.Click += new EventHandler(timeUnitlabel_Click);
 
