@@ -154,6 +154,10 @@ namespace TeldeNix.Tests
                     Send(answer, "captain@localhost.localdomain", 1);
                     MainForm.SendMail("support@localhost.localdomain", "FeedBack", "a note", "");
                     Send(answer, null, 2);
+                    // a malformed CC is told and nothing is sent
+                    MainForm.SendMail("support@localhost.localdomain", "FeedBack", "a note", "");
+                    Send(answer, null, 2, "not an address");
+                    Assert.Contains("e-mail address", answer.Seen.Last());
                 }
                 finally
                 {
@@ -167,17 +171,19 @@ namespace TeldeNix.Tests
             Assert.Contains("content-disposition: attachment; filename=" + Voyage + ".jpg", mails[1]);
             Assert.Contains("To: support@localhost.localdomain", mails[2]);
             Assert.DoesNotContain("attachment", mails[2]);
+            Assert.Contains("Content-Type: text/plain", mails[2]);
         }
 
         /// <summary>
-        /// Fills the newest mail form's sender (and recipient) and presses Send; waits for the
+        /// Fills the newest mail form's sender (and recipient, CC) and presses Send; waits for the
         /// success message.
         /// </summary>
-        private static void Send(Answer answer, string to, int sent)
+        private static void Send(Answer answer, string to, int sent, string cc = "")
         {
             EmailForm mail = Application.OpenForms.OfType<EmailForm>().Last();
             if (to != null)
                 Ui.Find<TextBox>(mail, "textBox_to").Text = to;
+            Ui.Find<TextBox>(mail, "textBox_CC").Text = cc;
             TextBox account = Ui.Find<TextBox>(mail, "textBox_account");
             account.Text = "me@localhost.localdomain";
             Leave(account);
@@ -195,20 +201,26 @@ namespace TeldeNix.Tests
         }
 
         [Theory]
-        [InlineData("2525", "127.0.0.1", 2525)]
-        [InlineData("25x", null, 0)]
-        public void MailSetting_SavedForTheSendersDomain_IsReadBackByTheMailForm(string port, string server, int readPort)
+        [InlineData("me@saved.test", "2525", "127.0.0.1", 2525, "")]
+        [InlineData("me@saved.test", "25x", null, 0, "")]
+        // the domain's older line, after a longer domain's line
+        [InlineData("me@saved.test", "2525", "127.0.0.1", 2525, "saved.test.cn<s>10.0.0.1<pt>25<ssl>0\nsaved.test<s>10.0.0.2<pt>25<ssl>0\n")]
+        // no sender typed yet since the start: no domain to save for
+        [InlineData(null, "2525", null, 0, "")]
+        public void MailSetting_SavedForTheSendersDomain_IsReadBackByTheMailForm(string account, string port, string server, int readPort, string lines)
         {
             string ini = Path.Combine(_conf.SystemPath, "conf", "SERVER.INI");
             string shipped = File.ReadAllText(ini);
             EMail email = EMail.Instance();
+            email.account = account;
             try
             {
+                File.AppendAllText(ini, lines);
                 using (EmailForm first = new EmailForm("", "", "", ""))
                 using (Answer dialogs = new Answer(DialogResult.OK))
                 {
                     first.Show();
-                    Ui.Find<TextBox>(first, "textBox_account").Text = "me@saved.test";
+                    Ui.Find<TextBox>(first, "textBox_account").Text = account;
                     Leave(Ui.Find<TextBox>(first, "textBox_account"));
                     bool filled = false;
                     dialogs.Handle = delegate(Form form)
@@ -223,7 +235,9 @@ namespace TeldeNix.Tests
                         return true;
                     };
                     Ui.Find<Button>(first, "buttonSettings").PerformClick();
-                    Assert.Equal(server == null, dialogs.Seen.Any(s => s.Contains("Port format error!")));
+                    Assert.Equal(port == "25x", dialogs.Seen.Any(s => s.Contains("Port format error!")));
+                    // OK closes the settings itself, but on a bad port
+                    Assert.Equal(port == "25x", dialogs.Seen.Any(s => s.Contains("Mail settings")));
                 }
                 email.server = null;
                 email.port = 0;
@@ -237,6 +251,7 @@ namespace TeldeNix.Tests
                 Assert.Equal(server, email.server);
                 Assert.Equal(readPort, email.port);
                 Assert.Equal(server != null, email.ssl);
+                Assert.Contains(lines.Split('\n')[0], File.ReadAllText(ini));
             }
             finally
             {

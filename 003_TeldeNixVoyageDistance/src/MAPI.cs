@@ -75,6 +75,8 @@ namespace TeldeNix.VoyageDistance
 
             int attCount = 0;
             int count = 0;
+            // Each mail starts with no recipients, so earlier mails' ones are not sent again.
+            m_recipients.Clear();
             if (to != null)
             {
                 AddRecipient(to, HowTo.MAPI_TO);
@@ -90,13 +92,13 @@ namespace TeldeNix.VoyageDistance
             int sizeMapiFileDesc = Marshal.SizeOf(typeof(MapiFileDesc)) * attCount;
             IntPtr attachPtr = Marshal.AllocHGlobal(sizeMapiFileDesc);
 
-            int offset;
+            long offset;
             string FileName;
             foreach (string oneAttachment in aAttachments)
             {
                 callerAttachments[count] = new MapiFileDesc();
                 callerAttachments[count].position = -1;
-                offset = (int)attachPtr + count * Marshal.SizeOf(typeof(MapiFileDesc));
+                offset = (long)attachPtr + count * Marshal.SizeOf(typeof(MapiFileDesc));
                 FileName = oneAttachment;
                 callerAttachments[count].name = Path.GetFileName(FileName);
                 callerAttachments[count].path = FileName;
@@ -122,7 +124,7 @@ namespace TeldeNix.VoyageDistance
             //鍒嗛厤涓嶇郴缁熺浉鍏崇殑鍐呭瓨
             int sizeOfMapiRecipDesc = Marshal.SizeOf(typeof(MapiRecipDesc));
             IntPtr intPtr = Marshal.AllocHGlobal(m_recipients.Count * sizeOfMapiRecipDesc);
-            int ptr = (int)intPtr;
+            long ptr = (long)intPtr;
             foreach (MapiRecipDesc oneRecipeptr in m_recipients)
             {
                 Marshal.StructureToPtr(oneRecipeptr, (IntPtr)ptr, false);

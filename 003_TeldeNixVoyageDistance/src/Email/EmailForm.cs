@@ -91,10 +91,11 @@ namespace TeldeNix.VoyageDistance.Email
                 message.Attachments.Add(new Attachment(str));
             }
             message.BodyEncoding = Encoding.UTF8;
-            message.IsBodyHtml = true;
+            // The body is the plain text of the form's box, its line breaks kept.
+            message.IsBodyHtml = false;
             // SendAsync returns at once. The modal SendingDialog then blocks here, and
             // SendCompleted is raised on the UI thread that started the send.
-            client.SendAsync(message, null);
+            client.SendAsync(message, message);
             this.sendingDialog = new SendingDialog(client);
             this.sendingDialog.ShowDialog();
         }
@@ -115,8 +116,8 @@ namespace TeldeNix.VoyageDistance.Email
                     StreamReader reader = new StreamReader(filename);
                     while ((serverName = reader.ReadLine()) != null)
                     {
-                        // The first line that begins with the domain wins.
-                        if (serverName.StartsWith(str))
+                        // The first line for the domain wins.
+                        if (serverName.StartsWith(str + "<s>"))
                         {
                             int port;
                             bool result;
@@ -177,7 +178,15 @@ namespace TeldeNix.VoyageDistance.Email
                 this.email.subject = this.textBox_subject.Text;
                 this.email.CC = this.textBox_CC.Text;
                 this.email.body = this.textBox_body.Text;
-                this.Send();
+                try
+                {
+                    this.Send();
+                }
+                catch (Exception ex)
+                {
+                    // A malformed address or a missing attachment stops the send before it starts.
+                    MessageBox.Show(ex.Message);
+                }
             }
         }
 
@@ -186,6 +195,12 @@ namespace TeldeNix.VoyageDistance.Email
         /// </summary>
         private void client_SendCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            // The send is over: the message, its attachments' files (which Mono's
+            // MailMessage.Dispose leaves open) and the client are released.
+            MailMessage message = (MailMessage)e.UserState;
+            message.Attachments.Dispose();
+            message.Dispose();
+            ((SmtpClient)sender).Dispose();
             if (e.Error != null)
             {
                 this.sendingDialog.Hide();

@@ -19,14 +19,14 @@ namespace TeldeNix.VoyageDistance.Email
         public MailSettingForm(EMail email)
         {
             InitializeComponent();
-            // A null email leaves the fields blank.
+            // A null email leaves the fields blank; OK then saves into the shared EMail.
             if (email != null)
             {
                 this.textBox_smtp.Text = email.server;
                 this.textBox_port.Text = email.port.ToString();
                 this.checkBox_ssl.Checked = email.ssl;
             }
-            this.email = email;
+            this.email = email != null ? email : EMail.Instance();
         }
         #endregion
 
@@ -42,14 +42,15 @@ namespace TeldeNix.VoyageDistance.Email
             // An empty host or port closes the form without saving anything.
             if (!string.IsNullOrEmpty(this.textBox_smtp.Text) && !string.IsNullOrEmpty(this.textBox_port.Text))
             {
-                // On a bad port an error is shown and the form stays open.
-                if (!Int32.TryParse(this.textBox_port.Text, out email.port))
+                // On a bad port an error is shown and the form stays open; the email keeps its port.
+                int port;
+                if (!Int32.TryParse(this.textBox_port.Text, out port))
                 {
                     MessageBox.Show("Port format error!");
                     return;
                 }
                 email.server = this.textBox_smtp.Text;
-                email.port = Convert.ToInt32(this.textBox_port.Text);
+                email.port = port;
                 email.ssl = this.checkBox_ssl.Checked;
                 // SSL is written to the file as "1" or "0".
                 string sslstring = "0";
@@ -62,6 +63,9 @@ namespace TeldeNix.VoyageDistance.Email
 
         private void SetServer(string account, string smtp, string port, string ssl)
         {
+            // With no sender yet there is no domain to save the settings for.
+            if (account == null)
+                return;
             string mailaddress = account.Substring(account.IndexOf("@") + 1);
             if (string.IsNullOrEmpty(mailaddress))
                 return;
@@ -73,10 +77,11 @@ namespace TeldeNix.VoyageDistance.Email
                 StreamReader sr1 = new StreamReader(path);
                 string content = sr1.ReadToEnd();
                 sr1.Close();
-                // If the domain appears anywhere in the file, nothing is written, so existing
-                // entries are never updated.
+                // The domain's own line is dropped, so that the line appended below takes its
+                // place; the other domains' lines stay.
                 if (content.Contains(mailaddress))
-                    return;
+                    File.WriteAllLines(path, Array.FindAll(content.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries),
+                        line => !line.StartsWith(mailaddress + "<s>")));
             }
             // Example line: "example.com<s>smtp.example.com<pt>465<ssl>1", as EmailForm.GetServer reads it.
             string serverinfo = mailaddress + "<s>" + smtp + "<pt>" + port + "<ssl>" + ssl;
