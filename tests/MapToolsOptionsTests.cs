@@ -101,11 +101,18 @@ namespace TeldeNix.Tests
                     // outside the tick, so that the timer goes on answering the dialogs this opens
                     options.BeginInvoke((MethodInvoker)delegate
                     {
-                        if (!filled)
-                            fill(options);
-                        Ui.Find<Button>(options, filled ? "cancelButton" : "okButton").PerformClick();
-                        filled = true;
-                        busy = false;
+                        // a click that throws still leaves the next tick to cancel
+                        try
+                        {
+                            if (!filled)
+                                fill(options);
+                            Ui.Find<Button>(options, filled ? "cancelButton" : "okButton").PerformClick();
+                        }
+                        finally
+                        {
+                            filled = true;
+                            busy = false;
+                        }
                     });
                 };
                 timer.Start();
@@ -252,11 +259,17 @@ namespace TeldeNix.Tests
             const string closed = "http://127.0.0.1:1";
             if (reachable)
                 _conf.ServicesUrl = "";
-            string old = _conf.ServicesUrl;
+            string old = _conf.ServicesUrl, folder = _conf.LocalPath;
             try
             {
-                List<string> seen = RunOptions("Options...", o => Ui.Find<TextBox>(o, "serviceTextBox").Text = reachable ? standIn : closed);
+                // the download folder box emptied on the way: the saved folder stays
+                List<string> seen = RunOptions("Options...", o =>
+                {
+                    Ui.Find<TextBox>(o, "serviceTextBox").Text = reachable ? standIn : closed;
+                    Ui.Find<TextBox>(o, "downDirTextBox").Text = "";
+                });
 
+                Assert.Equal(folder, _conf.LocalPath);
                 Assert.Equal(reachable ? standIn + "/client_conf.cfg" : old, _conf.ServicesUrl);
                 Assert.Equal(!reachable, seen.Any(t => t.Contains(_conf.ResConf.GetString("TIP_ServiceNotExist_n"))));
                 if (reachable)

@@ -10,8 +10,8 @@ namespace TeldeNix.VoyageDistance.Controls
     public partial class BrowseControl : UserControl
     {
         /// <summary>
-        /// Points at whichever of textBox or comboBox is visible; ChangeControl resets it whenever
-        /// EditorType changes.
+        /// Points at whichever of textBox or comboBox EditorType names, shown or not yet; ChangeControl
+        /// resets it whenever EditorType changes.
         /// </summary>
         private Control _editor;
         public EventHandler EditorTextChanged;
@@ -164,11 +164,11 @@ namespace TeldeNix.VoyageDistance.Controls
             set
             {
                 // In DIRECTORY mode this switches the combo box between free typing and list-only.
-                // In FILE mode it enables or disables the text box.
+                // In FILE mode it enables or disables the editor in use.
                 if (this.OpenType == BROWSETYPE.DIRECTORY)
                     comboBox.DropDownStyle = value ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                 if (this.OpenType == BROWSETYPE.FILE)
-                    textBox.Enabled = value;
+                    textBox.Enabled = comboBox.Enabled = value;
             }
         }
 
@@ -270,7 +270,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             this.textBox.Visible = this._editorType == EDITORTYPE.TEXTBOX;
             this.comboBox.Visible = this._editorType == EDITORTYPE.COMBOBOX;
-            _editor = (textBox.Visible) ? (Control)textBox : (comboBox.Visible) ? (Control)comboBox : null;
+            _editor = (this._editorType == EDITORTYPE.TEXTBOX) ? (Control)textBox : (this._editorType == EDITORTYPE.COMBOBOX) ? (Control)comboBox : null;
         }
 
         private void browse_Click(object sender, EventArgs e)

@@ -516,6 +516,11 @@ namespace TeldeNix.VoyageDistance.Controls
                     {
                         /// 数据文件目录修改
                         string localpath = downDirTextBox.Text;
+                        // An emptied box keeps the saved folder.
+                        if (localpath.Trim() == "")
+                        {
+                            localpath = sysConf.LocalPath;
+                        }
                         // The chosen folder is created if it is missing, so it exists before the
                         // path is saved.
                         if (!System.IO.Directory.Exists(localpath))
