@@ -21,10 +21,10 @@ namespace TeldeNix.Update
                 return;
             }
 
-            string p = args[0];
-            logger.LInfo(p + " Want to do local update");
-            Process[] pp = Process.GetProcessesByName(p);
-            foreach (Process proc in pp)
+            string programName = args[0];
+            logger.LInfo(programName + " Want to do local update");
+            Process[] processes = Process.GetProcessesByName(programName);
+            foreach (Process proc in processes)
             {
                 logger.LInfo("Close the program");
                 proc.Kill();
@@ -54,7 +54,7 @@ namespace TeldeNix.Update
 
             logger.LInfo("Over");
 
-            string filePath = Path.Combine(Application.StartupPath, p + ".exe");
+            string filePath = Path.Combine(Application.StartupPath, programName + ".exe");
             if (File.Exists(filePath))
             {
                 Process process = new Process();
@@ -66,7 +66,7 @@ namespace TeldeNix.Update
             }
             else
             {
-                logger.LInfo("Program "+p+" not exist.");
+                logger.LInfo("Program "+programName+" not exist.");
             }
 
         }

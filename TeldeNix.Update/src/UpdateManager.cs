@@ -35,12 +35,10 @@ namespace TeldeNix.Update
         {
             logger.LInfo("start local update");
             //process of update
-
-            //process of update
             string releasePath = Path.Combine(downloadPath, releaseInfoFile);
             string updatePath = Path.Combine(downloadPath, updateInfoFile);
-            bool upOk = false;
-            bool cOk = false;
+            bool backupOk = false;
+            bool copyOk = false;
 
             //release the files to the root path            
             logger.LInfo("Start LocalUpdate. " + updatePath);
@@ -54,7 +52,7 @@ namespace TeldeNix.Update
             if (!releaseInfo.Load(updatePath))
             {
                 logger.LInfo("Load update file failure.");
-                cOk = false;
+                copyOk = false;
                 return;
             }
 
@@ -96,17 +94,17 @@ namespace TeldeNix.Update
                     }
 
 
-                    upOk = true;
+                    backupOk = true;
                 }
                 catch
                 {
-                    upOk = false;
+                    backupOk = false;
                 }
 
 
                 try
                 {//Copy new version
-                    if (upOk)
+                    if (backupOk)
                     {
                         foreach (ReleaseFileInfo released in releaseInfo.Files)
                         {//copy file
@@ -131,18 +129,18 @@ namespace TeldeNix.Update
                         }
 
 
-                        cOk = true;
+                        copyOk = true;
                     }
                 }
                 catch (Exception)
                 {//copy error
-                    cOk = false;
+                    copyOk = false;
                 }
-                if (!(upOk))//bak fail
+                if (!(backupOk))//bak fail
                 {
                     Directory.Delete(bakpath, true);
                 }
-                else if (!(cOk))//copy fail
+                else if (!(copyOk))//copy fail
                 {
                     logger.LInfo("LocalUpdate failed");
                     //robacks the version
