@@ -10,12 +10,7 @@ namespace TeldeNix.Update
     /// </summary>
     public class XmlUtil
     {
-        #region #region Variables;
-        //Variable[4部分]
-        // 1,Variable.
-        // 2,Property.
-        // 3,Constructor.
-        // 4,Function.
+        #region Variables
 
         private string xmlFilePath;
         private enumXmlPathType xmlFilePathType;
@@ -51,7 +46,7 @@ namespace TeldeNix.Update
         }
         #endregion
 
-        #region #region Constructors;
+        #region Constructors
 
         /// <summary>
         /// constructor the first: argument null
@@ -84,7 +79,7 @@ namespace TeldeNix.Update
         }
         #endregion
 
-        #region #region Functions;
+        #region Functions
 
         /// <summary>
         /// load the initial xml file
@@ -140,10 +135,9 @@ namespace TeldeNix.Update
         /// <returns>XmlDocument</returns>
         private XmlDocument GetXmlDocumentFromFile(string tempXmlFilePath)
         {
-            string xmlFile = tempXmlFilePath;
             try
             {
-                xmlDoc.Load(xmlFile);
+                xmlDoc.Load(tempXmlFilePath);
             }
             catch (XmlException ex)
             {
@@ -163,9 +157,9 @@ namespace TeldeNix.Update
             string xmlNodeValue = "";
             try
             {
-                XmlNode xmlNodeList = xmlDoc.SelectSingleNode(strNode);
+                XmlNode xmlNode = xmlDoc.SelectSingleNode(strNode);
 
-                    XmlAttributeCollection attributes = xmlNodeList.Attributes;
+                    XmlAttributeCollection attributes = xmlNode.Attributes;
                     for (int i = 0; i < attributes.Count; i++)
                     {
                         if (attributes.Item(i).Name == strAttribute)
@@ -195,8 +189,7 @@ namespace TeldeNix.Update
         {
             try
             {
-                XmlNode xmlNodeList = xmlDoc.SelectSingleNode(strNode);
-                return xmlNodeList;
+                return xmlDoc.SelectSingleNode(strNode);
             }
             catch (Exception)
             {
@@ -283,8 +276,8 @@ namespace TeldeNix.Update
             string xmlNodeValue = string.Empty;
             try
             {
-                XmlNode xmlNodeList = xmlDoc.SelectSingleNode(strNode);
-                    xmlNodeValue = xmlNodeList.InnerText.Trim();
+                XmlNode xmlNode = xmlDoc.SelectSingleNode(strNode);
+                    xmlNodeValue = xmlNode.InnerText.Trim();
             }
             catch (XmlException ex)
             {
