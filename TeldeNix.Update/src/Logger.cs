@@ -4,7 +4,7 @@ using System.IO;
 namespace TeldeNix.Update
 {
     /// <summary>
-    /// Logger, w tp = w file, + log
+    /// Logger: with TargetTp = FILE, appends each line to the log file
     /// </summary>
     public class Logger
     {
@@ -25,7 +25,7 @@ namespace TeldeNix.Update
         }
 
         /// <summary>
-        /// Log tp
+        /// Log target type
         /// </summary>
         public TargetType TargetTp
         {
