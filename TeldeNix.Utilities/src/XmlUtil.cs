@@ -159,11 +159,10 @@ namespace TeldeNix.Utilities
         /// <returns>Xml文档对象</returns>
         private XmlDocument GetXmlDocumentFromFile(string tempXmlFilePath)
         {
-            string _tempXmlFilePath = tempXmlFilePath;
             //读取文件
             try
             {
-                xmlDoc.Load(_tempXmlFilePath);
+                xmlDoc.Load(tempXmlFilePath);
             }
             catch (System.Xml.XmlException xme)
             {
@@ -282,8 +281,8 @@ namespace TeldeNix.Utilities
                     v = v.Substring(0, v.IndexOf('\''));
                     isNoAccord = true;
                 }
-                string lex = strNode + "[starts-with(translate(@" + accordAttr + ", 'abcdefghijklmnopqrstuvwxyz','ABCDEFGHIJKLMNOPQRSTUVWXYZ'), translate('" +  v + "', 'abcdefghijklmnopqrstuvwxyz','ABCDEFGHIJKLMNOPQRSTUVWXYZ'))]";
-                XmlNodeList xmlNodeList = xmlDoc.SelectNodes(lex);
+                string xpath = strNode + "[starts-with(translate(@" + accordAttr + ", 'abcdefghijklmnopqrstuvwxyz','ABCDEFGHIJKLMNOPQRSTUVWXYZ'), translate('" +  v + "', 'abcdefghijklmnopqrstuvwxyz','ABCDEFGHIJKLMNOPQRSTUVWXYZ'))]";
+                XmlNodeList xmlNodeList = xmlDoc.SelectNodes(xpath);
 
                 
                 bool isMatch = false;
@@ -431,8 +430,8 @@ namespace TeldeNix.Utilities
         public void AddParentNode(string parentNode)
         {
             XmlNode root = this.GetXmlRoot();
-            XmlNode root_Node = xmlDoc.CreateElement(parentNode);
-            root.AppendChild(root_Node);
+            XmlNode parentElement = xmlDoc.CreateElement(parentNode);
+            root.AppendChild(parentElement);
         }
 
         /// <summary>
@@ -443,8 +442,8 @@ namespace TeldeNix.Utilities
         public void AddChildNode(string parentNodePath, string childNodePath)
         {
             XmlNode xmlNode = xmlDoc.SelectSingleNode(parentNodePath);
-            XmlNode nodseId = xmlDoc.CreateElement(childNodePath);
-            xmlNode.AppendChild(nodseId);
+            XmlNode childNode = xmlDoc.CreateElement(childNodePath);
+            xmlNode.AppendChild(childNode);
         }
 
         /// <summary>
@@ -455,15 +454,15 @@ namespace TeldeNix.Utilities
         public void AddAttribute(string NodePath, string NodeAttribute)
         {
             XmlAttribute xmlAttr = xmlDoc.CreateAttribute(NodeAttribute);
-            XmlNode newNode = xmlDoc.SelectSingleNode(NodePath);
-            newNode.Attributes.Append(xmlAttr);
+            XmlNode xmlNode = xmlDoc.SelectSingleNode(NodePath);
+            xmlNode.Attributes.Append(xmlAttr);
         }
         public void AddAttribute(string NodePath, string NodeAttribute,string attrValue)
         {
             XmlAttribute xmlAttr = xmlDoc.CreateAttribute(NodeAttribute);
             xmlAttr.Value = attrValue;
-            XmlNode newNode = xmlDoc.SelectSingleNode(NodePath);
-            newNode.Attributes.Append(xmlAttr);
+            XmlNode xmlNode = xmlDoc.SelectSingleNode(NodePath);
+            xmlNode.Attributes.Append(xmlAttr);
         }
 
         /// <summary>
