@@ -32,8 +32,7 @@ namespace TeldeNix.Utilities
 
             for (int i = 0; i < productInfo.Files.Count; i++)
             {
-                ReleaseFileInfo fi = new ReleaseFileInfo(productInfo.Files[i]);
-                this.Files.Add(fi);                
+                this.Files.Add(new ReleaseFileInfo(productInfo.Files[i]));
             }
         }
 
@@ -316,9 +315,9 @@ namespace TeldeNix.Utilities
                 {
 
                     //check if file different
-                    ReleaseFileInfo tf = new ReleaseFileInfo(path, targetFile);
+                    ReleaseFileInfo current = new ReleaseFileInfo(path, targetFile);
 
-                    if (!file.Equals(tf))
+                    if (!file.Equals(current))
                     {
                         badfiles.Add(targetFile);
                     }

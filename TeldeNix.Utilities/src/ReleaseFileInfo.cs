@@ -27,8 +27,7 @@ namespace TeldeNix.Utilities
             FileInfo fi = new FileInfo(path);
             LastModifyDate = fi.LastWriteTime;
             FileSize = fi.Length;
-            FileVersionInfo fileInfo = FileVersionInfo.GetVersionInfo(path);
-            Version = fileInfo.FileVersion;
+            Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
         }
 
         public ReleaseFileInfo(string path)
@@ -57,8 +56,7 @@ namespace TeldeNix.Utilities
             }
             else
             {
-                FileVersionInfo fileInfo = FileVersionInfo.GetVersionInfo(path);
-                Version = fileInfo.FileVersion;
+                Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
             }
         }
 
@@ -109,10 +107,10 @@ namespace TeldeNix.Utilities
         {
             get
             {
-                string[] array = this.Version.Split(new char[] { '.' });
-                if (array.Length == 4)
+                string[] nums = this.Version.Split(new char[] { '.' });
+                if (nums.Length == 4)
                 {
-                    return string.Format("{0}.{1}", (object)array[0], (object)array[1]);
+                    return string.Format("{0}.{1}", nums[0], nums[1]);
                 }
                 return "";
             }
@@ -122,10 +120,10 @@ namespace TeldeNix.Utilities
         {
             get
             {
-                string[] array = this.Version.Split(new char[] { '.' });
-                if (array.Length == 4)
+                string[] nums = this.Version.Split(new char[] { '.' });
+                if (nums.Length == 4)
                 {
-                    return array[2];
+                    return nums[2];
                 }
                 return "";
             }
@@ -135,10 +133,10 @@ namespace TeldeNix.Utilities
         {
             get
             {
-                string[] array = this.Version.Split(new char[] { '.' });
-                if (array.Length == 4)
+                string[] nums = this.Version.Split(new char[] { '.' });
+                if (nums.Length == 4)
                 {
-                    return array[3];
+                    return nums[3];
                 }
                 return "";
             }
@@ -152,9 +150,9 @@ namespace TeldeNix.Utilities
 
         public override bool Equals(object obj)
         {
-            ReleaseFileInfo a = obj as ReleaseFileInfo;
+            ReleaseFileInfo other = obj as ReleaseFileInfo;
 
-            return (a != null && this.FileName == a.FileName && this.FileSize == a.FileSize && this.Version == a.Version);
+            return (other != null && this.FileName == other.FileName && this.FileSize == other.FileSize && this.Version == other.Version);
         }
 
         public void Update(ReleaseFileInfo update)
