@@ -57,8 +57,7 @@ namespace TeldeNix.Update
             _files = new Collection<ReleaseFileInfo>();
             for (int i = 0; i < productInfo.Files.Count; i++)
             {
-                ReleaseFileInfo released = new ReleaseFileInfo(productInfo.Files[i]);
-                Files.Add(released);
+                Files.Add(new ReleaseFileInfo(productInfo.Files[i]));
             }
         }
         public string ProductName

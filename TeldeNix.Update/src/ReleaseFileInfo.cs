@@ -32,8 +32,7 @@ namespace TeldeNix.Update
             LastModifyDate = file.LastWriteTime;
             FileSize = file.Length;
 
-            FileVersionInfo fileinfo = FileVersionInfo.GetVersionInfo(path); 
-            Version = fileinfo.FileVersion;
+            Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
 
 
         }
@@ -60,8 +59,7 @@ namespace TeldeNix.Update
             }
             else
             {
-                FileVersionInfo fileinfo = FileVersionInfo.GetVersionInfo(path);
-                Version = fileinfo.FileVersion;
+                Version = FileVersionInfo.GetVersionInfo(path).FileVersion;
             }
 
 
