@@ -113,11 +113,11 @@ namespace TeldeNix.Utilities
             this.Decimal = c;
 
             //形如34.5对应的度分秒
-            double nd = Math.Abs(c);
-            int sd = (int)Math.Round(nd * 3600);
-            this.Degree = sd / 3600;
-            this.Minute = sd / 60 % 60;
-            this.Second = sd % 60;
+            double absolute = Math.Abs(c);
+            int totalSeconds = (int)Math.Round(absolute * 3600);
+            this.Degree = totalSeconds / 3600;
+            this.Minute = totalSeconds / 60 % 60;
+            this.Second = totalSeconds % 60;
         }
 
         public virtual void ParseDecimalCoordinate(string coor)

@@ -16,8 +16,7 @@ namespace TeldeNix.Utilities
         /// <returns>toTZ时区的时间</returns>
         public static DateTime Convert(TimeZoneUnit fromTZ, DateTime fromTime, TimeZoneUnit toTZ)
         {
-            DateTime time = fromTime.AddHours((double)(toTZ - fromTZ));
-            return time;
+            return fromTime.AddHours((double)(toTZ - fromTZ));
         }
     }
 }

@@ -151,9 +151,9 @@ namespace TeldeNix.Utilities
                 return;
             }
 
-            int i = (int)subregkey.GetValue("ProxyEnable", 0);
+            int proxyEnable = (int)subregkey.GetValue("ProxyEnable", 0);
 
-            if (i == 0)
+            if (proxyEnable == 0)
                 _useHttpProxy = false;
             else
                 _useHttpProxy = true;

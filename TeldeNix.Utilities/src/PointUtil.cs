@@ -21,8 +21,8 @@ namespace TeldeNix.Utilities
         {
             if (string.IsNullOrEmpty(str) || str.IndexOf(sep) < 0)
                 return PointF.Empty;
-            string[] first = str.Split(sep);
-            return new PointF(float.Parse(first[0], CultureInfo.InvariantCulture), float.Parse(first[1], CultureInfo.InvariantCulture));
+            string[] xy = str.Split(sep);
+            return new PointF(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// 将字符串解析为点集
@@ -88,8 +88,7 @@ namespace TeldeNix.Utilities
                 cosValue = 1;
             else if (cosValue < -1)
                 cosValue = -1;
-            double dis = Math.Acos(cosValue) * R;
-            return dis;
+            return Math.Acos(cosValue) * R;
         }
         /// <summary>
         /// 计算距离

@@ -42,7 +42,7 @@ namespace TeldeNix.Utilities
 
                     for (int i = -12; i < 14; i++)
                     {
-                        _worldTimeZone.Add(i.ToString(), new TimeZoneUnit(i.ToString(), (decimal)i));
+                        _worldTimeZone.Add(i.ToString(), new TimeZoneUnit(i.ToString(), i));
 
                         if (i == -4)
                             _worldTimeZone.Add("-3.5", new TimeZoneUnit("-3.5", -3.5m));
@@ -78,7 +78,7 @@ namespace TeldeNix.Utilities
                 TimeSpan ts = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
                 hour = ts.Hours;
                 min = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Minutes;
-                offset = (decimal)hour + (decimal)min / 60;
+                offset = hour + (decimal)min / 60;
                 return new TimeZoneUnit(string.Format("{0}", offset), offset);
             }
         }
