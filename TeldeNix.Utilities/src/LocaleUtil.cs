@@ -93,7 +93,7 @@ namespace TeldeNix.Utilities
             {
                 resources.ApplyResources(c, c.Name);
                 AppLang(c, resources);
-                AppLang((Control)c.ContextMenuStrip, resources);
+                AppLang(c.ContextMenuStrip, resources);
             }
         }
 
@@ -107,13 +107,12 @@ namespace TeldeNix.Utilities
             if (item != null)
             {
                 resources.ApplyResources(item, item.Name);
-                System.Windows.Forms.ToolStripMenuItem menuitem = item;
-                if (menuitem.DropDownItems.Count > 0)
+                if (item.DropDownItems.Count > 0)
                 {
-                    for (int i = 0; i < menuitem.DropDownItems.Count; i++)
+                    for (int i = 0; i < item.DropDownItems.Count; i++)
                     {
-                        if (menuitem.DropDownItems[i] is System.Windows.Forms.ToolStripMenuItem)
-                            AppLang((System.Windows.Forms.ToolStripMenuItem)(menuitem.DropDownItems[i]), resources);
+                        if (item.DropDownItems[i] is System.Windows.Forms.ToolStripMenuItem)
+                            AppLang((System.Windows.Forms.ToolStripMenuItem)(item.DropDownItems[i]), resources);
                     }
                 }
             }

@@ -86,8 +86,7 @@ namespace TeldeNix.Utilities
         }
         public NameProvider(ICollection<string> names)
         {
-            List<string> lss = new List<string>(names);
-            _existNames = lss.ToArray();
+            _existNames = new List<string>(names).ToArray();
         }
 
         public override string CreateName(string prefix,string name)

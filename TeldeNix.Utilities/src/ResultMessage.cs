@@ -205,12 +205,12 @@ namespace TeldeNix.Utilities
         #region 判断大小的两个运算符重载
         public static bool operator >= (ResultMessage resMsg1, ResultMessage resMsg2)
         {
-            return (int)resMsg1.CodeType <= (int)resMsg2.CodeType;
+            return resMsg1.CodeType <= resMsg2.CodeType;
         }
 
         public static bool operator <= (ResultMessage resMsg1, ResultMessage resMsg2)
         {
-            return (int)resMsg1.CodeType >= (int)resMsg2.CodeType;
+            return resMsg1.CodeType >= resMsg2.CodeType;
         }
 
         /// <summary>
@@ -227,11 +227,9 @@ namespace TeldeNix.Utilities
         #region 输出函数重载
         public override string ToString()
         {
-            string ss =
-                string.Format("        SystemCode: {0}\r\n        CodeName: {1}\r\n        Description: \r\n        {2}\r\n\r\n        Infomation:\r\n"
-                        , SystemCode, Name, Description);
             StringBuilder sb = new StringBuilder();
-            sb.Append(ss);
+            sb.Append(string.Format("        SystemCode: {0}\r\n        CodeName: {1}\r\n        Description: \r\n        {2}\r\n\r\n        Infomation:\r\n"
+                        , SystemCode, Name, Description));
             if (InfoList != null)
             {
                 for (int i = 0; i < InfoList.Count; i++)

@@ -163,10 +163,10 @@ namespace TeldeNix.Utilities.Update
 
         private bool DownloadFile(string url, string fileName, HttpProxy proxy)
         {
-            WebServiceManager usMgr = WebServiceManager.Instance();
+            WebServiceManager wsMgr = WebServiceManager.Instance();
             try
             {
-                usMgr.DownLoadFile(url, fileName, proxy);
+                wsMgr.DownLoadFile(url, fileName, proxy);
                 return true;
             }
             catch

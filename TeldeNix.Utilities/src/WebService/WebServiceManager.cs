@@ -35,12 +35,12 @@ namespace TeldeNix.Utilities.WebService
             return _wsManager;
         }
 
-        public void Init(System.Web.Services.Protocols.SoapHttpClientProtocol services, string xsdlUrl, 
+        public void Init(System.Web.Services.Protocols.SoapHttpClientProtocol services, string wsdlUrl, 
             string serviceUrl)
         {
             try
             {
-                _proxy.ReadWsdl(xsdlUrl);
+                _proxy.ReadWsdl(wsdlUrl);
                 _services = services;
                 _services.Url = serviceUrl;
             }
@@ -50,13 +50,13 @@ namespace TeldeNix.Utilities.WebService
             }
         }
 
-        public void Init(System.Web.Services.Protocols.SoapHttpClientProtocol services, string xsdlUrl,
+        public void Init(System.Web.Services.Protocols.SoapHttpClientProtocol services, string wsdlUrl,
             string serviceUrl, HttpProxy proxy)
         {
             try
             {
                 SetWebProxy(proxy);
-                _proxy.ReadWsdl(xsdlUrl);
+                _proxy.ReadWsdl(wsdlUrl);
                 _services = services;
                 _services.Url = serviceUrl;
             }
@@ -174,8 +174,7 @@ namespace TeldeNix.Utilities.WebService
                 throw new Exception("Taskkey is null, invoking failure. ");
             try
             {
-                object ret = _proxy.Invoke(_services, "VoyageDistance", new object[] {  param });
-                return ret;
+                return _proxy.Invoke(_services, "VoyageDistance", new object[] {  param });
             }
             catch (System.Reflection.TargetInvocationException te)
             {
@@ -191,8 +190,7 @@ namespace TeldeNix.Utilities.WebService
         {
             try
             {
-                object ret = _proxy.Invoke(_services, "reqVoyage", new object[] { vdvoyageReqVO });
-                return ret;
+                return _proxy.Invoke(_services, "reqVoyage", new object[] { vdvoyageReqVO });
             }
             catch (System.Reflection.TargetInvocationException te)
             {
@@ -208,8 +206,7 @@ namespace TeldeNix.Utilities.WebService
         {
             try
             {
-                object ret = _proxy.Invoke(_services, sername, new object[] { vdvoyageReqVO });
-                return ret;
+                return _proxy.Invoke(_services, sername, new object[] { vdvoyageReqVO });
             }
             catch (System.Reflection.TargetInvocationException te)
             {
