@@ -530,7 +530,7 @@ namespace TeldeNix.VoyageDistance.Controls
                         }
                         sysConf.LocalPath = localpath;
 
-                        string newService = "";
+                        string oldService = "";
                         // The suffix is appended here so the text box value can be compared
                         // against the stored address in the same full form that the getter above
                         // strips.
@@ -542,7 +542,7 @@ namespace TeldeNix.VoyageDistance.Controls
                             {
                                 // The previous address is kept so it can be restored if the new
                                 // service cannot be reached.
-                                newService = sysConf.ServicesUrl;
+                                oldService = sysConf.ServicesUrl;
                                 // The new address is set before Init runs, so Init connects to the
                                 // address being tried rather than the old one.
                                 sysConf.ServicesUrl = changedService;
@@ -565,7 +565,7 @@ namespace TeldeNix.VoyageDistance.Controls
                             // only saves and closes when this method returns true.
                             if (!ret)
                             {
-                                sysConf.ServicesUrl = newService;
+                                sysConf.ServicesUrl = oldService;
                                 MessageShowDlg msgdlg = MessageShowDlg.Instance();
                                 msgdlg.ShowTip(Constants.TIP_ServiceNotExist);
                             }
