@@ -74,8 +74,7 @@ namespace TeldeNix.VoyageDistance.Controls
 				string temp = value.TrimEnd('%');
 				try
 				{
-					decimal d = decimal.Parse(temp);
-					CommonWeather = d;
+					CommonWeather = decimal.Parse(temp);
 				}
 				catch
 				{

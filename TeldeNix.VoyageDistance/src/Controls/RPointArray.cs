@@ -41,15 +41,13 @@ namespace TeldeNix.VoyageDistance.Controls
             // for the first matching key in dictionary order, or "" if none matches.
             Dictionary<string, string>.KeyCollection keys = RpGroupMap.Keys;
             string rpStr;
-            string s;
             rp = "|" + rp + "|";
             foreach (string key in keys)
             {
                 rpStr = "|" + RpGroupMap[key] + "|";
                 if (rpStr.IndexOf(rp) != -1)
                 {
-                    s = string.Format("{1};{0}|{2}", RPoint.Id, key, RpGroupMap[key]);
-                    return s;
+                    return string.Format("{1};{0}|{2}", RPoint.Id, key, RpGroupMap[key]);
                 }
             }
             return "";
