@@ -679,7 +679,7 @@ namespace TeldeNix.VoyageDistance.Controls
             Port p = new Port(id);
             if (pm.GetPortWithId(ref p))
             {
-                return new CustPoint((CustPoint)p);
+                return new CustPoint(p);
             }
             return null;
         }
