@@ -36,9 +36,9 @@ namespace TeldeNix.VoyageDistance.Controls
         private decimal _resDays;
         private Voyage _voyage;
 
-        private int _rowCountInit = 5;
-        private int _rowCountMax = 10;
-        private int _rowCountMin = 3;
+        private int _rowCountInit = Constants.PLANVOYAGE_INIPORTCOUNT;
+        private int _rowCountMax = Constants.PLANVOYAGE_MAXPORTCOUNT;
+        private int _rowCountMin = Constants.PLANVOYAGE_MINPORTCOUNT;
 
         private int _idxOfMRPoint = -1;
         private string _rPointId = "";
