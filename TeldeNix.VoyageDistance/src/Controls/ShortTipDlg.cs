@@ -97,17 +97,17 @@ namespace TeldeNix.VoyageDistance.Controls
         /// <summary>
         /// 显示提示窗口
         /// </summary>
-        public DialogResult Show(string text, string cap, MessageBoxButtons bbnt, MessageBoxIcon bico)
+        public DialogResult Show(string text, string cap, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             // Kept so the click handlers and hotkeys can map okButton to OK or Yes, and noButton
             // to No.
-            _currMsgBoxButton = bbnt;
+            _currMsgBoxButton = buttons;
             textBox.Text = text;
             // An empty caption keeps the current title.
             if (cap != "") this.Text = cap;
             //位置
 
-            if (bbnt == MessageBoxButtons.OK)
+            if (buttons == MessageBoxButtons.OK)
             {
                 // Centred horizontally. For example, a client width of 300 and a button width of
                 // 75 give x = (300 - 75) / 2 = 112.
@@ -117,7 +117,7 @@ namespace TeldeNix.VoyageDistance.Controls
 
                 okButton.Text = _resConf.GetString(Constants.S_Ok);
             }
-            if (bbnt == MessageBoxButtons.OKCancel)
+            if (buttons == MessageBoxButtons.OKCancel)
             {
                 // Two buttons with a 4 px gap: (300 - 150 - 4) / 2 = 73, so the second button sits
                 // at 73 + 75 + 4 = 152.
@@ -129,7 +129,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 okButton.Text = _resConf.GetString(Constants.S_Ok);
                 cancelButton.Text = _resConf.GetString(Constants.S_Cancel);
             }
-            if (bbnt == MessageBoxButtons.YesNo)
+            if (buttons == MessageBoxButtons.YesNo)
             {
                 okButton.Location = new Point((this.ClientSize.Width - this.okButton.Width * 2 - 4) / 2, okButton.Location.Y);
                 noButton.Location = new Point(okButton.Location.X + 4 + okButton.Width, okButton.Location.Y);
@@ -139,7 +139,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 okButton.Text = _resConf.GetString(Constants.S_Yes);
                 noButton.Text = _resConf.GetString(Constants.S_No);
             }
-            if (bbnt == MessageBoxButtons.YesNoCancel)
+            if (buttons == MessageBoxButtons.YesNoCancel)
             {
                 // Three buttons with two 4 px gaps: (300 - 225 - 8) / 2 = 33, then 112, then 191.
                 okButton.Location = new Point((this.ClientSize.Width - this.okButton.Width * 3 - 8) / 2, okButton.Location.Y);
@@ -155,15 +155,15 @@ namespace TeldeNix.VoyageDistance.Controls
 
             // Information shares Asterisk's value, and Hand and Stop share Error's. Any other icon
             // keeps the image already shown.
-            if (bico == MessageBoxIcon.Asterisk)
+            if (icon == MessageBoxIcon.Asterisk)
             {
                 pictureBox.BackgroundImage = Properties.Resources.MI_info;
             }
-            else if (bico == MessageBoxIcon.Question)
+            else if (icon == MessageBoxIcon.Question)
             {
                 pictureBox.BackgroundImage = Properties.Resources.MI_query;
             }
-            else if (bico == MessageBoxIcon.Error)
+            else if (icon == MessageBoxIcon.Error)
             {
                 pictureBox.BackgroundImage = Properties.Resources.MI_error;
             }

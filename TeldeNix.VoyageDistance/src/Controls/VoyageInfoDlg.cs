@@ -118,8 +118,8 @@ namespace TeldeNix.VoyageDistance.Controls
         /// <summary>
         /// Passing false behaves like a user close and just hides the window.
         /// </summary>
-        public void CloseDlg(bool b){
-            _realClose = b;
+        public void CloseDlg(bool realClose){
+            _realClose = realClose;
             Close();
         }
     }

@@ -61,17 +61,17 @@ namespace TeldeNix.VoyageDistance.Controls
             _workspaceBaseNode = node;
         }
 
-        public WorkspaceEventArgs(WorkspaceBaseNode node, string str)
+        public WorkspaceEventArgs(WorkspaceBaseNode node, string name)
         {
             _workspaceBaseNode = node;
-            _name = str;
+            _name = name;
         }
 
-        public WorkspaceEventArgs(WorkspaceBaseNode node, bool b)
+        public WorkspaceEventArgs(WorkspaceBaseNode node, bool toShow)
         {
 
             _workspaceBaseNode = node;
-            _toShow = b;
+            _toShow = toShow;
         }
 
         /// <summary>
@@ -84,9 +84,9 @@ namespace TeldeNix.VoyageDistance.Controls
             _selectLeaf = selLeaf;
         }
 
-        public WorkspaceEventArgs(string str)
+        public WorkspaceEventArgs(string name)
         {
-            _name = str;
+            _name = name;
         }
 
 
