@@ -323,11 +323,11 @@ namespace TeldeNix.VoyageDistance.Controls
         /// </summary>
         public override System.Collections.IEnumerable GetChildren(TreePath treePath)
         {
-            BaseSegment _parent = treePath.LastNode as BaseSegment;
+            BaseSegment parent = treePath.LastNode as BaseSegment;
             List<BaseSegment> list = new List<BaseSegment>();
-            if (_parent == null)
-                _parent = Root;
-            foreach (BaseSegment s in _parent.Nodes)
+            if (parent == null)
+                parent = Root;
+            foreach (BaseSegment s in parent.Nodes)
             {
                 list.Add(s);
             }
@@ -430,24 +430,24 @@ namespace TeldeNix.VoyageDistance.Controls
             }
 
             decimal pass_distance = 0;
-            decimal reserve_distance = 0;
+            decimal covered_distance = 0;
             decimal total_distance = 0;
 
-            foreach (BaseSegment l in Root.Nodes)
+            foreach (BaseSegment leg in Root.Nodes)
             {
-                pass_distance += l.Distance;
+                pass_distance += leg.Distance;
                 // A leg with Seq 1 also contributes its departure port, so three legs give four
                 // ports.
-                if (l.Seq == 1)
+                if (leg.Seq == 1)
                 {
-                    Ports.Add(new CustPoint(l.FromPort.X, l.FromPort.Y, l.FromPort.Id, l.FromPort.Name));
+                    Ports.Add(new CustPoint(leg.FromPort.X, leg.FromPort.Y, leg.FromPort.Id, leg.FromPort.Name));
                 }
-                Ports.Add(new CustPoint(l.ToPort.X, l.ToPort.Y, l.ToPort.Id, l.ToPort.Name));
+                Ports.Add(new CustPoint(leg.ToPort.X, leg.ToPort.Y, leg.ToPort.Id, leg.ToPort.Name));
 
-                foreach (BaseSegment r in l.Nodes)
+                foreach (BaseSegment route in leg.Nodes)
                 {
                     List<PointF> routePointList = new List<PointF>();
-                    List<PointF> tmpPointList = r.PointList;
+                    List<PointF> tmpPointList = route.PointList;
                     if (tmpPointList != null)
                         routePointList.AddRange(tmpPointList);
                     else
@@ -461,16 +461,16 @@ namespace TeldeNix.VoyageDistance.Controls
                     {
                         // Every route except the last one in its leg loses its final point. This
                         // relies on route Seq running from 1 to the route count.
-                        if (r.Seq != l.Nodes.Count)
+                        if (route.Seq != leg.Nodes.Count)
                             RemoveLastOne(ref routePointList);
                         if (ShipStatus == SHIPSTATUS.NotStart)
                             ReservePoints.AddRange(routePointList);
                         else if (ShipStatus == SHIPSTATUS.End)
                         {
                             PassPoints.AddRange(routePointList);
-                            // reserve_distance accumulates distance already covered. It feeds
+                            // covered_distance accumulates distance already covered. It feeds
                             // DistanceLeft and Progress.
-                            reserve_distance += thisRouteDistance;
+                            covered_distance += thisRouteDistance;
                         }
                         continue;
                     }
@@ -480,31 +480,31 @@ namespace TeldeNix.VoyageDistance.Controls
 
                         // At exactly FromEtd a route has not started yet. It is treated as fully
                         // passed only after ToEta.
-                        if (CurrentTime <= r.FromEtd)
+                        if (CurrentTime <= route.FromEtd)
                         {
                             ReservePoints.AddRange(routePointList);
                             continue;
                         }
-                        else if (CurrentTime > r.ToEta)
+                        else if (CurrentTime > route.ToEta)
                         {
                             PassPoints.AddRange(routePointList);
-                            reserve_distance += thisRouteDistance;
+                            covered_distance += thisRouteDistance;
                             continue;
                         }
 
-                        this.Speed = (double)r.Speed;
+                        this.Speed = (double)route.Speed;
 
                         // Elapsed time over scheduled time, in hours. For example, 6 h into a 24 h
                         // route gives 0.25, and a 120 km route then gives pass_dis = 30 km.
-                        double ratio = DateUtil.DateTimeSub(CurrentTime, r.FromEtd, UnitUtil.UNIT_TIME.HOUR) /
-                            DateUtil.DateTimeSub(r.ToEta, r.FromEtd, UnitUtil.UNIT_TIME.HOUR);
+                        double ratio = DateUtil.DateTimeSub(CurrentTime, route.FromEtd, UnitUtil.UNIT_TIME.HOUR) /
+                            DateUtil.DateTimeSub(route.ToEta, route.FromEtd, UnitUtil.UNIT_TIME.HOUR);
                         if (double.IsInfinity(ratio))
                         {
                             Trace.WriteLine("The ratio of voyage is infinity!");
                             throw new Exception("The ratio of voyage is infinity!");
                         }
                         double pass_dis = distanceList[0] * ratio;
-                        reserve_distance += (decimal)pass_dis;
+                        covered_distance += (decimal)pass_dis;
                         double distance = 0;
                         // Segment start points go to PassPoints until the running length exceeds
                         // pass_dis. The split point then goes into both lists so the two tracks
@@ -526,10 +526,10 @@ namespace TeldeNix.VoyageDistance.Controls
                                 double part = (pass_dis - (distance - d)) / d;
                                 double x = p0.X + sgnX * disX * part;
                                 double y = p0.Y + sgnY * disY * part;
-                                PointF p = new PointF((float)x, (float)y);
+                                PointF splitPoint = new PointF((float)x, (float)y);
                                 PassPoints.Add(p0);
-                                PassPoints.Add(p);
-                                ReservePoints.Add(p);
+                                PassPoints.Add(splitPoint);
+                                ReservePoints.Add(splitPoint);
                                 for (int j = i; j < routePointList.Count; j++)
                                 {
                                     ReservePoints.Add(routePointList[j]);
@@ -549,11 +549,11 @@ namespace TeldeNix.VoyageDistance.Controls
             // Totals are converted from kilometres into the segments' unit, which the views convert
             // for display. DistanceLeft is the total minus the covered distance.
             _distanceTotal = UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, total_distance, SegmentData.OrgUnitLong);
-            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, reserve_distance, SegmentData.OrgUnitLong);
+            _distanceLeft = _distanceTotal - UnitUtil.Convert(UnitUtil.UNIT_LONG.KM, covered_distance, SegmentData.OrgUnitLong);
             // This is the fraction of distance covered, e.g. 30 of 120 km gives 0.25. It replaces
             // the 0 or 1 set earlier, unless the legs have no routes yet.
             if (total_distance > 0)
-                this.Progress = (double)(reserve_distance / total_distance);
+                this.Progress = (double)(covered_distance / total_distance);
             if (VoyageRefresh != null)
                 VoyageRefresh(this, null);
         }
@@ -564,19 +564,19 @@ namespace TeldeNix.VoyageDistance.Controls
                 list.RemoveAt(list.Count - 1);
         }
 
-        public void AddLegSegment(LegSegment l)
+        public void AddLegSegment(LegSegment leg)
         {
-            Root.Nodes.Add(l);
+            Root.Nodes.Add(leg);
         }
 
         /// <summary>
         /// legIndex is zero-based. An out-of-range index is ignored without error.
         /// </summary>
-        public void AddRouteSegment(int legIndex, RouteSegment r)
+        public void AddRouteSegment(int legIndex, RouteSegment route)
         {
             if (legIndex < 0 || legIndex > Root.Nodes.Count - 1)
                 return;
-            Root.Nodes[legIndex].Nodes.Add(r);
+            Root.Nodes[legIndex].Nodes.Add(route);
         }
 
         /// <summary>
@@ -592,8 +592,8 @@ namespace TeldeNix.VoyageDistance.Controls
             {
                 if (parent.IsLastNode())
                     return;
-                BaseSegment node1 = (BaseSegment)Root.Nodes[parentSeq];
-                node1.FromEta = parent.ToEta;
+                BaseSegment nextLeg = (BaseSegment)Root.Nodes[parentSeq];
+                nextLeg.FromEta = parent.ToEta;
                 return;
             }
             BaseSegment node = (BaseSegment)parent.Nodes[seq - 1];
