@@ -392,18 +392,18 @@ namespace TeldeNix.VoyageDistance.Controls
         /// <returns></returns>
         public string[] GetCategories()
         {
-            List<string> arrayList = new List<string>();
+            List<string> categories = new List<string>();
 
             // Only direct children of the root are listed, in tree order.
             foreach (WorkspaceBaseNode node in Root.Nodes)
             {
                 if (node is CategoryNode)
                 {
-                    arrayList.Add(node.Text);
+                    categories.Add(node.Text);
                 }
             }
 
-            return arrayList.ToArray();
+            return categories.ToArray();
         }
 
         #endregion

@@ -409,11 +409,11 @@ namespace TeldeNix.VoyageDistance.Controls
                     if (category_exists)
                     {
                         MsgDesResourceProvider mdrp = MsgDesResourceProvider.Instance();
-                        String msg,meg;
-                        mdrp.GetMessageName(Constants.SF_WSCategoryExist,out meg);
-                        mdrp.GetMessageName(Constants.S_Tip, out msg);
+                        String title,format;
+                        mdrp.GetMessageName(Constants.SF_WSCategoryExist,out format);
+                        mdrp.GetMessageName(Constants.S_Tip, out title);
                         MessageShowDlg.Instance().ShowTip(
-                            String.Format(meg, value), msg,
+                            String.Format(format, value), title,
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return;
                     }
@@ -500,7 +500,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 // is ignored.
                 if (Name != value)
                 {
-                    String dirtyName = Name;
+                    String oldName = Name;
                     String newText = value + Constants.VOYAGEFILE_APPEND ;
                     String path = System.IO.Path.Combine(FilePath, Text);
                     String newPath = System.IO.Path.Combine(FilePath, newText);
@@ -555,7 +555,7 @@ namespace TeldeNix.VoyageDistance.Controls
                         Text = value + Constants.VOYAGEFILE_APPEND;
                         Model.IsModified = true;
                     }
-                    model.OnVoyageNameChanged(this, dirtyName);
+                    model.OnVoyageNameChanged(this, oldName);
                 }
             }
             get
