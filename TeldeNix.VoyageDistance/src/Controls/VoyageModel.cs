@@ -113,9 +113,9 @@ namespace TeldeNix.VoyageDistance.Controls
             /// A null list leaves WayPoints empty, or null if it was never filled. Otherwise the
             /// list is copied, not shared.
             /// </summary>
-            public void ResetWayPoints(List<PointF> pfl)
+            public void ResetWayPoints(List<PointF> wayPoints)
             {
-                if (pfl == null)
+                if (wayPoints == null)
                 {
                     if (this.WayPoints != null)
                         WayPoints.Clear();
@@ -126,7 +126,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 else
                     this.WayPoints.Clear();
 
-                this.WayPoints.AddRange(pfl);
+                this.WayPoints.AddRange(wayPoints);
 
             }
         }
@@ -231,10 +231,10 @@ namespace TeldeNix.VoyageDistance.Controls
             get
             {
                 List<int> poslist = new List<int>();
-                List<PointF> pfl = Points;
-                for (int i = 0; i < pfl.Count; i++)
+                List<PointF> points = Points;
+                for (int i = 0; i < points.Count; i++)
                 {
-                    if (IsPort(pfl[i]))
+                    if (IsPort(points[i]))
                         poslist.Add(i);
                 }
                 return poslist;
