@@ -270,7 +270,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 List<string> idList = new List<string>();
                 for (int i = 0; i < PortList.Count; i++)
                 {
-                    string id = ((Port)PortList[i]).Id;
+                    string id = PortList[i].Id;
                     idList.Add(id);
                 }
                 return idList;
@@ -377,7 +377,7 @@ namespace TeldeNix.VoyageDistance.Controls
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < PortList.Count; i++)
                 {
-                    sb.Append(string.Format("{0},{1}", (float)((SharpMap.Geometries.Point)PortList[i]).X, (float)((SharpMap.Geometries.Point)PortList[i]).Y));
+                    sb.Append(string.Format("{0},{1}", (float)PortList[i].X, (float)PortList[i].Y));
                     if (i != PortList.Count - 1)
                         sb.Append("|");
                 }
@@ -492,7 +492,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             for (int i = 0; i < PortList.Count; i++)
             {
-                Port port = (Port)PortList[i];
+                Port port = PortList[i];
                 if ((float)port.X == point.X && (float)port.Y == point.Y)
                     return true;
             }
