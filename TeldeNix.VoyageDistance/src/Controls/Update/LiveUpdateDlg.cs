@@ -189,13 +189,12 @@ namespace TeldeNix.VoyageDistance.Controls.Update
             _existNewRelease = false;
 
             SystemConfigure config = SystemConfigure.Instance();
-            string filePath = Constants.RELEASE_FILE;            
              
             try
             {
                 // This loads the local release file so the labels show the installed version. If
                 // it fails, the check is aborted and the flag is cleared.
-                UpdateVersion(filePath, false);
+                UpdateVersion(Constants.RELEASE_FILE, false);
             }
             catch (Exception)
             {
