@@ -143,9 +143,9 @@ namespace TeldeNix.VoyageDistance.Controls
         /// </summary>
         public bool SwitchWorkspace()
         {
-            // 1. check and save current workspace.
+            // Check and save current workspace.
             this.CheckAndSave();
-            // 2. Show workspace window.
+            // Show workspace window.
             string filePath;
             {
                 OpenWrokspaceDlg dlg = new OpenWrokspaceDlg();
@@ -159,7 +159,7 @@ namespace TeldeNix.VoyageDistance.Controls
                     dlg.Default = defaultConfigure.Directory;
                 }
 
-                // 3. Set current workspace.
+                // Set current workspace.
                 if (dlg.ShowDialog() == DialogResult.OK
                     && this.CurrWorkSpacePath != dlg.FilePath)
                 {

@@ -385,7 +385,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             set
             {
-                //1.类名为空
+                //类名为空
                 if (String.IsNullOrEmpty(value))
                 {
                     MessageShowDlg.Instance().ShowTip(Constants.TIP_WSCategoryNameEmpty);
@@ -405,7 +405,7 @@ namespace TeldeNix.VoyageDistance.Controls
                             break;
                         }
                     }
-                    //3.类名已存在
+                    //类名已存在
                     if (category_exists)
                     {
                         MsgDesResourceProvider mdrp = MsgDesResourceProvider.Instance();
@@ -490,7 +490,7 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             set
             {
-                //1.航次名为空
+                //航次名为空
                 if (String.IsNullOrEmpty(value))
                 {
                     MessageShowDlg.Instance().ShowTip(Constants.TIP_WSVoyageNameEmpty);
@@ -506,7 +506,7 @@ namespace TeldeNix.VoyageDistance.Controls
                     String newPath = System.IO.Path.Combine(FilePath, newText);
                     MsgDesResourceProvider mdrp = MsgDesResourceProvider.Instance();
                     MessageShowDlg msd = MessageShowDlg.Instance();
-                    //2.航次文件不存在
+                    //航次文件不存在
                     String caption;
                     mdrp.GetMessageName(Constants.S_Tip, out caption);
                     String moreinfo;
@@ -522,7 +522,7 @@ namespace TeldeNix.VoyageDistance.Controls
                         }
                         return;
                     }
-                    //3.航次名已存在
+                    //航次名已存在
                     WorkspaceModel model = (WorkspaceModel)Model;
                     if (model.ExistVoyage(newText))
                     {
