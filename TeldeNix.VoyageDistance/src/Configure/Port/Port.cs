@@ -159,24 +159,24 @@ namespace TeldeNix.VoyageDistance.Configure.Port
 			if(_xmlUtil==null) return new string[]{};
 			
 			// The "d" format puts the numeric enum value into the query, e.g. RP becomes "2".
-			string result = string.Format(Constants.PORT_QB_TYPE, t.ToString("d"));
-			return _xmlUtil.GetXmlNodesValue(result,att);
+			string query = string.Format(Constants.PORT_QB_TYPE, t.ToString("d"));
+			return _xmlUtil.GetXmlNodesValue(query,att);
 		}
 		
 		public string[] GetPortAttributes(Port.PORTTYPE t,string main,string att) {
 			if(_xmlUtil==null) return new string[]{};
 			
-			string result = string.Format(
+			string query = string.Format(
 				Constants.PORT_QB_TYPE_MAIN, t.ToString("d"), main);
-			return _xmlUtil.GetXmlNodesValue(result,att);
+			return _xmlUtil.GetXmlNodesValue(query,att);
 		}
 		
 		public string[] GetPortAttributes(Port.PORTTYPE t,string main,string formanual,string att) {
 			if(_xmlUtil==null) return new string[]{};
 			
-			string result = string.Format(
+			string query = string.Format(
 				Constants.PORT_QB_TYPE_MAIN_MANUAL, t.ToString("d"), main, formanual);
-			return _xmlUtil.GetXmlNodesValue(result,att);
+			return _xmlUtil.GetXmlNodesValue(query,att);
 		}
 		
 		public string[] GetPortAttributes(string att) {
@@ -197,45 +197,45 @@ namespace TeldeNix.VoyageDistance.Configure.Port
 		public Port[] GetPortByIds(string[] ids) {
 			if(_xmlUtil==null) return new Port[]{};
 			
-			Port[] ps = new Port[ids.Length];
+			Port[] ports = new Port[ids.Length];
 			
 			int index=-1;
-			Port p;
+			Port port;
 			for(int i=0; i<ids.Length; ++i) {
-				p = new Port(); 
-				p.Id = ids[i];
+				port = new Port(); 
+				port.Id = ids[i];
 				// The buffer lookup relies on CustPoint equality, which is not shown here; a fresh
 				// Port carrying only an Id is the search key.
-				index = _buffer.IndexOf(p);
+				index = _buffer.IndexOf(port);
 				if(index!=-1)
-					ps[i] = _buffer[index];
+					ports[i] = _buffer[index];
 				else {
 					// A lookup miss still yields a Port that is cached and returned; when the id
 					// is absent from the XML it keeps only that Id.
-					GetPortWithId(ref p);
-					ps[i] = p;
+					GetPortWithId(ref port);
+					ports[i] = port;
 					// New entries go to the front, so the ports fetched most recently are found
 					// first by IndexOf.
-					_buffer.Insert(0,p);
+					_buffer.Insert(0,port);
 				}
 			}
 			
-			return ps;
+			return ports;
 		}
 		
-		public bool GetPortWithId(ref Port p) {
-			string qb = string.Format(Constants.PORT_QB_ID, p.Id);
-			XmlNode port = _xmlUtil.GetXmlNode(qb);
-			if(port==null)	return false;
+		public bool GetPortWithId(ref Port port) {
+			string qb = string.Format(Constants.PORT_QB_ID, port.Id);
+			XmlNode portNode = _xmlUtil.GetXmlNode(qb);
+			if(portNode==null)	return false;
 			// Every attribute must be present: a missing one throws on .Value, and a non-numeric
 			// type throws in int.Parse.
-			p.Location = port.Attributes[Constants.PORT_S_LOC].Value;
-			p.Name = port.Attributes[Constants.PORT_S_NM].Value;
-			p.Country = port.Attributes[Constants.PORT_S_COU].Value;
-			p.Utc = port.Attributes[Constants.PORT_S_UTC].Value;
-			p.Ptype = (Port.PORTTYPE)int.Parse(port.Attributes[Constants.PORT_S_TYP].Value);
+			port.Location = portNode.Attributes[Constants.PORT_S_LOC].Value;
+			port.Name = portNode.Attributes[Constants.PORT_S_NM].Value;
+			port.Country = portNode.Attributes[Constants.PORT_S_COU].Value;
+			port.Utc = portNode.Attributes[Constants.PORT_S_UTC].Value;
+			port.Ptype = (Port.PORTTYPE)int.Parse(portNode.Attributes[Constants.PORT_S_TYP].Value);
 			// Only the exact value "1" marks a port as manual-only.
-			p.OnlyForManual = port.Attributes[Constants.PORT_S_FORMAN].Value=="1";
+			port.OnlyForManual = portNode.Attributes[Constants.PORT_S_FORMAN].Value=="1";
 			
 			return true;
 		}

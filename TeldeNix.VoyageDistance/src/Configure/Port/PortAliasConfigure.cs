@@ -56,14 +56,14 @@ namespace TeldeNix.VoyageDistance.Configure.Port
             }
 
             string xpath = string.Format("/ports/port[@id={0} and @type='1']", ToXPathLiteral(id));
-            string[] strs = _xmlUtil.GetXmlNodesValue(xpath,
+            string[] names = _xmlUtil.GetXmlNodesValue(xpath,
                 Constants.PORT_S_NM);
-            if (strs == null || strs.Length == 0)
+            if (names == null || names.Length == 0)
             {
                 return "";
             }
 
-            return strs[0];
+            return names[0];
         }
 
         public string[] GetPortNamesById(string id, bool withMajor)
@@ -96,13 +96,13 @@ namespace TeldeNix.VoyageDistance.Configure.Port
             }
 
             string xpath = string.Format("/ports/port[@name={0}]", ToXPathLiteral(name));
-            string[] strs = _xmlUtil.GetXmlNodesValue(xpath, Constants.PORT_S_ID);
-            if (strs == null || strs.Length == 0)
+            string[] ids = _xmlUtil.GetXmlNodesValue(xpath, Constants.PORT_S_ID);
+            if (ids == null || ids.Length == 0)
             {
                 return "";
             }
             
-            return strs[0];
+            return ids[0];
         }
 
         /// <summary>

@@ -75,9 +75,9 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
             return null;
         }
 
-        public void reloadConfigure(string conff)
+        public void reloadConfigure(string path)
         {
-            string conf = Path.GetFullPath(conff);
+            string conf = Path.GetFullPath(path);
             // Both sides are full paths, so a relative and an absolute form of the same file count
             // as equal and are not reloaded.
             if (FilePath == conf)

@@ -59,21 +59,21 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
         public WorkspaceConfigure GetDefaultWorkspace()
         {
             // An empty string is treated as "no default set".
-            string str = _xmlUtil.GetXmlNodeValue("/workspaces/workspace[@type='default']", "path");
-            if (str == "")
+            string path = _xmlUtil.GetXmlNodeValue("/workspaces/workspace[@type='default']", "path");
+            if (path == "")
             {
                 return null;
             }
             // A default whose folder is gone is removed and saved, so later calls return null
             // straight away.
-            if (!Directory.Exists(str))
+            if (!Directory.Exists(path))
             {
                 _xmlUtil.DeleteXmlNode("/workspaces/workspace[@type='default']");
                 _xmlUtil.SaveXmlDocument();
                 return null;
             }
             WorkspaceConfigure configure = WorkspaceConfigure.Instance();
-            configure.LoadConfigure(GetWorkspaceFileName(str));
+            configure.LoadConfigure(GetWorkspaceFileName(path));
             return configure;
         }
         /// <summary>
@@ -96,24 +96,24 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
 
         public string[] GetWorkspaces()
         {
-            string[] xmlNodesValue = _xmlUtil.GetXmlNodesValue("/workspaces//workspace", "path");
+            string[] paths = _xmlUtil.GetXmlNodesValue("/workspaces//workspace", "path");
             List<string> list = new List<string>();
-            bool flag = false;
+            bool removed = false;
             // Entries whose folders no longer exist are dropped. The file is written only if
             // something was removed.
-            for (int i = 0; i < xmlNodesValue.Length; i++)
+            for (int i = 0; i < paths.Length; i++)
             {
-                if (Directory.Exists(xmlNodesValue[i]))
+                if (Directory.Exists(paths[i]))
                 {
-                    list.Add(xmlNodesValue[i]);
+                    list.Add(paths[i]);
                 }
                 else
                 {
-                    _xmlUtil.DeleteXmlNode("/workspaces//workspace[@path=" + ToXPathLiteral(xmlNodesValue[i]) + "]");
-                    flag = true;
+                    _xmlUtil.DeleteXmlNode("/workspaces//workspace[@path=" + ToXPathLiteral(paths[i]) + "]");
+                    removed = true;
                 }
             }
-            if (flag)
+            if (removed)
             {
                 _xmlUtil.SaveXmlDocument();
             }
@@ -144,25 +144,25 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
         /// </summary>
         public bool AddWorkspace(string newWorkspace, bool isSetDefault)
         {
-            bool flag = false;
+            bool changeDefault = false;
             string[] workspaces = GetWorkspaces();
             string defaultWorkspacePath = GetDefaultWorkspacePath();
-            bool flag2 = false;
+            bool exists = false;
             for (int i = 0; i < workspaces.Length; i++)
             {
                 if (workspaces[i] == newWorkspace)
                 {
-                    flag2 = true;
+                    exists = true;
                     if ((workspaces[i] != defaultWorkspacePath) && isSetDefault)
                     {
-                        flag = true;
+                        changeDefault = true;
                     }
                     break;
                 }
             }
-            if (flag2)
+            if (exists)
             {
-                if (flag)
+                if (changeDefault)
                 {
                     // Clear the old default mark first, so only one entry stays marked.
                     _xmlUtil.DeleteAttribute("/workspaces", "type", "default");
@@ -188,7 +188,7 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
                 }
             }
             SaveConfigure();
-            return flag2;
+            return exists;
         }
     }
 }
