@@ -23,7 +23,7 @@ namespace TeldeNix.VoyageDistance.Controls
         private GroupBox groupBox1;
         private BalitcInfoModel _userModel = null;
 
-        private BalticInfoHandler di = null;
+        private BalticInfoHandler _balticShow = null;
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
@@ -111,17 +111,17 @@ namespace TeldeNix.VoyageDistance.Controls
         }
         public event BalticInfoHandler BalticShow
         {
-            // Synchronized locks the instance while di is changed, so concurrent add and remove
+            // Synchronized locks the instance while _balticShow is changed, so concurrent add and remove
             // cannot lose a handler.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                di += value;
+                _balticShow += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                di -= value;
+                _balticShow -= value;
             }
         }
         /// <summary>
@@ -129,9 +129,9 @@ namespace TeldeNix.VoyageDistance.Controls
         /// </summary>
         public void OnbalticShow(BalitcInfoModel infoModel)
         {
-            if (di != null)
+            if (_balticShow != null)
             {
-                di(infoModel);
+                _balticShow(infoModel);
             }
         }
 

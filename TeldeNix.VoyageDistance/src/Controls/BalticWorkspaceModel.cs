@@ -85,9 +85,9 @@ namespace TeldeNix.VoyageDistance.Controls
                 nodes.Add(new VoyageNode(voyage, node));
             }
 
-            foreach (BaseNode node1 in nodes)
+            foreach (BaseNode child in nodes)
             {
-                yield return node1;
+                yield return child;
             }
         }
 

@@ -286,30 +286,30 @@ namespace TeldeNix.VoyageDistance.Controls
             set
             {
                 // Accepts text with or without trailing percent signs, e.g. "12.5%" gives 12.5.
-                string w = value.TrimEnd(Constants.CH_PERCENT);
+                string text = value.TrimEnd(Constants.CH_PERCENT);
 
                 // Unparsable text is swallowed and the old value stays.
                 try
                 {
-                    decimal nw = decimal.Parse(w);
+                    decimal weather = decimal.Parse(text);
                     
                     // Compared before clamping. An unchanged value returns early, so no
                     // recalculation or modified flag fires.
-                    if(Weather == nw)
+                    if(Weather == weather)
                     {
                         return;
                     }
                     // Clamped to 0..99 so the factor (1 - Weather / 100) in GetSeaDays stays at
                     // least 0.01. "150" becomes 99 and "-5" becomes 0.
-                    if (nw < 0)
+                    if (weather < 0)
                     {
-                        nw = 0;
+                        weather = 0;
                     }
-                    else if (nw >= 100)
+                    else if (weather >= 100)
                     {
-                        nw = 99;
+                        weather = 99;
                     }
-                    Weather = nw;
+                    Weather = weather;
                 }
                 catch
                 {
@@ -548,10 +548,10 @@ namespace TeldeNix.VoyageDistance.Controls
                 {
                     base.FromEta = value;
                     FromEtd = GetFromEtd();
-                    BaseSegment rs = Nodes.Count > 0 ? (BaseSegment)Nodes[0] : null;
-                    if (rs != null)
+                    BaseSegment firstRoute = Nodes.Count > 0 ? (BaseSegment)Nodes[0] : null;
+                    if (firstRoute != null)
                     {
-                        rs.FromEta = value;
+                        firstRoute.FromEta = value;
                     }
                     FindModel().IsModified = true;
                 }

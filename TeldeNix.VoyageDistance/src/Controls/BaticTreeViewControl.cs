@@ -158,10 +158,10 @@ namespace TeldeNix.VoyageDistance.Controls
             {
                 nodes.Add((parent.Nodes[i] as BalticBaseRow));
             }
-            foreach (var node1 in nodes)
+            foreach (var child in nodes)
             {
 
-                yield return node1;
+                yield return child;
             }
         }
 
@@ -178,9 +178,9 @@ namespace TeldeNix.VoyageDistance.Controls
 
             // The file is deleted and rewritten with only a voyage root first, so Root.Save always
             // writes into an empty document.
-            XmlUtil _xmlUtil = new XmlUtil(path);
+            XmlUtil xmlUtil = new XmlUtil(path);
             //保存表头
-            Root.Save(_xmlUtil);
+            Root.Save(xmlUtil);
 
             // Cleared only after a save that did not throw.
             IsModified = false;
@@ -200,10 +200,10 @@ namespace TeldeNix.VoyageDistance.Controls
             {
                 return false;
             }
-            XmlUtil _xmlutil = new XmlUtil();
+            XmlUtil xmlUtil = new XmlUtil();
             try
             {
-                _xmlutil.LoadFile(path);
+                xmlUtil.LoadFile(path);
 
                 //设置当前路径
                 VoyageFilePath = Path.GetDirectoryName(path);
@@ -218,10 +218,10 @@ namespace TeldeNix.VoyageDistance.Controls
             try
             {
                 //读取Voyage基本信息
-                ReadVoyageInfo(_xmlutil);
+                ReadVoyageInfo(xmlUtil);
 
                 //递归查询所有
-                Root.Read(_xmlutil);
+                Root.Read(xmlUtil);
 
                 // Each leg adds its destination port; only the first leg (Seq 1) also adds its
                 // origin, so a chain of N legs yields N+1 ports without repeats.
@@ -271,17 +271,17 @@ namespace TeldeNix.VoyageDistance.Controls
         /// <summary>
         /// 获取Voyage基本信息
         /// </summary>
-        /// <param name="_xmlutil"></param>
+        /// <param name="xmlUtil"></param>
         /// <returns></returns>
-        private bool ReadVoyageInfo(XmlUtil _xmlutil)
+        private bool ReadVoyageInfo(XmlUtil xmlUtil)
         {
 
             string xmlDesc_EN_Node = "/voyage/desc_en";
-            VoyageDesc_EN = _xmlutil.GetXmlNodeValue(xmlDesc_EN_Node);
+            VoyageDesc_EN = xmlUtil.GetXmlNodeValue(xmlDesc_EN_Node);
 
 
             string xmlDesc_CH_Node = "/voyage/desc_ch";
-            VoyageDesc_CH = _xmlutil.GetXmlNodeValue(xmlDesc_CH_Node);
+            VoyageDesc_CH = xmlUtil.GetXmlNodeValue(xmlDesc_CH_Node);
 
             return true;
         }

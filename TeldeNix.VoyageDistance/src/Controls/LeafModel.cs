@@ -211,10 +211,10 @@ namespace TeldeNix.VoyageDistance.Controls
 			{
 				// A trailing percent sign is allowed. Text that does not parse is ignored and the
 				// old value stays.
-				string dest=value.TrimEnd('%');
+				string text=value.TrimEnd('%');
 				try
 				{
-					decimal num=decimal.Parse(dest);
+					decimal num=decimal.Parse(text);
 					if(Weather.Equals(num))
 						return;
 					// Values are clamped to 0 through 99. A value of 100 would make the effective

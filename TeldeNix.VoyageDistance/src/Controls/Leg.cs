@@ -93,17 +93,17 @@ namespace TeldeNix.VoyageDistance.Controls
         {
             // A leading "|" is added before the points and then trimmed off at both ends, so
             // points "A","B" give "A|B" and an array with no points gives "".
-            StringBuilder s = new StringBuilder();
-            s.Append("|");
+            StringBuilder sb = new StringBuilder();
+            sb.Append("|");
             foreach (RPointArray item in RPoints)
             {
                 if (item.RPoint.Id == id)
                 {
-                    foreach (CustPoint p in item.Array)
+                    foreach (CustPoint point in item.Array)
                     {
-                        s.Append(p.Id).Append("|");
+                        sb.Append(point.Id).Append("|");
                     }
-                    rps = s.ToString().Trim('|');
+                    rps = sb.ToString().Trim('|');
                     return true;
                 }
             }
