@@ -165,10 +165,9 @@ namespace TeldeNix.VoyageDistance.Controls
                 this.textBox1.Text = "";
                 return;
             }
-            string nodeName = node.Text;
             // When Read returns false, UserModel and the text box keep their previous values and
             // no event is raised.
-            if (userModel.Read(Path.Combine(WorkspaceConfigure.Instance("Baltic").Directory, nodeName)))
+            if (userModel.Read(Path.Combine(WorkspaceConfigure.Instance("Baltic").Directory, node.Text)))
             {
                 UserModel = userModel;
                 if (SystemConfigure.Instance().CurrLanguage == Utils.Constants.LANGUAGE.zh_CHS)

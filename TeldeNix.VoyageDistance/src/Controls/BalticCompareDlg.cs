@@ -97,9 +97,8 @@ namespace TeldeNix.VoyageDistance.Controls
                     _balDwttextBox.Text = null;
                     return;
                 }
-                string nodeName = node.Text;
                 // The file is found by the node's Text under the Baltic workspace directory.
-                string path = Path.Combine(WorkspaceConfigure.Instance("Baltic").Directory,nodeName);
+                string path = Path.Combine(WorkspaceConfigure.Instance("Baltic").Directory,node.Text);
                 if (!File.Exists(path))
                 {
                     _balDistextBox.Text = null;

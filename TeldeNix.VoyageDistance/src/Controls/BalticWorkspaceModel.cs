@@ -97,7 +97,6 @@ namespace TeldeNix.VoyageDistance.Controls
         /// </summary>
         public void OtherCheckedInvalidate(Aga.Controls.Tree.TreePath treePath, WorkspaceBaseNode node)
         {
-            WorkspaceBaseNode parentNode = node;
             WorkspaceBaseNode subNode = treePath.LastNode as WorkspaceBaseNode;
             if (subNode == null)
                 subNode = Root;
@@ -122,7 +121,7 @@ namespace TeldeNix.VoyageDistance.Controls
                     {
                         // The original node is passed down unchanged, so the excluded node stays
                         // the same at every depth.
-                        OtherCheckedInvalidate(parentTreePath, parentNode);
+                        OtherCheckedInvalidate(parentTreePath, node);
                     }
                 }
             }

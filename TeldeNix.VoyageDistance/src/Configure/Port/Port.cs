@@ -182,16 +182,14 @@ namespace TeldeNix.VoyageDistance.Configure.Port
 		public string[] GetPortAttributes(string att) {
 			if(_xmlUtil==null) return new string[]{};
 			
-			string result = Constants.PORT_Q;
-			return _xmlUtil.GetXmlNodesValue(result,att);
+			return _xmlUtil.GetXmlNodesValue(Constants.PORT_Q,att);
 		}
 
 		public string[] GetPortAttByAttStartWith(string getAttr,string accordAttr,string prefix) {
 			// An empty prefix returns nothing instead of every port.
 			if(_xmlUtil==null || prefix=="") return new string[]{};
 			
-			string result = Constants.PORT_Q;
-			return _xmlUtil.GetXmlNodesValueStartwith(result, getAttr, accordAttr, prefix);
+			return _xmlUtil.GetXmlNodesValueStartwith(Constants.PORT_Q, getAttr, accordAttr, prefix);
 		}
 		
 		public Port[] GetPortByIds(string[] ids) {

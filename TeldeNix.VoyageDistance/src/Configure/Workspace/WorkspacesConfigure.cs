@@ -82,10 +82,9 @@ namespace TeldeNix.VoyageDistance.Configure.Workspace
         /// <returns></returns>
         public WorkspaceConfigure GetBalticWorkspace()
         {
-            string str = "baltic";
             // The path is relative, so it resolves against the current working directory.
             WorkspaceConfigure configure = WorkspaceConfigure.Instance("Baltic");
-            configure.LoadConfigure(GetWorkspaceFileName(str));
+            configure.LoadConfigure(GetWorkspaceFileName("baltic"));
             return configure;
         }
 
