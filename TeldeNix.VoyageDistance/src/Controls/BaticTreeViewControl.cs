@@ -230,10 +230,10 @@ namespace TeldeNix.VoyageDistance.Controls
                     //起始结点也是从root开始的
                     if (node.Seq == 1)
                     {
-                        Ports.Add(new CustPoint(((Point)node.Data.FromPort).X, ((Point)node.Data.FromPort).Y, node.Data.FromPort.Id, node.Data.FromPort.Name));
+                        Ports.Add(new CustPoint(node.Data.FromPort.X, node.Data.FromPort.Y, node.Data.FromPort.Id, node.Data.FromPort.Name));
                     }
 
-                    Ports.Add(new CustPoint(((Point)node.Data.ToPort).X, ((Point)node.Data.ToPort).Y, node.Data.ToPort.Id, node.Data.ToPort.Name));
+                    Ports.Add(new CustPoint(node.Data.ToPort.X, node.Data.ToPort.Y, node.Data.ToPort.Id, node.Data.ToPort.Name));
 
                     //绘制海峡/运河路线
                     if (node.PointList != null)
