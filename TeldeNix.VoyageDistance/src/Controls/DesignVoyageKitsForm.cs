@@ -11,9 +11,9 @@ namespace TeldeNix.VoyageDistance.Controls
 
         public static DesignVoyageKitsForm ToolForm;
 
-        #region 鑷姩鐢熸垚鐨勪唬鐮?
+        #region Windows Form Designer generated code
         /// <summary>
-        /// 娓呯悊鎵€鏈夋鍦ㄤ娇鐢ㄧ殑璧勬簮銆?
+        /// Clean up any resources being used.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
