@@ -86,9 +86,9 @@ namespace TeldeNix.VoyageDistance.Email
             {
                 message.CC.Add(this.email.CC);
             }
-            foreach (string str in this.email.attachment)
+            foreach (string path in this.email.attachment)
             {
-                message.Attachments.Add(new Attachment(str));
+                message.Attachments.Add(new Attachment(path));
             }
             message.BodyEncoding = Encoding.UTF8;
             // The body is the plain text of the form's box, its line breaks kept.
@@ -106,45 +106,40 @@ namespace TeldeNix.VoyageDistance.Email
         /// </summary>
         private void GetServer(string account)
         {
-            string str = account.Substring(account.IndexOf("@") + 1);
-            if (!string.IsNullOrEmpty(str))
+            string domain = account.Substring(account.IndexOf("@") + 1);
+            if (!string.IsNullOrEmpty(domain))
             {
                 string filename = Path.Combine(SystemConfigure.Instance().SystemPath, "conf", "SERVER.INI");
                 if (File.Exists(filename))
                 {
-                    string serverName;
+                    string line;
                     StreamReader reader = new StreamReader(filename);
-                    while ((serverName = reader.ReadLine()) != null)
+                    while ((line = reader.ReadLine()) != null)
                     {
                         // The first line for the domain wins.
-                        if (serverName.StartsWith(str + "<s>"))
+                        if (line.StartsWith(domain + "<s>"))
                         {
-                            int port;
-                            bool result;
-                            string server = serverName.Substring(serverName.IndexOf("<s>") + 3, (serverName.IndexOf("<pt>") - serverName.IndexOf("<s>")) - 3);
-                            string presumablyPort = serverName.Substring(serverName.IndexOf("<pt>") + 4, (serverName.IndexOf("<ssl>") - serverName.IndexOf("<pt>")) - 4);
+                            string server = line.Substring(line.IndexOf("<s>") + 3, (line.IndexOf("<pt>") - line.IndexOf("<s>")) - 3);
+                            string portText = line.Substring(line.IndexOf("<pt>") + 4, (line.IndexOf("<ssl>") - line.IndexOf("<pt>")) - 4);
                             // Only the single character after <ssl> is read. "1" turns SSL on, and
                             // anything else turns it off.
-                            string presumablyResult = serverName.Substring(serverName.IndexOf("<ssl>") + 5, 1);
+                            string sslText = line.Substring(line.IndexOf("<ssl>") + 5, 1);
                             if (!string.IsNullOrEmpty(server))
                             {
                                 this.email.server = server;
                             }
-                            if (!string.IsNullOrEmpty(presumablyPort))
+                            if (!string.IsNullOrEmpty(portText))
                             {
                                 // Throws FormatException if the port text is not numeric.
-                                port = Convert.ToInt32(presumablyPort);
-                                this.email.port = port;
+                                this.email.port = Convert.ToInt32(portText);
                             }
-                            if (presumablyResult == "1")
+                            if (sslText == "1")
                             {
-                                result = true;
-                                this.email.ssl = result;
+                                this.email.ssl = true;
                             }
                             else
                             {
-                                result = false;
-                                this.email.ssl = result;
+                                this.email.ssl = false;
                             }
                             break;
                         }
@@ -225,9 +220,8 @@ namespace TeldeNix.VoyageDistance.Email
             OpenFileDialog dialog = new OpenFileDialog();
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                TextBox box = this.textBox_attchment;
                 // The list keeps the full path, while the box shows a ';'-joined list.
-                box.Text = box.Text + ";" + dialog.FileName;
+                this.textBox_attchment.Text = this.textBox_attchment.Text + ";" + dialog.FileName;
                 this.email.attachment.Add(dialog.FileName);
             }
         }

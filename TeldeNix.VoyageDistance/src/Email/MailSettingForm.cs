@@ -66,29 +66,29 @@ namespace TeldeNix.VoyageDistance.Email
             // With no sender yet there is no domain to save the settings for.
             if (account == null)
                 return;
-            string mailaddress = account.Substring(account.IndexOf("@") + 1);
-            if (string.IsNullOrEmpty(mailaddress))
+            string domain = account.Substring(account.IndexOf("@") + 1);
+            if (string.IsNullOrEmpty(domain))
                 return;
 
             string path = Path.Combine(SystemConfigure.Instance().SystemPath, "conf", "SERVER.INI");
 
             if (File.Exists(path))
             {
-                StreamReader sr1 = new StreamReader(path);
-                string content = sr1.ReadToEnd();
-                sr1.Close();
+                StreamReader reader = new StreamReader(path);
+                string content = reader.ReadToEnd();
+                reader.Close();
                 // The domain's own line is dropped, so that the line appended below takes its
                 // place; the other domains' lines stay.
-                if (content.Contains(mailaddress))
+                if (content.Contains(domain))
                     File.WriteAllLines(path, Array.FindAll(content.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries),
-                        line => !line.StartsWith(mailaddress + "<s>")));
+                        line => !line.StartsWith(domain + "<s>")));
             }
             // Example line: "example.com<s>smtp.example.com<pt>465<ssl>1", as EmailForm.GetServer reads it.
-            string serverinfo = mailaddress + "<s>" + smtp + "<pt>" + port + "<ssl>" + ssl;
+            string serverinfo = domain + "<s>" + smtp + "<pt>" + port + "<ssl>" + ssl;
             // Opened for append; the file is created if it is missing.
-            StreamWriter sw2 = new StreamWriter(path, true);
-            sw2.WriteLine(serverinfo);  
-            sw2.Close();
+            StreamWriter writer = new StreamWriter(path, true);
+            writer.WriteLine(serverinfo);  
+            writer.Close();
         }
 
         #endregion
