@@ -81,13 +81,13 @@ namespace TeldeNix.VoyageDistance
             {
                 AddRecipient(to, HowTo.MAPI_TO);
             }
-            //璁剧疆鐢靛瓙閭欢淇℃伅
+            //Sets the message's subject, body and recipients
             MapiMessage sendMess = new MapiMessage();
             sendMess.subject = sSubject;
             sendMess.noteText = sBody;
             sendMess.recips = GetRecipients(out sendMess.recipCount);
             attCount = aAttachments.GetLength(0);
-            //璁剧疆闄勪欢
+            //Sets the attachments
             MapiFileDesc[] callerAttachments = new MapiFileDesc[attCount];
             int sizeMapiFileDesc = Marshal.SizeOf(typeof(MapiFileDesc)) * attCount;
             IntPtr attachPtr = Marshal.AllocHGlobal(sizeMapiFileDesc);
@@ -121,7 +121,7 @@ namespace TeldeNix.VoyageDistance
                 return IntPtr.Zero;
             }
 
-            //鍒嗛厤涓嶇郴缁熺浉鍏崇殑鍐呭瓨
+            //Allocates unmanaged memory for the recipient array
             int sizeOfMapiRecipDesc = Marshal.SizeOf(typeof(MapiRecipDesc));
             IntPtr intPtr = Marshal.AllocHGlobal(m_recipients.Count * sizeOfMapiRecipDesc);
             long ptr = (long)intPtr;

@@ -30,9 +30,8 @@ namespace TeldeNix.VoyageDistance.Email
 
 		#region Windows Form Designer generated code
 		/// <summary>
-		/// 鏀寔璁捐鍣ㄦ墍闇€鐨勬柟娉?- 涓嶈淇敼
-		/// 浣跨敤浠ｇ爜缂栬緫鍣ㄤ慨鏀规绋嬪簭
-		/// 姝ゆ柟娉曞唴瀹广€?
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
 		/// </summary>
 		private void InitializeComponent()
 		{
