@@ -93,23 +93,20 @@ namespace TeldeNix.VoyageDistance
             IntPtr attachPtr = Marshal.AllocHGlobal(sizeMapiFileDesc);
 
             long offset;
-            string FileName;
             foreach (string oneAttachment in aAttachments)
             {
                 callerAttachments[count] = new MapiFileDesc();
                 callerAttachments[count].position = -1;
                 offset = (long)attachPtr + count * Marshal.SizeOf(typeof(MapiFileDesc));
-                FileName = oneAttachment;
-                callerAttachments[count].name = Path.GetFileName(FileName);
-                callerAttachments[count].path = FileName;
+                callerAttachments[count].name = Path.GetFileName(oneAttachment);
+                callerAttachments[count].path = oneAttachment;
                 Marshal.StructureToPtr(callerAttachments[count], (IntPtr)offset, false);
                 count++;
             }
             sendMess.files = attachPtr;
             sendMess.fileCount = attCount;
 
-            int ret = MAPISendMail(session, owner, sendMess, MAPI_DIALOG | MAPI_LOGON_UI, 0);
-            return ret;
+            return MAPISendMail(session, owner, sendMess, MAPI_DIALOG | MAPI_LOGON_UI, 0);
         }
 
         private static List<MapiRecipDesc> m_recipients = new System.Collections.Generic.List<MapiRecipDesc>();
@@ -125,9 +122,9 @@ namespace TeldeNix.VoyageDistance
             int sizeOfMapiRecipDesc = Marshal.SizeOf(typeof(MapiRecipDesc));
             IntPtr intPtr = Marshal.AllocHGlobal(m_recipients.Count * sizeOfMapiRecipDesc);
             long ptr = (long)intPtr;
-            foreach (MapiRecipDesc oneRecipeptr in m_recipients)
+            foreach (MapiRecipDesc oneRecipient in m_recipients)
             {
-                Marshal.StructureToPtr(oneRecipeptr, (IntPtr)ptr, false);
+                Marshal.StructureToPtr(oneRecipient, (IntPtr)ptr, false);
                 ptr += sizeOfMapiRecipDesc;
             }
             recipCount = m_recipients.Count;
