@@ -1029,15 +1029,15 @@ namespace TeldeNix.VoyageDistance.Gis
         }
         public void PlanVoyageLocatePort(string id)
         {
-            CustPoint p1 = _planVoyage.LocatePort(id);
-            CustPoint p = null;
-            if (p1 != null)
+            CustPoint port = _planVoyage.LocatePort(id);
+            CustPoint center = null;
+            if (port != null)
             {
-                p = new CustPoint(p1);
+                center = new CustPoint(port);
             }
-            if (p != null)
+            if (center != null)
             {
-                mapImage.Map.Center = mapImage.ClipCenter((Point)p);
+                mapImage.Map.Center = mapImage.ClipCenter(center);
                 MapRefresh();
             }
         }
@@ -1118,8 +1118,8 @@ namespace TeldeNix.VoyageDistance.Gis
             }
             // The keys are copied first, because UnRegisterCommonVoyage removes entries while this
             // loop runs.
-            List<string> cl = new List<string>(_commonVoyageModelDic.Keys);
-            foreach (string key in cl)
+            List<string> keys = new List<string>(_commonVoyageModelDic.Keys);
+            foreach (string key in keys)
             {
                 UnRegisterCommonVoyage(key);
                 if (_commonVoyageModelDic.Count == 0)
@@ -1157,8 +1157,8 @@ namespace TeldeNix.VoyageDistance.Gis
             }
             // The keys are copied first, because UnRegisterVoyageInfoDlg removes entries while
             // this loop runs.
-            List<string> cl = new List<string>(_commonVoyageDlgDic.Keys);
-            foreach (string key in cl)
+            List<string> keys = new List<string>(_commonVoyageDlgDic.Keys);
+            foreach (string key in keys)
             {
                 UnRegisterVoyageInfoDlg(key);
                 if (_commonVoyageDlgDic.Count == 0)
@@ -1334,8 +1334,7 @@ namespace TeldeNix.VoyageDistance.Gis
         {
             if (mapImage.InvokeRequired)
             {
-                AnsyMapRefreshEventHandler event1 = new AnsyMapRefreshEventHandler(AnsyMapRefresh);
-                this.Invoke(event1);
+                this.Invoke(new AnsyMapRefreshEventHandler(AnsyMapRefresh));
             }
             else
             {
