@@ -256,8 +256,7 @@ namespace TeldeNix.VoyageDistance.Message
         /// <param name="info">|0格式($arg0|$arg1)|1格式{$arg0|$arg1}</param>
         public void PostMessage(string code, string info)
         {
-            ResultMessage resMsg = new ResultMessage(code, info);
-            PostMessage(resMsg);
+            PostMessage(new ResultMessage(code, info));
         }
         /// <summary>
         /// 删除一条消息

@@ -90,8 +90,7 @@ namespace TeldeNix.VoyageDistance.WebService
 
         public object NetworkStatusTest()
         {
-            HttpProxy proxy = sysConf.Proxy;
-            return NetworkStatusTest(proxy);
+            return NetworkStatusTest(sysConf.Proxy);
         }
         /// <summary>
         /// test if network is available
@@ -513,8 +512,7 @@ namespace TeldeNix.VoyageDistance.WebService
                 ResultMessage msg = new ResultMessage(Constants.PVW_REQUESTEXCEPTION,
                 string.Format("  Message: {0}", e.Message));
                 msg.StackTrack=e.StackTrace;
-                MessageManager msgMgr = MessageManager.Instance();
-                msgMgr.PostMessage(msg);
+                MessageManager.Instance().PostMessage(msg);
                 return null;
               
             }
@@ -577,8 +575,7 @@ namespace TeldeNix.VoyageDistance.WebService
                 ResultMessage msg = new ResultMessage(Constants.PVW_REQUESTEXCEPTION,
                     string.Format("  Message: {0}", e.Message));
                 msg.StackTrack = e.StackTrace;
-                MessageManager msgMgr = MessageManager.Instance();
-                msgMgr.PostMessage(msg);
+                MessageManager.Instance().PostMessage(msg);
                 return null;
 
             }
