@@ -201,7 +201,7 @@ namespace TeldeNix.VoyageDistance
 		{
 			try
 			{
-				Image p = Draw(map,tablename,disUnit,timeUnit,columnHeaders,tableData,childCount);
+				Image image = Draw(map,tablename,disUnit,timeUnit,columnHeaders,tableData,childCount);
 				SaveFileDialog sfd= new SaveFileDialog();
 				sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				sfd.FileName = tablename;//线路名称		
@@ -218,7 +218,7 @@ namespace TeldeNix.VoyageDistance
 				{
 					if(map!=null)
 					{
-						p.Save(sfd.FileName,ImageFormat.Jpeg);
+						image.Save(sfd.FileName,ImageFormat.Jpeg);
 					}
 					else
 					{
